@@ -1,0 +1,36 @@
+// Stand-in for the engine's Debug log (UnityEngine.Debug, ILogger): messages go to the console and
+// to Application.logMessageReceived, unless the game turns the logger off.
+using System;
+
+namespace UnityEngine
+{
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public class Logger
+    {
+        public bool logEnabled = true;
+    }
+
+    public static class Debug
+    {
+        public static readonly Logger logger = new Logger();
+        public static Logger unityLogger { get { return logger; } }
+        /// <summary>Where the log is written; the player keeps the console, tests may silence it.</summary>
+        public static System.IO.TextWriter output = Console.Out;
+
+        public static void Log(object message) { Emit(message, LogType.Log); }
+        public static void LogWarning(object message) { Emit(message, LogType.Warning); }
+        public static void LogError(object message) { Emit(message, LogType.Error); }
+        public static void LogException(Exception e) { Emit(e, LogType.Exception); }
+        public static void LogFormat(string format, params object[] args) { Emit(string.Format(format, args), LogType.Log); }
+
+        static void Emit(object message, LogType type)
+        {
+            if (!logger.logEnabled) return;
+            string text = message == null ? "Null" : message.ToString();
+            string stack = message is Exception ? ((Exception)message).StackTrace ?? "" : "";
+            if (output != null) output.WriteLine(type == LogType.Log ? text : type + ": " + text);
+            Application.Logged(text, stack, type);
+        }
+    }
+}
