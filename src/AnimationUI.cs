@@ -33,4 +33,25 @@ public class AnimationUI : MonoBehaviour {
 			} , 50,0, count);
 		}
 	}
+
+	/// <summary>
+	/// Shows an amount rising and fading at `pos` (UI coordinates), in gold or diamond colour;
+	/// isDouble draws it larger.
+	/// </summary>
+	public void animationCountText(ValuePower value, Vector3 pos, bool isGold, bool isDouble)
+	{
+		GameObject g = Instantiate(countText);
+		g.SetActive(true);
+		g.transform.SetParent(transform, false);
+		g.transform.localScale = isDouble ? Vector3.one * 1.5f : Vector3.one;
+		RectTransform rt = g.GetComponent<RectTransform>();
+		rt.anchoredPosition3D = new Vector3(pos.x, pos.y, 0);
+		UnityEngine.UI.Text t = g.GetComponent<UnityEngine.UI.Text>();
+		t.text = (value >= new ValuePower(0) ? "+" : "") + GlobalConfig.ValuePowerToString(value);
+		t.color = isGold ? goldColor : diamondColor;
+		rt.DOAnchorPosY(pos.y + 100, 1f);
+		t.DOColor(isGold ? goldColorA : diamondColorA, 1f).SetEase(Ease.InExpo).OnComplete(() => {
+			Destroy(g);
+		});
+	}
 }

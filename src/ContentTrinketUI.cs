@@ -10,8 +10,8 @@ public class ContentTrinketUI : MonoBehaviour {
 	private Dictionary<GlobalConfig.TrinketType,GameObject> trinketDic = new Dictionary<GlobalConfig.TrinketType, GameObject>();
 
 	void Start () {
-		// One icon per trinket type from BulletPower up to, but not including, MaxCount.
-		for(int i=(int)GlobalConfig.TrinketType.BulletPower;i<(int)GlobalConfig.TrinketType.MaxCount;i++)
+		// One icon per trinket type from CoreDiary up to, but not including, All.
+		for(int i=(int)GlobalConfig.TrinketType.CoreDiary;i<(int)GlobalConfig.TrinketType.All;i++)
 		{
 			// d is declared inside the loop, so each listener keeps its own trinket.
 			CoreData d = GlobalData.trinketList[(GlobalConfig.TrinketType)i];

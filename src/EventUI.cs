@@ -44,7 +44,7 @@ public partial class EventUI : MonoBehaviour
 							{
 								// Entering is refused while loading or during a boss fight. The
 								// tip stays open and a short notice is shown instead.
-								if (GlobalGame.loading == false && GlobalGame.isBoss == false)
+								if (GlobalGame.loading == GlobalGame.LoadType.Not && GlobalGame.isBoss == GlobalGame.BossStatusType.Not)
 								{
 									GlobalTips.removeTip(g);
 									GlobalGame.GotoCave();

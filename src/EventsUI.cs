@@ -82,4 +82,7 @@ public class EventsUI : MonoBehaviour
 	{
 		openedChestUI.GetComponent<ChestOpenUI>().Build(_data);
 	}
+
+	// The opened core's animator while its icon flies in (set by GlobalGame.BossOver).
+	public Animator animatorCore;
 }

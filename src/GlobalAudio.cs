@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class GlobalAudio : MonoBehaviour
 {
-    public enum SoundType { SoundType_Defeat, SoundType_Victory, SoundType_Dig, SoundType_Craze, SoundType_FastTime, SoundType_Cave, SoundType_All };
+    public enum SoundType { SoundType_Defeat, SoundType_Victory, SoundType_Dig, SoundType_Craze, SoundType_FastTime, SoundType_Cave, SoundType_Pick, SoundType_All };
 
     static GameObject instance;
     static AudioSource audioBGM;

@@ -274,6 +274,7 @@ public class GlobalConfig
         GenieEvent,
         ChestWorld,
         All,
+        Level,
     }
     /// <summary>
     /// Keys look like layer thresholds that map to a fixed event count; the dictionary itself holds
@@ -314,6 +315,7 @@ public class GlobalConfig
         Epic,
         Legendary,
         All,
+        Junk,
     }
 
     public struct RewardStruct{
@@ -333,6 +335,10 @@ public class GlobalConfig
             chestSell = cSell;
             minerSell = mSell;
             cave = _cave;
+        }
+        // A reward with nothing sold and no cave.
+        public RewardStruct(ValuePower g, int d, List<ChestData> _chests, List<MinerData> _miners) : this(g, d, _chests, _miners, 0, 0, false)
+        {
         }
     }
 
@@ -432,6 +438,7 @@ public class GlobalConfig
         LuckyMiner,
         LuckyChest,
         Lucky,
+        Power,
     }
     public struct ItemStruct
     {
@@ -509,7 +516,7 @@ public class GlobalConfig
         Genie=1000,
     }
     public enum MineType{
-        Dirt,Gold,Diamond
+        Dirt,Gold,Diamond,Big3
     }
     public struct MineStruct
     {
@@ -539,7 +546,7 @@ public class GlobalConfig
     /// </summary>
     public enum MinerStatusType
     {
-        None,Saved,Team,Hired
+        None,Saved,Team,Hired,Me
     }
 
     /// <summary>
@@ -567,7 +574,9 @@ public class GlobalConfig
         CoreKey,
         CoreHourglass,
         CoreStone,
-        All
+        All,
+        CoreExchange,
+        Reset
     }
     /// <summary>
     /// Buff类型
@@ -581,6 +590,7 @@ public class GlobalConfig
         WalkSpeed,
         Lucky,
         All,
+        Shake,
     }
     /// <summary>
     /// 技能类型
@@ -628,6 +638,13 @@ public class GlobalConfig
     }
 
     public static bool isLoad = false;
+
+    /// <summary>
+    /// Index into GlobalIAP.productInfo.
+    /// </summary>
+    public enum ProductType{
+        Free,Buy300,Buy900,Core5,Core20,Core50
+    }
 
     public enum ProgressType{
         Awake,EndAwake,FirstDiamond,

@@ -72,7 +72,7 @@ public class GlobalData
 	/// </summary>
 	public static void Initialize(Action callback)
     {
-        Debuger.Log("开始初始化数据" + Time.time);
+        Debuger.Debuger.Log("开始初始化数据" + Time.time);
 		_connection.CreateTable<UserData> ();
         var query = GetUser();
         var list = new List<UserData>(query);
@@ -224,7 +224,7 @@ public class GlobalData
 				Name = "Me",
 				Level = 1,
                 Quality = 1,
-				Type = (int)GlobalConfig.MinerType.Kind,
+				Type = (int)GlobalConfig.MinerType.Me,
 				Value = 0
 			};
             // The player's status string repeats the Me status three times, one per status slot.
@@ -357,7 +357,7 @@ public class GlobalData
 			AddShare(shareSelf);
 		}
 
-        Debuger.Log("完成初始化数据" + Time.time);
+        Debuger.Debuger.Log("完成初始化数据" + Time.time);
         if (callback != null)
             callback ();
     }

@@ -203,7 +203,7 @@ public class GlobalGame {
                     diamondList[0].Destory();
                     diamondList.RemoveAt(0);
 
-                    if (GlobalConfig.effect != GlobalConfig.EffectType.None)
+                    if (GlobalConfig.effect != GlobalConfig.EffectType.Low)
                     {
                         GlobalAudio.playSound (GlobalAudio.SoundType.SoundType_Pick);
                         bossPoint.DOPunch();
@@ -315,7 +315,7 @@ public class GlobalGame {
                     }, 1400, 0, 1);
                 }
             }, 100, 0, timerCount);
-            if (GlobalConfig.effect != GlobalConfig.EffectType.None)
+            if (GlobalConfig.effect != GlobalConfig.EffectType.Low)
             {
                 bossPoint.DOPunch();
             }
@@ -1155,7 +1155,7 @@ public class GlobalGame {
                 Umeng.GA.Pay(GlobalIAP.productInfo[productIndex].priceInt, 2, buyValue);
             }
 
-            GlobalTips.addTip(string.Format(GlobalCSV.Translate("BuyTip"), buyCount * buyValue), GlobalCSV.Translate("OK"), null);
+            GlobalTips.addTip(string.Format(GlobalCSV.Translate("BuyTip"), buyCount * buyValue), GlobalCSV.Translate("OK"));
 
             GlobalData.UserAddDiamond(buyCount * buyValue);
             GlobalController.goldUI.UpdateDiamond(buyCount * buyValue);
@@ -1209,7 +1209,7 @@ public class GlobalGame {
             GlobalData.user.CoreCount += buyCount * buyValue;
             GlobalData.UpdateUser();
 
-            GlobalTips.addTip(string.Format(GlobalCSV.Translate("BuyCoreTip"), buyCount * buyValue), GlobalCSV.Translate("OK"), null);
+            GlobalTips.addTip(string.Format(GlobalCSV.Translate("BuyCoreTip"), buyCount * buyValue), GlobalCSV.Translate("OK"));
             GlobalController.eventsUI.RefreshCore();
             return true;
         }
@@ -1478,9 +1478,9 @@ public class GlobalGame {
     {
         int tempRateArea = layer / GlobalConfig.itemLayerOffset + 2;
         int rateArea = tempRateArea * 2;
-        if(rateArea >= (int)(GlobalConfig.ItemType.Boom))
+        if(rateArea >= (int)(GlobalConfig.ItemType.All))
         {
-            rateArea = (int)(GlobalConfig.ItemType.Boom) - 1;
+            rateArea = (int)(GlobalConfig.ItemType.All) - 1;
         }
         List<GlobalConfig.ItemType> itemList = new List<GlobalConfig.ItemType>();
         for(int i = rateArea;i >= 0;i--)
@@ -1705,7 +1705,7 @@ public class GlobalGame {
         if (roomDataMineCount <= 0)
         {
             minesPickedEnd();
-            if(GlobalData.user.Event < (1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.trinketList[GlobalConfig.TrinketType.CoreStone].Quality]) && GlobalController.main.room.type == GlobalConfig.RoomType.Normal && GlobalData.user.Progress > 9)
+            if(GlobalData.user.Event < (1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.trinketList[GlobalConfig.TrinketType.CoreStone].Quality]) && GlobalController.main.room.type == GlobalConfig.MapType.Normal && GlobalData.user.Progress > 9)
             {
                 if(GlobalMath.isRandomDone(GlobalConfig.caveFoundChange, GlobalData.user.SubLayer) || GlobalConfig.veltatiaTest)
                 {
@@ -1785,7 +1785,7 @@ public class GlobalGame {
                 else
                 {
                     GlobalController.animationUI.animationCountText(value, pDuang, true, isDouble);
-                    if (GlobalConfig.effect != GlobalConfig.EffectType.None)
+                    if (GlobalConfig.effect != GlobalConfig.EffectType.Low)
                     {
                         for (int i = 0; i < uiScale; i++)
                         {
@@ -1819,7 +1819,7 @@ public class GlobalGame {
                     else
                     {
                         GlobalController.animationUI.animationCountText(new ValuePower(diamondCount), pDuang, false, isDouble);
-                        if (GlobalConfig.effect != GlobalConfig.EffectType.None)
+                        if (GlobalConfig.effect != GlobalConfig.EffectType.Low)
                         {
                             for (int i = 0; i < uiScale; i++)
                             {
@@ -2196,7 +2196,7 @@ static public string styleEndString(GlobalConfig.StyleType style)
 #region 核心.
 static public bool isCoreWeapon(int type)
 {
-    return type < (int)GlobalConfig.WeaponType.Max;
+    return type < (int)GlobalConfig.WeaponType.All;
 }
 static public CoreData openCore()
 {
@@ -2215,9 +2215,9 @@ static public CoreData openCore()
     weightResult += 6;
     weightResult += 6;
     int type = UnityEngine.Random.Range(0, weightResult) + 1;
-    if(type >= (int)GlobalConfig.WeaponType.Max)
+    if(type >= (int)GlobalConfig.WeaponType.All)
     {
-        type += (int)GlobalConfig.TrinketType.Max - (int)GlobalConfig.WeaponType.Max;
+        type += (int)GlobalConfig.TrinketType.CoreDiary - (int)GlobalConfig.WeaponType.All;
     }
 
     CoreData oldData = null;

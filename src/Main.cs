@@ -273,7 +273,7 @@ public class Main : MonoBehaviour
         showDuration = _showDuration;
         // The boss timer grows by a tenth of the CoreHourglass quality scale. Example: a scale of
         // 5 gives battleDurationBase × 1.5.
-        bossDuration = GlobalConfig.battleDurationBase * (1 + GlobalGame.countScaleOfCoreByQuality[GlobalData.trinketList[GlobalConfig.TrinketType.CoreHourglass].Quality] / 10f);
+        bossDuration = GlobalConfig.battleDurationBase * (1 + GlobalGame.countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.trinketList[GlobalConfig.TrinketType.CoreHourglass].Quality] / 10f);
         bossDurationCurrent = bossDuration;
         if (bossDialog) {
             List<MinerInfo> copy = new List<MinerInfo>();
@@ -712,5 +712,27 @@ public class Main : MonoBehaviour
     public void AddArrow(PointInfo aimM, MinerInfo min)
     {
         arrows.Add(new ArrowInfo(aimM, min, min.stoneValue));
+    }
+
+    // The chest the boss guards, opened on a win (GlobalGame.BossOver).
+    public ChestData chestData;
+
+    /// <summary>
+    /// Covers the screen and builds a map of another kind. The FastTime skill map also starts
+    /// the skill run: skillTimeValue seconds of digging, paid out over skillDuration.
+    /// </summary>
+    public void Exchange(GlobalConfig.MapType type, GlobalConfig.EventType eventT = GlobalConfig.EventType.None)
+    {
+        GlobalGame.loading = GlobalGame.LoadType.Normal;
+        if (type == GlobalConfig.MapType.Skill) {
+            isSkill = true;
+            skillDurationCurrent = 0;
+            skillReward = GlobalGame.rewardForMin(GlobalConfig.skillTimeValue / 60);
+            skillRewardLast = new GlobalConfig.RewardStruct(new ValuePower(0), 0, new List<ChestData>(), new List<MinerData>());
+            GlobalController.bannerUI.BuildShow(true);
+        }
+        GlobalController.loadUI.Loading(true, 1f, delegate() {
+            Build(type, false, eventT);
+        });
     }
 }

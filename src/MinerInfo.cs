@@ -510,7 +510,7 @@ public partial class MinerInfo
 		}
 
 		if (hasParticle) {
-			if (GlobalConfig.effect != GlobalConfig.ParticleType.No) {
+			if (GlobalConfig.effect != GlobalConfig.EffectType.Low) {
 				var particleObj = GameObject.Instantiate (GlobalResources.resourceForKey ("Prefabs/p" + style.ToString ()) as GameObject);
 				particleObj.transform.position = new Vector3 (position.x, position.y, 0);
 				var particle = particleObj.GetComponent<ParticleSystem> ();

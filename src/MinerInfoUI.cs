@@ -404,9 +404,9 @@ public class MinerInfoUI : MonoBehaviour
         // it is fully opaque.
         color = new Color(color.r,color.g,color.b,progress);
         minerSpecialText.GetComponent<Text>().color = new Color(1,1,1,progress);
-        if (data.Type == (int)GlobalConfig.MinerType.Deng)
+        if (data.Type == (int)GlobalConfig.MinerType.Death)
         {
-            // For the Deng type the value is stored in tenths, so it is formatted both divided by
+            // For the Death type the value is stored in tenths, so it is formatted both divided by
             // 10 with one decimal (e.g. 35 gives "3.5") and as the raw integer.
             minerSpecialText.GetComponent<Text>().text = string.Format(GlobalCSV.Translate("Special" + ((GlobalConfig.MinerType)data.Type).ToString()), GlobalMath.colorHx16(color), (data.Value / 10.0f).ToString("f1"), (GlobalGame.MinerValueMin((GlobalConfig.QualityType)data.Quality)/10f).ToString("f1"), (GlobalGame.MinerValueMax((GlobalConfig.QualityType)data.Quality) / 10f).ToString("f1"), ((data.Value)).ToString(), GlobalGame.MinerValueMin((GlobalConfig.QualityType)data.Quality).ToString(), GlobalGame.MinerValueMax((GlobalConfig.QualityType)data.Quality).ToString());
         }

@@ -38,7 +38,7 @@ public class MinerUI : HDTableViewCell {
 		});
 		selectBT.GetComponent<Button>().onClick.AddListener(() => {
 			// Team changes are refused while isBoss is anything other than Def.
-			if (GlobalGame.isBoss != GlobalConfig.BossType.Def) {
+			if (GlobalGame.isBoss != GlobalGame.BossStatusType.Not) {
 				GlobalTips.addTipLite(GlobalCSV.Translate("TeamChangeTipLite"));
 				return;
 			}

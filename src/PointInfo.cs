@@ -77,7 +77,7 @@ public class PointInfo
 			updateWallObject ();
 			break;
 		case GlobalConfig.PointType.Landform:
-			if(typeQuality != GlobalConfig.QualityType.Unknown) {
+			if(typeQuality != GlobalConfig.QualityType.None) {
 				GameObject g = (GameObject)Object.Instantiate (GlobalResources.resourceForKey ("Prefabs/landform_" + (int)GlobalGame.styleWithLayer(0) + "_" + (int)typeQuality));
 				g.transform.SetParent (gameObject.transform);
 				// Legendary landform is shifted half a cell to the right. For x = 4 it is placed
@@ -208,9 +208,9 @@ public class PointInfo
 				g.transform.position = new Vector3 (position3D().x, position3D().y + GlobalConfig.roomHeight / 100f,0);		
 				g.GetComponent<SpriteRenderer> ().sortingOrder = layer();
 				otherGameObject = g;
-				// An Unknown quality gives the full boss HP. Any other quality gives ten times the
+				// No quality gives the full boss HP. Any other quality gives ten times the
 				// mine HP for the current layer.
-				if (typeQuality == GlobalConfig.QualityType.Unknown) {
+				if (typeQuality == GlobalConfig.QualityType.None) {
 					hp = hpCurrent = GlobalGame.bossHPWithLayer (GlobalData.user.LayerAll ());
 					Debug.Log("BOSS血量:"+hp.ToString());
 				} else {					

@@ -89,7 +89,7 @@ public class SkillUI : MonoBehaviour {
 		// exception.
 		bool isActive = GlobalGame.loading == GlobalGame.LoadType.Not || GlobalData.user.Progress == 5;
 		// FastTime is disabled during any boss state.
-		if (GlobalGame.isBoss != GlobalGame.BossType.Not) {
+		if (GlobalGame.isBoss != GlobalGame.BossStatusType.Not) {
 			if(type==GlobalConfig.SkillType.FastTime){
 				isActive = false;
 			}

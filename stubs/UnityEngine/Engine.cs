@@ -195,9 +195,9 @@ namespace UnityEngine
             if (g != null)
             {
                 foreach (Transform child in g.transform.children.ToArray()) DestroyNow(child.go);
-                foreach (Component c in g.components.ToArray().Reverse()) DestroyNow(c);
+                foreach (Component c in g.components.ToArray().Reverse()) if (!(c is Transform)) DestroyNow(c);
                 if (g.transform.parentT != null) g.transform.parentT.children.Remove(g.transform);
-                g.destroyed = true;
+                g.transform.destroyed = g.destroyed = true;
                 return;
             }
             Component comp = (Component)o;

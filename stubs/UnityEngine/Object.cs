@@ -102,7 +102,12 @@ namespace UnityEngine
         {
             for (Type t = GetType(); t != typeof(Component) && t != null; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(this, f.GetValue(src));
+                {
+                    object v = f.GetValue(src);
+                    // A clone's events start without the listeners added at run time, as in the engine.
+                    if (v is Events.UnityEventBase) v = Activator.CreateInstance(v.GetType(), true);
+                    f.SetValue(this, v);
+                }
         }
     }
 
@@ -132,6 +137,7 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         internal bool selfActive = true;
         internal bool keep;
+        internal bool asset;
         /// <summary>Stands for scene or prefab content that no file holds: see DESIGN.md.</summary>
         public bool isPlaceholder;
         public string tag = "Untagged";
@@ -159,6 +165,10 @@ namespace UnityEngine
             if (parent != null) g.transform.SetParent(parent, false);
             return g;
         }
+
+        // A prefab loaded as an asset: a placeholder kept out of play (inactive, kept across scenes);
+        // its clones are live and active.
+        internal static GameObject Prefab(string name) { return new GameObject(name, true) { selfActive = false, keep = true, asset = true }; }
 
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
@@ -189,11 +199,13 @@ namespace UnityEngine
             if (type == typeof(RectTransform))
             {
                 if (components[0] is RectTransform) return components[0];
+                Transform old = transform;
                 var rt = new RectTransform();
-                rt.CopyTransform(transform);
+                rt.CopyTransform(old);
+                rt.parentT = old.parentT; rt.children = old.children;
                 components[0] = rt; rt.go = this;
                 foreach (Transform c in rt.children) c.parentT = rt;
-                if (rt.parentT != null) rt.parentT.children[rt.parentT.children.IndexOf(transform)] = rt;
+                if (rt.parentT != null) rt.parentT.children[rt.parentT.children.IndexOf(old)] = rt;
                 return rt;
             }
             var comp = (Component)Activator.CreateInstance(type, true);
@@ -276,7 +288,7 @@ namespace UnityEngine
         internal GameObject Clone(Transform parent, bool top)
         {
             var g = new GameObject(top ? name + "(Clone)" : name, isPlaceholder);
-            g.selfActive = selfActive;
+            g.selfActive = selfActive || (top && asset);
             g.tag = tag; g.layer = layer;
             if (parent != null) g.transform.SetParent(parent, false);
             if (transform is RectTransform) g.AddComponent<RectTransform>();

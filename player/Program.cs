@@ -1,0 +1,47 @@
+// The start: does the engine's part headless (registers the scenes, loads the first, runs frames)
+// and nothing more. Usage: player [seconds of game time] [--data DIR] [--pause MINUTES]
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		float seconds = 300f;
+		int awayMinutes = -1;
+		for (int i = 0; i < args.Length; i++) {
+			if (args[i] == "--data" && i + 1 < args.Length) {
+				Application.persistentDataPath = args[++i];
+			} else if (args[i] == "--pause" && i + 1 < args.Length) {
+				awayMinutes = int.Parse(args[++i], CultureInfo.InvariantCulture);
+			} else {
+				seconds = float.Parse(args[i], CultureInfo.InvariantCulture);
+			}
+		}
+		Debug.Log("data folder: " + Application.persistentDataPath);
+		Scenes.Register();
+		Engine.OpenScene("init");
+		float report = 30f;
+		bool paused = awayMinutes < 0;
+		while (Time.time < seconds) {
+			Engine.Step();
+			if (!paused && Time.time >= seconds / 2) {
+				// The phone leaves the game, the clock moves on, and the game comes back.
+				paused = true;
+				Engine.Pause(true);
+				GlobalConfig.timeOffset += awayMinutes * 60;
+				Engine.Pause(false);
+			}
+			if (Time.time >= report) {
+				report += 30f;
+				if (GlobalData.user != null) {
+					Console.WriteLine("[{0:F0}s] coins {1}", Time.time, GlobalConfig.ValuePowerToString(GlobalData.user.CoinValue));
+				}
+			}
+		}
+		Engine.Pause(true);
+		Console.WriteLine(Scenes.Summary());
+		return 0;
+	}
+}

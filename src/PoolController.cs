@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Hands out an instance of a prefab by its resource key: from the object pool when the pool is in
+/// use and holds that prefab, otherwise a fresh copy.
+/// </summary>
+public static class PoolController
+{
+	public static GameObject Spawn(string key)
+	{
+		string name = key.Substring(key.LastIndexOf('/') + 1);
+		if (GlobalConfig.usePool && System.Enum.IsDefined(typeof(GlobalPool.PrefabPoolType), name)) {
+			return GlobalPool.objectWithKey(name);
+		}
+		return Object.Instantiate(GlobalResources.resourceForKey(key) as GameObject);
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for the engine's UnityEngine.Serialization namespace: FormerlySerializedAs, a marker for a field's old saved name.
+using System;
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class FormerlySerializedAsAttribute : Attribute
+    {
+        public string oldName { get; private set; }
+        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
+    }
+}
