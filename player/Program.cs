@@ -1,5 +1,5 @@
 // The start: does the engine's part headless (registers the scenes, loads the first, runs frames)
-// and nothing more. Usage: player [seconds of game time] [--data DIR] [--pause MINUTES]
+// and nothing more. Usage: player [seconds of game time] [--data DIR] [--pause MINUTES] [--debug]
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -13,6 +13,8 @@ public static class Program
 		for (int i = 0; i < args.Length; i++) {
 			if (args[i] == "--data" && i + 1 < args.Length) {
 				Application.persistentDataPath = args[++i];
+			} else if (args[i] == "--debug") {
+				GlobalConfig.showDebug = true;
 			} else if (args[i] == "--pause" && i + 1 < args.Length) {
 				awayMinutes = int.Parse(args[++i], CultureInfo.InvariantCulture);
 			} else {
@@ -22,10 +24,14 @@ public static class Program
 		Debug.Log("data folder: " + Application.persistentDataPath);
 		Scenes.Register();
 		Engine.OpenScene("init");
-		float report = 30f;
+		float report = 30f, tap = 1f;
 		bool paused = awayMinutes < 0;
 		while (Time.time < seconds) {
 			Engine.Step();
+			if (Time.time >= tap) {
+				tap += 1f;
+				Taps.Tap();
+			}
 			if (!paused && Time.time >= seconds / 2) {
 				// The phone leaves the game, the clock moves on, and the game comes back.
 				paused = true;
@@ -36,7 +42,7 @@ public static class Program
 			if (Time.time >= report) {
 				report += 30f;
 				if (GlobalData.user != null) {
-					Console.WriteLine("[{0:F0}s] coins {1}", Time.time, GlobalConfig.ValuePowerToString(GlobalData.user.CoinValue));
+					Console.WriteLine("[{0:F0}s] coins {1}, layer {2}-{3}", Time.time, GlobalConfig.ValuePowerToString(GlobalData.user.CoinValue), GlobalData.user.Layer, GlobalData.user.SubLayer);
 				}
 			}
 		}

@@ -315,7 +315,6 @@ public class GlobalConfig
         Epic,
         Legendary,
         All,
-        Junk,
     }
 
     public struct RewardStruct{
@@ -516,7 +515,7 @@ public class GlobalConfig
         Genie=1000,
     }
     public enum MineType{
-        Dirt,Gold,Diamond,Big3
+        Dirt,Gold,Diamond
     }
     public struct MineStruct
     {

@@ -33,7 +33,7 @@ public class GlobalTimers : MonoBehaviour {
 		}
 	}
 
-	public static GlobalTimer AddTimer(Action action,float dt = 1000,float delay = -1,int repeatCount = 0){
+	public static GlobalTimer AddTimer(Action action,float dt = 1000,float delay = -1,int repeatCount = 1){
 		GlobalTimer timer = new GlobalTimer (action, dt, delay, repeatCount);
 		timerList.Add (timer);
 		return timer;

@@ -90,9 +90,9 @@ public class PointInfo
 		case GlobalConfig.PointType.Mine:
 		{
 			GameObject g = null;
-			// Big3 has a single prefab with no quality suffix; every other mine type has one
+			// Dirt has a single prefab with no quality suffix; every other mine type has one
 			// prefab per quality.
-			if (typeMine == GlobalConfig.MineType.Big3) {
+			if (typeMine == GlobalConfig.MineType.Dirt) {
 				g = (GameObject)Object.Instantiate (GlobalResources.resourceForKey ("Prefabs/mine_" + (int)typeMine));
 			} else {
 				g = (GameObject)Object.Instantiate (GlobalResources.resourceForKey ("Prefabs/mine_" + (int)typeMine + "_" + (int)typeQuality));   
@@ -742,5 +742,141 @@ public class PointInfo
 			}
 			break;	
 		}
+	}
+
+	/// <summary>
+	/// One hit from a miner. Cells of a multi-cell object pass the hit to their owner. A miner with
+	/// an attack range throws a bomb instead (isBomb false): the damage is booked in attackFuture
+	/// until the bomb lands and calls again with isBomb true, and no more bombs go out once those
+	/// in flight will break the target. The troll's second swing (Attack2) hits its star value times
+	/// harder. Returns true when the target is gone (broken now or before, or not a target at all),
+	/// so the attacker looks for another.
+	/// </summary>
+	public bool AttackMine(MinerInfo miner, bool isBomb = false){
+		PointInfo p = chestParent != null ? chestParent : this;
+		switch (p.type) {
+		case GlobalConfig.PointType.Mine:
+		case GlobalConfig.PointType.Piece:
+		case GlobalConfig.PointType.Miner:
+		case GlobalConfig.PointType.Chest:
+		case GlobalConfig.PointType.BOSS:
+		case GlobalConfig.PointType.StatueAttack:
+			break;
+		default:
+			return true;
+		}
+		if (p.hpCurrent <= new ValuePower (0)) {
+			return true;
+		}
+		ValuePower attack = GlobalGame.minerAttackWithMinerData (miner.data, true, p.type == GlobalConfig.PointType.BOSS);
+		if (miner.status == MinerInfo.MinerStatus.Attack2) {
+			attack = attack * GlobalGame.minerValueStarWithMinerData (miner.data);
+		}
+		if (isBomb) {
+			p.attackFuture = p.attackFuture >= attack ? p.attackFuture - attack : new ValuePower (0);
+		} else if (GlobalGame.minerAttackRangeWithMinerData (miner.data) != 0) {
+			if (p.hpCurrent <= p.attackFuture) {
+				return false;
+			}
+			p.attackFuture = p.attackFuture + attack;
+			GlobalController.main.AddArrow (this, miner);
+			return false;
+		}
+
+		p.hpCurrent = p.hpCurrent - attack;
+		if (p.hpCurrent <= new ValuePower (0)) {
+			p.hpCurrent = new ValuePower (0);
+			p.Broken (miner);
+			return true;
+		}
+		if (GlobalConfig.effect != GlobalConfig.EffectType.Low) {
+			p.DOPunch ();
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Pays for a target whose HP ran out through the game's own rules, then clears it. The boss is
+	/// left standing: BossOver breaks it piece by piece.
+	/// </summary>
+	void Broken(MinerInfo miner){
+		switch (type) {
+		case GlobalConfig.PointType.Mine:
+			GlobalGame.DestoryMine (this, miner.data);
+			break;
+		case GlobalConfig.PointType.Piece:
+			GlobalGame.DestoryPieceDiamond (this);
+			break;
+		case GlobalConfig.PointType.Miner:
+			GlobalController.main.talkMiner = minerData;
+			GlobalGame.rewardAdd (new GlobalConfig.RewardStruct (new ValuePower (0), 0, new List<ChestData> (), new List<MinerData> () { minerData }), false);
+			break;
+		case GlobalConfig.PointType.Chest:
+			GlobalGame.rewardAdd (new GlobalConfig.RewardStruct (new ValuePower (0), 0, new List<ChestData> () { chestData }, new List<MinerData> ()), false);
+			break;
+		case GlobalConfig.PointType.StatueAttack:
+			GlobalGame.DestoryMine (this, GlobalConfig.MineType.Diamond, (int)typeQuality, GlobalGame.countScaleOfMineByQuality [typeQuality], false);
+			break;
+		case GlobalConfig.PointType.BOSS:
+			GlobalGame.BossOver (true);
+			return;
+		}
+		if (chestList != null) {
+			foreach (PointInfo p in chestList) {
+				p.Destory ();
+			}
+		}
+		Destory ();
+	}
+
+	/// <summary>
+	/// Removes the cell's object and leaves open ground. Safe to call more than once.
+	/// </summary>
+	public void Destory(){
+		isAimed = false;
+		attackFuture = new ValuePower (0);
+		GlobalGame.removePointInfoActive (this);
+		Clear ();
+	}
+
+	/// <summary>
+	/// Shakes the cell's object; a new punch first ends the running one, so the scale never drifts.
+	/// </summary>
+	public void DOPunch(){
+		if (otherGameObject == null) {
+			return;
+		}
+		if (bossTweener != null) {
+			bossTweener.Kill (true);
+		}
+		bossTweener = otherGameObject.transform.DOPunchScale (Vector3.one * 0.3f, 0.3f);
+	}
+
+	/// <summary>
+	/// A coin or diamond pops out of the cell in a short hop to a random spot in its lower half,
+	/// then is handed to landed. Pooled drops are UI images already, so they hop in UI space.
+	/// </summary>
+	public void Drop(string path, System.Action<GameObject> landed){
+		GameObject prefab = (GameObject)GlobalResources.resourceForKey (path);
+		Vector3 start = position3D ();
+		Vector3 top = position3D (new Vector2 (0, 0.5f));
+		Vector3 end = position3D (new Vector2 (Random.Range (-0.4f, 0.4f), Random.Range (-0.4f, 0f)));
+		GameObject g = null;
+		if (GlobalConfig.usePool) {
+			g = GlobalPool.objectWithType (GlobalPool.PrefabPoolType.goldImage);
+			g.GetComponent<UnityEngine.UI.Image> ().sprite = prefab.GetComponent<SpriteRenderer> ().sprite;
+			g.transform.SetParent (GlobalController.animationUI.transform, false);
+			start = GlobalController.uiPositionWithCamera (start, GlobalController.mainCamera);
+			top = GlobalController.uiPositionWithCamera (top, GlobalController.mainCamera);
+			end = GlobalController.uiPositionWithCamera (end, GlobalController.mainCamera);
+		} else {
+			g = (GameObject)Object.Instantiate (prefab);
+			g.GetComponent<SpriteRenderer> ().sortingOrder = layer () + 1;
+		}
+		float height = top.y - start.y;
+		g.transform.localPosition = start;
+		DOTween.To (() => 0f, (float t) => {
+			g.transform.localPosition = Vector3.Lerp (start, end, t) + new Vector3 (0, height * 4 * t * (1 - t), 0);
+		}, 1f, 0.4f).SetTarget (g).OnComplete (() => landed (g));
 	}
 }

@@ -639,7 +639,7 @@ public class RandomRoom {
 								for (int x = (int)r2.rect.xMin; x < r2.rect.xMax; x++) {
 									for (int y = (int)r2.rect.yMin; y < r2.rect.yMax; y++) {
 										roomData [x, y].type = GlobalConfig.PointType.Landform;
-										roomData [x, y].typeQuality = x == (int)r2.rect.xMin ? GlobalConfig.QualityType.Junk : GlobalConfig.QualityType.None;
+										roomData [x, y].typeQuality = x == (int)r2.rect.xMin ? GlobalConfig.QualityType.Legendary : GlobalConfig.QualityType.None;
 									}
 								}
 							}

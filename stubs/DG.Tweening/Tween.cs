@@ -14,7 +14,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         static readonly List<Tween> running = new List<Tween>();
-        static Tween() { Engine.Stepped += Tick; }
+        static Tween() { Engine.Stepped += Tick; Engine.Resetting += running.Clear; }
 
         internal object target;
         internal Ease ease = Ease.OutQuad;

@@ -1,5 +1,5 @@
 // Stand-in for the engine's Debug log (UnityEngine.Debug, ILogger): messages go to the console and
-// to Application.logMessageReceived, unless the game turns the logger off.
+// to Application.logMessageReceived; with the logger off only warnings and errors do.
 using System;
 
 namespace UnityEngine
@@ -26,7 +26,8 @@ namespace UnityEngine
 
         static void Emit(object message, LogType type)
         {
-            if (!logger.logEnabled) return;
+            // The game turns its log off; warnings, errors and exceptions still reach the console.
+            if (!logger.logEnabled && type == LogType.Log) return;
             string text = message == null ? "Null" : message.ToString();
             string stack = message is Exception ? ((Exception)message).StackTrace ?? "" : "";
             if (output != null) output.WriteLine(type == LogType.Log ? text : type + ": " + text);

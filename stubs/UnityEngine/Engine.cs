@@ -24,6 +24,8 @@ namespace UnityEngine
 
         /// <summary>Runs after each frame's scripts with the frame's scaled step (the tween stand-in hooks it).</summary>
         public static event Action<float> Stepped;
+        /// <summary>Raised by Reset, so that stand-ins with their own clocks drop what they run.</summary>
+        public static event Action Resetting;
         /// <summary>Every exception a script threw in the loop; the engine logs them and goes on.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static string ActiveScene { get; private set; }
@@ -220,6 +222,7 @@ namespace UnityEngine
             foreach (GameObject g in Roots.ToArray()) DestroyNow(g);
             objects.Clear(); known.Clear(); live.Clear(); doomed.Clear(); later.Clear(); Exceptions.Clear();
             pendingScene = null; pendingOp = null;
+            Resetting?.Invoke();
         }
     }
 

@@ -168,7 +168,7 @@ namespace UnityEngine
 
         // A prefab loaded as an asset: a placeholder kept out of play (inactive, kept across scenes);
         // its clones are live and active.
-        internal static GameObject Prefab(string name) { return new GameObject(name, true) { selfActive = false, keep = true, asset = true }; }
+        public static GameObject Prefab(string name) { return new GameObject(name, true) { selfActive = false, keep = true, asset = true }; }
 
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
@@ -243,8 +243,24 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !destroyed)
-                return AddComponent(type);
+                return TakeOver(AddComponent(type));
             return null;
+        }
+
+        // The content holds one component of the most derived kind asked for: a base-kind component
+        // added earlier (a Button before its HDButton) hands its state over and goes.
+        Component TakeOver(Component added)
+        {
+            Component old = components.FirstOrDefault(c => c != added && !(c is Transform) && c.GetType().IsAssignableFrom(added.GetType()));
+            if (old == null) return added;
+            for (Type t = old.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    f.SetValue(added, f.GetValue(old));
+            var m = old as MonoBehaviour;
+            if (m != null) m.Sleep();
+            old.destroyed = true;
+            components.Remove(old);
+            return added;
         }
         public Component GetComponent(string type)
         {
