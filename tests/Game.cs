@@ -1,8 +1,10 @@
-// Starts the game for a test class as the player does (its scene setup, its first scene), in a
-// fresh data folder with the game's static state set back to a first start.
+// Starts the game for a test as the player does (its scene setup, its first scene, its taps), in
+// a data folder of its own, with the game's static state set back to a first start.
 using System;
 using System.IO;
+using System.Reflection.Emit;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,34 +13,52 @@ namespace Tests
 {
 	public static class Game
 	{
-		/// <summary>A new data folder and a bare engine; the game's statics start again.</summary>
-		public static string NewFolder()
+		/// <summary>Loads the init scene in the folder (a new one by default) and plays until Main runs.</summary>
+		public static string Start(string folder = null)
 		{
-			Engine.Reset();
-			Debug.output = TextWriter.Null;
-			string folder = Path.Combine(Path.GetTempPath(), "miner-test-" + Guid.NewGuid().ToString("N"));
-			Application.persistentDataPath = folder;
-			Application.platform = RuntimePlatform.Android;
-			foreach (Type t in typeof(GlobalData).Assembly.GetTypes())
-				if (!t.IsGenericTypeDefinition) t.TypeInitializer?.Invoke(null, null);
+			folder = Boot(folder);
+			RunUntil(() => Engine.ActiveScene == "Main" && GlobalController.main != null && GlobalController.main.room != null, 60);
+			Initialize(typeof(GlobalIAP));
 			return folder;
 		}
 
-		/// <summary>Loads the init scene and plays until the Main scene runs.</summary>
-		public static void Start(string folder = null)
+		// Runs a type's static initializer again (reflection's Invoke runs it only once a process).
+		static void Initialize(Type t)
 		{
-			if (folder == null) NewFolder();
-			else { Engine.Reset(); Application.persistentDataPath = folder; ResetStatics(); }
-			Scenes.Register();
-			Engine.OpenScene("init");
-			RunUntil(() => Engine.ActiveScene == "Main" && GlobalController.main != null && GlobalController.main.room != null, 60);
-			Engine.Run(1);
+			if (t.IsGenericTypeDefinition || t.TypeInitializer == null) return;
+			var method = new DynamicMethod("initialize", null, Type.EmptyTypes, typeof(Game).Module, true);
+			ILGenerator il = method.GetILGenerator();
+			il.Emit(OpCodes.Call, t.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			((Action)method.CreateDelegate(typeof(Action)))();
 		}
 
-		static void ResetStatics()
+		/// <summary>Loads the init scene in the folder, as the player starts.</summary>
+		public static string Boot(string folder = null)
 		{
-			foreach (Type t in typeof(GlobalData).Assembly.GetTypes())
-				if (!t.IsGenericTypeDefinition) t.TypeInitializer?.Invoke(null, null);
+			Engine.Reset();
+			Debug.output = TextWriter.Null;
+			folder = folder ?? Path.Combine(Path.GetTempPath(), "miner-test-" + Guid.NewGuid().ToString("N"));
+			Application.persistentDataPath = folder;
+			Application.platform = RuntimePlatform.Android;
+			// The product list translates its names and the pool loads its prefabs when first
+			// used, so those two start again only once the game has loaded its data.
+			foreach (Type t in typeof(GlobalData).Assembly.GetTypes()) {
+				if (t != typeof(GlobalIAP) && t != typeof(GlobalPool)) Initialize(t);
+			}
+			Scenes.Register();
+			Engine.OpenScene("init");
+			return folder;
+		}
+
+		/// <summary>Plays past the tutorial, tapping as the player does, until the given progress.</summary>
+		public static void PlayTo(GlobalConfig.ProgressType progress, float seconds = 900)
+		{
+			float tap = Time.time;
+			RunUntil(() => {
+				if (Time.time >= tap) { tap += 1; Taps.Tap(); }
+				return GlobalData.user.Progress >= (int)progress && GlobalGame.loading == GlobalGame.LoadType.Not;
+			}, seconds);
 		}
 
 		/// <summary>Runs frames until the condition holds; fails past the given game time.</summary>
@@ -46,9 +66,14 @@ namespace Tests
 		{
 			float end = Time.time + seconds;
 			while (!condition()) {
-				Assert.True(Time.time < end, "timed out");
+				Assert.True(Time.time < end, "timed out; " + string.Join("\n", Engine.Exceptions));
 				Engine.Step();
 			}
+		}
+
+		public static void Click(GameObject g)
+		{
+			g.GetComponent<Button>().onClick.Invoke();
 		}
 	}
 }

@@ -1,0 +1,48 @@
+// Jobs 1 (start and load) and 2 (mining), from the player's first scene.
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void FirstStartCreatesTheSaveAndASecondStartLoadsIt()
+		{
+			string folder = Game.Start();
+			Assert.Equal("Main", Engine.ActiveScene);
+			Assert.True(System.IO.File.Exists(folder + "/data"));
+			Assert.NotNull(GlobalData.me);
+			GlobalData.user.Diamond = 77;
+			GlobalData.UpdateUser();
+
+			Game.Start(folder);
+			Assert.Equal(77, GlobalData.user.Diamond);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void LoadingShowsItsTextAndATip()
+		{
+			Game.Boot();
+			Engine.Run(0.5f);
+			Init init = Object.FindObjectOfType<Init>();
+			Assert.Equal(GlobalCSV.Translate("Load"), init.loadText.GetComponent<Text>().text);
+			Assert.Contains(init.tipText.GetComponent<Text>().text, GlobalCSV.Translate("Tips"));
+		}
+
+		[Fact]
+		public void MinersDigAndCoinsGrow()
+		{
+			Game.Start();
+			Game.PlayTo(GlobalConfig.ProgressType.EndFindMiner);
+			ValuePower before = GlobalData.user.CoinValue;
+			Engine.Run(60);
+			Assert.False(before >= GlobalData.user.CoinValue);
+			UserData saved = new System.Collections.Generic.List<UserData>(GlobalData.GetUser())[0];
+			Assert.True(saved.Decrypt());
+			Assert.False(before >= saved.CoinValue);
+		}
+	}
+}
