@@ -1,5 +1,5 @@
 // The start: does the engine's part headless (registers the scenes, loads the first, runs frames)
-// and nothing more. Usage: player [seconds of game time] [--data DIR] [--pause MINUTES] [--debug]
+// and nothing more. Usage: player [seconds of game time] [--data DIR] [--pause] [--debug]
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -9,14 +9,14 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		float seconds = 300f;
-		int awayMinutes = -1;
+		bool pause = false;
 		for (int i = 0; i < args.Length; i++) {
 			if (args[i] == "--data" && i + 1 < args.Length) {
 				Application.persistentDataPath = args[++i];
 			} else if (args[i] == "--debug") {
 				GlobalConfig.showDebug = true;
-			} else if (args[i] == "--pause" && i + 1 < args.Length) {
-				awayMinutes = int.Parse(args[++i], CultureInfo.InvariantCulture);
+			} else if (args[i] == "--pause") {
+				pause = true;
 			} else {
 				seconds = float.Parse(args[i], CultureInfo.InvariantCulture);
 			}
@@ -25,18 +25,16 @@ public static class Program
 		Scenes.Register();
 		Engine.OpenScene("init");
 		float report = 30f, tap = 1f;
-		bool paused = awayMinutes < 0;
 		while (Time.time < seconds) {
 			Engine.Step();
 			if (Time.time >= tap) {
 				tap += 1f;
 				Taps.Tap();
 			}
-			if (!paused && Time.time >= seconds / 2) {
-				// The phone leaves the game, the clock moves on, and the game comes back.
-				paused = true;
+			if (pause && Time.time >= seconds / 2) {
+				// The phone leaves the game and comes back.
+				pause = false;
 				Engine.Pause(true);
-				GlobalConfig.timeOffset += awayMinutes * 60;
 				Engine.Pause(false);
 			}
 			if (Time.time >= report) {

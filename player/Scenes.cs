@@ -20,11 +20,18 @@ public static class Scenes
 		root.SetActive(false);
 		GlobalController gc = root.AddComponent<GlobalController>();
 		root.AddComponent<Main>();
-		Add<GlobalTips>(root, "tips");
+		// The tips' mask and short notice show only when a tip asks for them.
+		GlobalTips tips = Add<GlobalTips>(root, "tips");
+		tips.maskObject.SetActive(false);
+		tips.tipLiteObject.SetActive(false);
 		GlobalShare share = Add<GlobalShare>(root, "share");
 		share.plantforms = Children(share.gameObject, "platform", Enum.GetValues(typeof(Platform)).Length);
 		share.plantformsText = Children(share.gameObject, "platformText", share.plantforms.Count);
 		gc.touchUIObj.AddComponent<TouchUI>();
+		// The coin icon sits in its counter in the top bar; a boss win measures the screen three
+		// levels above it.
+		GoldUI gold = gc.goldObj.AddComponent<GoldUI>();
+		gold.goldIcon.transform.SetParent(GameObject.Placeholder("goldCount", GameObject.Placeholder("topBar", gold.transform).transform).transform, false);
 
 		EventsUI events = gc.eventsObj.AddComponent<EventsUI>();
 		events.minerEvent.AddComponent<EventUI>().type = EventUI.EventType.Miner;

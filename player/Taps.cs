@@ -9,8 +9,8 @@ public static class Taps
 	{
 		DialogUI dialog = GlobalController.dialogUI;
 		if (dialog != null && dialog.gameObject.activeInHierarchy) {
-			ChooseUI choose = dialog.choosesImage.GetComponentInChildren<ChooseUI>();
-			Click(dialog.choosesImage.activeInHierarchy && choose != null ? choose.gameObject : dialog.nextBT);
+			ChooseUI[] chooses = dialog.choosesImage.GetComponentsInChildren<ChooseUI>();
+			Click(chooses.Length > 0 ? chooses[0].gameObject : dialog.nextBT);
 			return;
 		}
 		TipUI tip = Object.FindObjectOfType<TipUI>();

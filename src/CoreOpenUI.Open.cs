@@ -21,6 +21,12 @@ public partial class CoreOpenUI
 			GlobalData.UserAddDiamond(diamondAdd);
 			GlobalController.goldUI.UpdateDiamond(diamondAdd);
 		}
+		else
+		{
+			// The leader's weapon and trinket pages show the better core from now on.
+			GlobalController.minersUI.weaponContent.GetComponent<ContentWeaponUI>().UpdateWeapon(coreData);
+			GlobalController.minersUI.tinkitContent.GetComponent<ContentTrinketUI>().UpdateTrinket(coreData);
+		}
 
 		status = CoreStatus.None;
 		gameObject.SetActive(true);

@@ -196,7 +196,8 @@ public class GlobalGame {
 
             List<PointInfo> diamondList = bossPoint.chestList;
             diamondList.Add(bossPoint);
-            int timerCount = 20;
+            // One tick breaks each piece of the boss and the last tick opens the reward once.
+            int timerCount = diamondList.Count + 1;
             GlobalTimers.AddTimer(() => {
                 if (diamondList.Count > 0 && timerCount > 1)
                 {
@@ -309,6 +310,7 @@ public class GlobalGame {
                         GlobalController.bannerUI.BuildShow(false, null, null);
                         }), 700, 0, 1);
                     GlobalTimers.AddTimer(() => {
+                        loading = LoadType.Not;
                         GotoNextLayer(false,0);
                         loading = LoadType.Normal;
                         GlobalController.mainUI.battleHP.SetActive(false);

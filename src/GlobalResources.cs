@@ -105,7 +105,7 @@ public class GlobalResources : MonoBehaviour {
             addRequestForKey("Prefabs/buffIcon_" + a);
         }
 
-        for (int a = 0; a < 6; a++) {
+        for (int a = 0; a < (int)GlobalAudio.SoundType.SoundType_All; a++) {
             addRequestForKey("Audio/sound" + a);
         }
 

@@ -19,6 +19,14 @@ public class LoadUI : MonoBehaviour
 	public void Loading(bool isIn, float time, Action callback)
 	{
 		mask.SetActive(true);
+		// Uncovering a boss floor puts up the chest the boss guards (Main.chestData). BossOver
+		// opens it on a win without a core and destroys it, so the next boss floor gets a new one.
+		if (!isIn && GlobalGame.isBoss == GlobalGame.BossStatusType.Boss && topRectDuang.transform.FindChild("ChestNormal") == null) {
+			GlobalController.main.chestData = GlobalGame.randomChestData();
+			GameObject chest = (GameObject)Instantiate(Resources.Load("Prefabs/ChestNormal", typeof(GameObject)));
+			chest.name = "ChestNormal";
+			chest.transform.SetParent(topRectDuang.transform, false);
+		}
 		Image img = mask.GetComponent<Image>();
 		img.DOColor(isIn ? Color.black : Color.clear, time).OnComplete(() => {
 			if (!isIn) {

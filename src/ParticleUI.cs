@@ -8,7 +8,8 @@ public class ParticleUI : MonoBehaviour
 {
 	public GameObject Build(string key, Transform parent)
 	{
-		GameObject g = Instantiate(GlobalResources.resourceForKey(key) as GameObject);
+		// The UI particles are not among GlobalResources' preloaded assets; they load by path.
+		GameObject g = Instantiate(Resources.Load(key, typeof(GameObject)) as GameObject);
 		g.transform.SetParent(parent, false);
 		g.transform.localPosition = Vector3.zero;
 		if (g.GetComponent<HDParticle>() == null) {

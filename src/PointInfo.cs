@@ -809,6 +809,10 @@ public class PointInfo
 			break;
 		case GlobalConfig.PointType.Miner:
 			GlobalController.main.talkMiner = minerData;
+			// Guide: the miner found in the secret room is saved (EndFindMiner to SaveMiner).
+			if (GlobalData.user.Progress == (int)GlobalConfig.ProgressType.EndFindMiner) {
+				GlobalData.UserAddProgress ();
+			}
 			GlobalGame.rewardAdd (new GlobalConfig.RewardStruct (new ValuePower (0), 0, new List<ChestData> (), new List<MinerData> () { minerData }), false);
 			break;
 		case GlobalConfig.PointType.Chest:

@@ -12,6 +12,7 @@ public static class PoolController
 		if (GlobalConfig.usePool && System.Enum.IsDefined(typeof(GlobalPool.PrefabPoolType), name)) {
 			return GlobalPool.objectWithKey(name);
 		}
-		return Object.Instantiate(GlobalResources.resourceForKey(key) as GameObject);
+		// Not every prefab is among GlobalResources' preloaded assets; this loads it by path.
+		return Object.Instantiate(Resources.Load(key, typeof(GameObject)) as GameObject);
 	}
 }

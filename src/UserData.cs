@@ -21,8 +21,12 @@ public class UserData : SavedRow
 	public int CoreCount;
 	public int CoreOpened;
 	public int VideoWatched;
-	public int BuffGold;
-	public int BuffAttack;
+	// The item buff totals are rebuilt from the saved items at each start, so they are not saved:
+	// a saved total would be turned into Legendary items again on the next start.
+	[Ignore]
+	public int BuffGold { get; set; }
+	[Ignore]
+	public int BuffAttack { get; set; }
 	public int BuffLucky;
 	public int LastDate;
 	public int UpDate;

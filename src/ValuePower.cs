@@ -203,7 +203,7 @@ public struct ValuePower
                 } else if (a.power < b.power) {
                     return true;
                 }
-                return a.value <= b.value;
+                return a.value >= b.value;
             }
             return false;
         }
@@ -231,7 +231,7 @@ public struct ValuePower
                 } else if (a.power < b.power) {
                     return false;
                 }
-                return a.value >= b.value;
+                return a.value <= b.value;
             }
             return true;
         }

@@ -2,6 +2,7 @@
 // a data folder of its own, with the game's static state set back to a first start.
 using System;
 using System.IO;
+using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,10 +23,15 @@ namespace Tests
 			return folder;
 		}
 
-		// Runs a type's static initializer again (reflection's Invoke runs it only once a process).
+		// Sets a type's statics back to a first start: defaults, then its static initializer again
+		// (reflection's Invoke would run that only once a process).
 		static void Initialize(Type t)
 		{
-			if (t.IsGenericTypeDefinition || t.TypeInitializer == null) return;
+			if (t.IsGenericTypeDefinition) return;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			}
+			if (t.TypeInitializer == null) return;
 			var method = new DynamicMethod("initialize", null, Type.EmptyTypes, typeof(Game).Module, true);
 			ILGenerator il = method.GetILGenerator();
 			il.Emit(OpCodes.Call, t.TypeInitializer);
@@ -41,6 +47,7 @@ namespace Tests
 			folder = folder ?? Path.Combine(Path.GetTempPath(), "miner-test-" + Guid.NewGuid().ToString("N"));
 			Application.persistentDataPath = folder;
 			Application.platform = RuntimePlatform.Android;
+			UnityEngine.Random.InitState(7);
 			// The product list translates its names and the pool loads its prefabs when first
 			// used, so those two start again only once the game has loaded its data.
 			foreach (Type t in typeof(GlobalData).Assembly.GetTypes()) {
@@ -54,10 +61,16 @@ namespace Tests
 		/// <summary>Plays past the tutorial, tapping as the player does, until the given progress.</summary>
 		public static void PlayTo(GlobalConfig.ProgressType progress, float seconds = 900)
 		{
+			Play(() => GlobalData.user.Progress >= (int)progress && GlobalGame.loading == GlobalGame.LoadType.Not, seconds);
+		}
+
+		/// <summary>Plays, tapping once a second as the player does, until the condition holds.</summary>
+		public static void Play(Func<bool> condition, float seconds)
+		{
 			float tap = Time.time;
 			RunUntil(() => {
 				if (Time.time >= tap) { tap += 1; Taps.Tap(); }
-				return GlobalData.user.Progress >= (int)progress && GlobalGame.loading == GlobalGame.LoadType.Not;
+				return condition();
 			}, seconds);
 		}
 

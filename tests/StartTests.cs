@@ -36,10 +36,10 @@ namespace Tests
 		public void MinersDigAndCoinsGrow()
 		{
 			Game.Start();
-			Game.PlayTo(GlobalConfig.ProgressType.EndFindMiner);
 			ValuePower before = GlobalData.user.CoinValue;
-			Engine.Run(60);
-			Assert.False(before >= GlobalData.user.CoinValue);
+			Game.Play(() => GlobalData.user.CoinValue >= new ValuePower(50), 300);
+			Engine.Step();
+			Assert.Equal(GlobalConfig.ValuePowerToString(GlobalData.user.CoinValue), GlobalController.goldUI.goldText.GetComponent<Text>().text);
 			UserData saved = new System.Collections.Generic.List<UserData>(GlobalData.GetUser())[0];
 			Assert.True(saved.Decrypt());
 			Assert.False(before >= saved.CoinValue);

@@ -35,6 +35,7 @@ namespace GoogleMobileAds.Api
     {
         public static bool TestFill;
         static RewardBasedVideoAd instance;
+        static RewardBasedVideoAd() { Engine.Resetting += () => { instance = null; TestFill = false; }; }
         public static RewardBasedVideoAd Instance { get { return instance ?? (instance = new RewardBasedVideoAd()); } }
 
         bool loaded;

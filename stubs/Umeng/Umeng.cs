@@ -24,6 +24,7 @@ namespace Umeng
 public static class Social
 {
     public static bool TestShareSucceeds;
+    static Social() { Engine.Resetting += () => TestShareSucceeds = false; }
 
     public static bool IsInstalled<TPlatform>(TPlatform platform) where TPlatform : struct, Enum
     {

@@ -62,6 +62,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        static Resources() { Engine.Resetting += loaded.Clear; }
         static readonly string[] textExtensions = { ".csv", ".txt", ".json", ".bytes" };
 
         public static ResourceRequest LoadAsync(string path) { return Request(Load(path, null)); }

@@ -74,9 +74,10 @@ namespace UnityEngine
         {
             foreach (GameObject g in Engine.AllObjects())
             {
+                if (!g.activeInHierarchy) continue;
                 if (typeof(T) == typeof(GameObject)) return g as T;
-                T c = g.GetComponent<T>();
-                if (c != null) return c;
+                T[] c = g.GetComponents<T>();
+                if (c.Length > 0) return c[0];
             }
             return null;
         }
