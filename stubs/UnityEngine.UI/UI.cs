@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft = 0, MiddleLeft = 3 }
 }
 
 namespace UnityEngine.UI
@@ -143,7 +143,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
+        public enum MovementType { Elastic = 1, Clamped = 2 }
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         RectTransform _content, _viewport;
@@ -195,7 +195,6 @@ namespace UnityEngine.UI
             get { Vector2 r = Range(), p = content.anchoredPosition; return new Vector2(r.x > 0 ? -p.x / r.x : 0, r.y > 0 ? 1 - p.y / r.y : 1); }
             set { Vector2 r = Range(); content.anchoredPosition = new Vector2(-value.x * r.x, (1 - value.y) * r.y); }
         }
-        public void StopMovement() { velocity = Vector2.zero; }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {

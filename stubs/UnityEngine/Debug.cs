@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public class Logger
     {
@@ -22,7 +22,6 @@ namespace UnityEngine
         public static void LogWarning(object message) { Emit(message, LogType.Warning); }
         public static void LogError(object message) { Emit(message, LogType.Error); }
         public static void LogException(Exception e) { Emit(e, LogType.Exception); }
-        public static void LogFormat(string format, params object[] args) { Emit(string.Format(format, args), LogType.Log); }
 
         static void Emit(object message, LogType type)
         {

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        internal sealed class Timer { public string name; public float at; public float repeat; public Action action; }
+        internal sealed class Timer { public float at; public Action action; }
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly HashSet<GameObject> known = new HashSet<GameObject>();
@@ -37,7 +37,7 @@ namespace UnityEngine
         public static IEnumerable<GameObject> Roots { get { return AllObjects().Where(g => g.transform.parent == null); } }
         internal static void Live(MonoBehaviour m) { if (!live.Contains(m)) live.Add(m); }
         internal static void QueueDestroy(Object o) { if (!doomed.Contains(o)) doomed.Add(o); }
-        internal static void Later(float t, Action a) { later.Add(new Timer { at = Time.time + t, repeat = -1, action = a }); }
+        internal static void Later(float t, Action a) { later.Add(new Timer { at = Time.time + t, action = a }); }
 
         /// <summary>Calls a script's own method by name (public or not), with one argument where it takes one.</summary>
         public static object Call(object target, string name, object arg, bool mustExist = false)
@@ -91,7 +91,6 @@ namespace UnityEngine
             if (!scenes.TryGetValue(name, out build)) { Debug.LogError("Scene '" + name + "' is not registered"); return; }
             foreach (GameObject g in Roots.ToArray()) if (!g.keep) DestroyNow(g);
             ActiveScene = name;
-            Time.timeSinceLevelLoad = 0;
             build();
         }
 
@@ -113,12 +112,6 @@ namespace UnityEngine
                 {
                     if (c.done || !Ready(c)) continue;
                     Advance(c);
-                }
-                foreach (Timer t in m.invokes.ToArray())
-                {
-                    if (Time.time < t.at || !m.invokes.Contains(t)) continue;
-                    if (t.repeat < 0) m.invokes.Remove(t); else t.at += Math.Max(t.repeat, 1e-4f);
-                    Call(m, t.name, null, true);
                 }
             }
             foreach (MonoBehaviour m in Running()) if (m.started) Call(m, "LateUpdate", null);
@@ -209,7 +202,6 @@ namespace UnityEngine
             {
                 m.Sleep();
                 m.StopAllCoroutines();
-                m.invokes.Clear();
                 if (m.awoken) Call(m, "OnDestroy", null);
             }
             comp.destroyed = true;
@@ -231,21 +223,12 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get; internal set; }
-        public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
-        public static int frameCount { get; private set; }
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
-            timeSinceLevelLoad += deltaTime;
-            unscaledTime += dt;
-            realtimeSinceStartup += dt;
-            frameCount++;
         }
     }
 
@@ -254,23 +237,13 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation = true;
-        public int priority;
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.LoadScene(sceneName); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.LoadSceneAsync(sceneName); }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.ActiveScene }; }
     }
 }

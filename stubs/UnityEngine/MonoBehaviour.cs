@@ -1,6 +1,6 @@
 // Stand-in for the engine's MonoBehaviour: the script lifecycle (Awake, OnEnable, Start, Update,
-// LateUpdate, OnDisable, OnDestroy) found by name on the script's own methods, coroutines and
-// Invoke, all driven by the frame loop in Engine.cs.
+// LateUpdate, OnDisable, OnDestroy) found by name on the script's own methods, and coroutines,
+// all driven by the frame loop in Engine.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,8 +8,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal float seconds;
@@ -37,9 +35,6 @@ namespace UnityEngine
     {
         internal bool awoken, started, live;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal readonly List<Engine.Timer> invokes = new List<Engine.Timer>();
-
-        public bool useGUILayout = true;
 
         internal void Wake()
         {
@@ -79,24 +74,13 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(Coroutine c) { if (c != null) { c.done = true; coroutines.Remove(c); } }
-        public void StopCoroutine(IEnumerator e) { foreach (var c in coroutines.ToArray()) if (c.stack.Contains(e)) StopCoroutine(c); }
-        public void StopCoroutine(string methodName) { foreach (var c in coroutines.ToArray()) if (c.methodName == methodName) StopCoroutine(c); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) StopCoroutine(c); }
-
-        public void Invoke(string methodName, float time) { invokes.Add(new Engine.Timer { name = methodName, at = Time.time + time, repeat = -1 }); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new Engine.Timer { name = methodName, at = Time.time + time, repeat = repeatRate }); }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(t => t.name == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Exists(t => t.name == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
         public RequireComponent(Type t) { m_Type0 = t; }
-        public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
     }
 }

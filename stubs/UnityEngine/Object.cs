@@ -22,7 +22,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name; }
@@ -33,7 +32,6 @@ namespace UnityEngine
             if (t > 0f) { Engine.Later(t, () => Destroy(obj)); return; }
             Engine.QueueDestroy(obj);
         }
-        public static void DestroyImmediate(Object obj) { if (obj != null) Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -42,13 +40,6 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            T t = Instantiate(original);
-            GameObject g = t as GameObject ?? (t as Component)?.gameObject;
-            if (g != null && parent != null) g.transform.SetParent(parent, false);
-            return t;
-        }
         public static Object Instantiate(Object original)
         {
             if (original is GameObject) return ((GameObject)original).Clone(null, true);
@@ -60,13 +51,6 @@ namespace UnityEngine
             }
             var o = (Object)original.MemberwiseClone();
             o.name = original.name + "(Clone)";
-            return o;
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object o = Instantiate(original);
-            GameObject g = o as GameObject ?? (o as Component)?.gameObject;
-            if (g != null) { g.transform.position = position; g.transform.rotation = rotation; }
             return o;
         }
 
@@ -89,16 +73,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public new string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return go.GetComponent(t); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public void SendMessage(string method, object value = null) { go.SendMessage(method, value); }
-        public void BroadcastMessage(string method, object value = null) { go.BroadcastMessage(method, value); }
         internal virtual void CopyFrom(Component src)
         {
             for (Type t = GetType(); t != typeof(Component) && t != null; t = t.BaseType)
@@ -129,10 +106,6 @@ namespace UnityEngine
         public bool isActiveAndEnabled { get { return _enabled && go != null && go.activeInHierarchy; } }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
-
     public sealed class GameObject : Object
     {
         internal List<Component> components = new List<Component>();
@@ -141,16 +114,9 @@ namespace UnityEngine
         internal bool asset;
         /// <summary>Stands for scene or prefab content that no file holds: see DESIGN.md.</summary>
         public bool isPlaceholder;
-        public string tag = "Untagged";
-        public int layer;
-        public HideFlags hideFlags;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         GameObject(string name, bool placeholder)
         {
             this.name = name;
@@ -172,7 +138,6 @@ namespace UnityEngine
         public static GameObject Prefab(string name) { return new GameObject(name, true) { selfActive = false, keep = true, asset = true }; }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return selfActive; } }
         public bool activeInHierarchy
         {
@@ -223,8 +188,7 @@ namespace UnityEngine
             components.Add(comp);
             // Components that need a companion, as the engine adds them.
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { r.m_Type0, r.m_Type1 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (r.m_Type0 != null && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
         }
 
         // A script added to placeholder content finds the objects the scene would have linked.
@@ -263,11 +227,6 @@ namespace UnityEngine
             components.Remove(old);
             return added;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
         public T GetComponentInChildren<T>()
         {
@@ -279,21 +238,11 @@ namespace UnityEngine
         {
             return transform.Walk(includeInactive).SelectMany(g => g.components).Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-                foreach (Component c in t.go.components) if (c is T && !c.destroyed) return (T)(object)c;
-            return default(T);
-        }
 
-        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string method, object value = null)
         {
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour) Engine.Call(c, method, value);
-        }
-        public void BroadcastMessage(string method, object value = null)
-        {
-            foreach (GameObject g in transform.Walk(false)) g.SendMessage(method, value);
         }
 
         public static GameObject Find(string name)
@@ -306,7 +255,6 @@ namespace UnityEngine
         {
             var g = new GameObject(top ? name + "(Clone)" : name, isPlaceholder);
             g.selfActive = selfActive || (top && asset);
-            g.tag = tag; g.layer = layer;
             if (parent != null) g.transform.SetParent(parent, false);
             if (transform is RectTransform) g.AddComponent<RectTransform>();
             g.transform.CopyTransform(transform);

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         /// <summary>Width over height, from the screen.</summary>
         public float aspect { get { return (float)Screen.width / Screen.height; } }

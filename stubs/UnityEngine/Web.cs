@@ -14,7 +14,6 @@ namespace UnityEngine
         byte[] data = new byte[0];
         string err;
 
-        public string url { get; private set; }
         /// <summary>Turns true on its own (no frame needed), since callers may busy-wait on it.</summary>
         public bool isDone { get { return done; } }
         public byte[] bytes { get { return data; } }
@@ -24,7 +23,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             if (url.StartsWith("jar:file://"))
             {
                 // jar:file://<package>!/<path>: the package is the program's folder (Application.dataPath).
