@@ -240,6 +240,7 @@ public class GlobalGame {
                                     gc.GetComponent<AfterUIAnimation>().DestoryTime = 2.0f;
                                     gc.GetComponent<AfterUIAnimation>().AnimationIn = gg.GetComponent<RectTransform>();
                                     gc.GetComponent<AfterUIAnimation>().startDestory(true);
+                                    GlobalController.eventsUI.RefreshCore();
                                 });
                             }, 1000, 0, 1);
                         }

@@ -111,6 +111,10 @@ namespace Tests
 			GlobalGame.BossOver(true);
 			RunUntilNormalFloor(30);
 			Assert.Equal(cores + 1, GlobalData.user.CoreCount);
+			// The core button shows the new core without a restart.
+			EventUI coreButton = GlobalController.eventsUI.coreEvent.GetComponent<EventUI>();
+			Assert.True(coreButton.gameObject.activeSelf);
+			Assert.Equal((cores + 1).ToString(), coreButton.countText.GetComponent<Text>().text);
 			Assert.Equal(GlobalConfig.styleLayerOffset + 1, GlobalData.user.Layer);
 			Assert.Empty(Engine.Exceptions);
 		}
