@@ -43,6 +43,9 @@ public static class Scenes
 		events.iosIAPUI.AddComponent<IAPIosUI>();
 		events.minerStarUI.AddComponent<MinerStarUI>().starTableView.AddComponent<MinerStarTableView>().minerStarCell = Prefab<MinerStarTableViewCell>("minerStarCell");
 		events.minerTypeUI.AddComponent<MinerTypeUIs>().starTableView.AddComponent<MinerTypeTableView>().minerTypeUI = Prefab<MinerTypeUI>("minerTypeUI");
+		// The chest panel holds an icon for each item a chest can give (every type but the lamp).
+		ChestInfoUI chestInfo = events.chestInfoUI.AddComponent<ChestInfoUI>();
+		chestInfo.getList = Children(chestInfo.getListParent, "itemIconUI", (int)GlobalConfig.ItemType.All - 1);
 
 		MinersUI miners = gc.minersObj.AddComponent<MinersUI>();
 		int pages = Enum.GetNames(typeof(MinersUI).GetNestedType("PageType", System.Reflection.BindingFlags.NonPublic)).Length;
@@ -52,8 +55,8 @@ public static class Scenes
 		miners.contents.ForEach(c => c.SetActive(false));
 		// One button per team: a miner keeps a status for each of three teams.
 		miners.minerListBT = Children(miners.gameObject, "minerListBT", 3);
-		miners.weaponContent.AddComponent<ContentWeaponUI>();
-		miners.tinkitContent.AddComponent<ContentTrinketUI>();
+		GameObject weaponInfo = miners.weaponContent.AddComponent<ContentWeaponUI>().infoUI;
+		GameObject trinketInfo = miners.tinkitContent.AddComponent<ContentTrinketUI>().infoUI;
 		MinersTableView table = miners.scrollViewMiner.AddComponent<MinersTableView>();
 		table.minerUI = Prefab<MinerUI>("minerUI");
 		table.minerGroupUI = Prefab<MinerGroupUI>("minerGroupUI");
@@ -62,6 +65,12 @@ public static class Scenes
 		shareContent.AddComponent<ShareUI>();
 		foreach (SettingUI.SettingType t in Enum.GetValues(typeof(SettingUI.SettingType))) {
 			Add<SettingUI>(settingContent, t.ToString()).type = t;
+		}
+		// The pop-up panels start hidden; the game opens them when it needs them.
+		foreach (GameObject panel in new[] { gc.bannerObj, gc.dialogObj, gc.difficultyObj, gc.settingObj, gc.infoObj,
+			events.hiredMinerUI, events.openedChestUI, events.minerInfoUI, events.chestInfoUI, events.minerStarUI,
+			events.minerTypeUI, events.purifyUI, events.androidIAPUI, events.iosIAPUI, events.coreOpenUI, weaponInfo, trinketInfo }) {
+			panel.SetActive(false);
 		}
 		root.SetActive(true);
 	}

@@ -37,6 +37,10 @@ namespace Tests
 			ChestInfoUI info = events.chestInfoUI.GetComponent<ChestInfoUI>();
 			Assert.True(info.gameObject.activeSelf);
 			Assert.Equal("25", info.openCostText.GetComponent<Text>().text);
+			// An icon for each item the chest can hold; pressing one shows its info.
+			Assert.Equal(GlobalGame.activeItemListWithLayer(chest.Layer).Count, info.getList.Count(i => i.activeSelf));
+			info.getList[0].GetComponent<HDButton>().onDown.Invoke();
+			Assert.True(info.infoUI.activeSelf);
 			GlobalData.UserAddDiamond(100 - GlobalData.user.Diamond);
 			int items = ItemCount();
 			Game.Click(info.openBT);

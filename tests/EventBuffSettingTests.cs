@@ -124,6 +124,7 @@ namespace Tests
 			Game.Start();
 			GlobalData.user.Difficulty = 1;
 			Game.Click(SettingEntry(SettingUI.SettingType.Difficulty).gameObject);
+			Engine.Step();
 			DifficultyUI diff = GlobalController.difficultyUI;
 			Assert.True(diff.gameObject.activeSelf);
 			FloorUI[] floors = diff.mask.GetComponentsInChildren<FloorUI>(true);
@@ -179,7 +180,8 @@ namespace Tests
 		{
 			Game.Start();
 			Game.Click(SettingEntry(SettingUI.SettingType.Auto).gameObject);
-			Engine.Step();
+			// The panel starts hidden: its rows are built and started in the frames after it opens.
+			Engine.Run(0.1f);
 			SettingsUI settings = GlobalController.settingUI;
 			Assert.True(settings.settingAuto.activeSelf);
 			SettingAutoUI rare = settings.settingAutoMain.GetComponentsInChildren<SettingAutoUI>()[1];

@@ -166,6 +166,7 @@ namespace Tests
 
 			Away(1000 * 60);
 			Game.RunUntil(shown, 5);
+			Engine.Step();
 			string text = dialog.dialogText.GetComponent<Text>().text;
 			ValuePower coins = GlobalData.user.CoinValue;
 			ValuePower full = (GlobalData.minersTeamCount[GlobalConfig.teamList] + 1) * 10 * GlobalConfig.offlineMinuteMax * GlobalGame.mineCoinWithLayer(GlobalData.user.LayerAll(), false);

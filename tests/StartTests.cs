@@ -15,10 +15,14 @@ namespace Tests
 			Assert.True(System.IO.File.Exists(folder + "/data"));
 			Assert.NotNull(GlobalData.me);
 			GlobalData.user.Diamond = 77;
+			GlobalData.user.Progress = (int)GlobalConfig.ProgressType.End;
 			GlobalData.UpdateUser();
 
 			Game.Start(folder);
 			Assert.Equal(77, GlobalData.user.Diamond);
+			// Past the tutorial, a second start opens no dialog.
+			Engine.Run(1);
+			Assert.False(GlobalController.dialogUI.gameObject.activeSelf);
 			Assert.Empty(Engine.Exceptions);
 		}
 
