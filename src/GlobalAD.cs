@@ -135,7 +135,7 @@ public class GlobalAD : MonoBehaviour
         if (GlobalConfig.veltatiaTest) return true;
         // False while the 60 s cooldown after a shown ad runs, even when an ad is loaded.
         if (!canShow) return false;
-        return AD().IsLoaded();
+        return AD().IsLoaded() || UM_IsLoaded;
     }
 
     /// <summary>
@@ -169,6 +169,10 @@ public class GlobalAD : MonoBehaviour
         {
             AD().Show();
             canLoadAdmob = false;
+        }
+        else if (UM_IsLoaded)
+        {
+            IOS_UMShow();
         }
     }
 

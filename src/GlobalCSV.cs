@@ -22,9 +22,9 @@ public class GlobalCSV
             yield return null;
         }
         TextAsset names = req.asset as TextAsset;
-        // Splits on '\n' only, so CRLF files keep a trailing '\r' in the last column, and a blank
-        // line adds an empty key.
-        string[] s = names.text.Split('\n');
+        // Splits on either line ending and skips blank lines, such as the one after a final
+        // line break.
+        string[] s = names.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
         foreach (var ss in s)
         {
             var sEach = ss.Split(',');
@@ -38,7 +38,7 @@ public class GlobalCSV
             yield return null;
         }
         TextAsset trans = reqT.asset as TextAsset;
-        string[] sT = trans.text.Split('\n');
+        string[] sT = trans.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
         foreach (var ssT in sT)
         {
             var sEach = ssT.Split(',');

@@ -787,10 +787,10 @@ public class GlobalConfig
                     {
                         var appversion = j.ObjectWithKey("results").list[0].ObjectWithKey("version").str;
                         Debug.Log("appversion:" + appversion);
-                        // Versions are compared as floats, so only one dotted part parses; "1.2.3"
-                        // throws inside this callback and callback is then never called.
-                        var version1 = float.Parse(appversion);
-                        var version2 = float.Parse(UnityEngine.Application.version);
+                        // Versions are compared part by part, whatever the device's decimal
+                        // separator, so "1.2.3" parses too; a lone number is read as "n.0".
+                        var version1 = new Version(appversion.Contains(".") ? appversion : appversion + ".0");
+                        var version2 = new Version(UnityEngine.Application.version.Contains(".") ? UnityEngine.Application.version : UnityEngine.Application.version + ".0");
                         // A store version at least as high as this build marks the item as for
                         // sale; on iOS the flag is also saved so it survives a failed lookup
                         // later.
@@ -887,15 +887,16 @@ public class GlobalConfig
         // z is where the decimal point falls inside the first three digits; exponent 7 gives z=1,
         // so 12,345,000 reads "12.3M".
         var z = l - 3 * x;
+        // The first three digits, the sign kept in front and short values padded with zeros.
+        var sign = vp.value < 0 ? "-" : "";
+        var digits = System.Math.Abs(vp.value).ToString().PadRight(3, '0');
         switch(z){
             case 0:
-                // Substring(0, 3) needs at least three digits in value; a shorter or negative
-                // value with a large power can throw or cut through the sign.
-                return vp.value.ToString().Substring(0, 3).Insert(1, ".") + y;
+                return sign + digits.Substring(0, 3).Insert(1, ".") + y;
             case 1:
-                return vp.value.ToString().Substring(0, 3).Insert(2, ".") + y;
+                return sign + digits.Substring(0, 3).Insert(2, ".") + y;
             case 2:
-                return vp.value.ToString().Substring(0, 3) + y;
+                return sign + digits.Substring(0, 3) + y;
         }
         // Only reached if z falls outside 0 to 2, which integer division with a non-negative
         // exponent does not produce.

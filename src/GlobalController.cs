@@ -107,6 +107,8 @@ public class GlobalController : MonoBehaviour
 
 		Vector2 size = g.GetComponent<SpriteRenderer>().sprite.rect.size;
 		g.GetComponent<RectTransform>().sizeDelta = size;
+		// The Image draws it now, so the world renderer is turned off as exchangeSpineToUI does.
+		g.GetComponent<SpriteRenderer>().enabled = false;
 
 		// Works out UI pixels per world unit from the orthographic camera. With height 1080 and
 		// orthographicSize 5 this is 108. The divide by 100 assumes sprites are imported at 100

@@ -125,8 +125,8 @@ public class GlobalData
             {
                 if (GlobalGame.bossHPWithLayer(i, i / GlobalConfig.difficultyLayerOffset) >= GlobalGame.bossHpOld(user.Layer))
                 {
-                    user.Difficulty = i / GlobalConfig.difficultyLayerOffset;
-                    user.Layer = i % GlobalConfig.difficultyLayerOffset;
+                    user.Difficulty = (i - 1) / GlobalConfig.difficultyLayerOffset;
+                    user.Layer = (i - 1) % GlobalConfig.difficultyLayerOffset + 1;
                     break;
                 }
                 i++;
@@ -357,6 +357,12 @@ public class GlobalData
 			AddShare(shareSelf);
 		}
 
+        // The old difficulty databases are folded in by now.
+        if (_connections != null)
+        {
+            _connections.ForEach(c => c.Close());
+            _connections = null;
+        }
         Debuger.Debuger.Log("完成初始化数据" + Time.time);
         if (callback != null)
             callback ();
@@ -390,6 +396,14 @@ public class GlobalData
 		_connection.DeleteAll<ItemData>();
 		_connection.DeleteAll<ChestData>();
 		_connection.DeleteAll<BuffData>();
+		// The loaded rows go with them, so Initialize builds the leader, items and share anew.
+		miners.Clear();
+		minersNone.Clear();
+		me = null;
+		sharesList.Clear();
+		itemsDic.Clear();
+		chestsList.Clear();
+		buffsList.Clear();
 	}
 
     public static IEnumerable<UserData> GetUser()

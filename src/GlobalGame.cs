@@ -539,13 +539,13 @@ public class GlobalGame {
             }
 
             float coreDeathFloat = 1;
-            if (GlobalData.user.Weapon == 5)//死神之灵核心给死神之镰星级加成。 
+            if (GlobalData.user.Weapon == 5)//巨魔核心给攻击加成。 
             {
-                coreDeathFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreDeath].Quality] / 10.0f;
+                coreDeathFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreTroll].Quality] / 10.0f;
             }
-            else if (GlobalData.user.Weapon == 3)//死神之灵核心给死神之镰星级加成。 
+            else if (GlobalData.user.Weapon == 3)//巨人之心核心给攻击加成。 
             {
-                coreDeathFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreDeath].Quality] / 5.0f;
+                coreDeathFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreGiant].Quality] / 5.0f;
             }
 
             if(isBoss)
@@ -1851,6 +1851,7 @@ public class GlobalGame {
         float diamondF = min * (GlobalData.minersTeamCount[GlobalConfig.teamList] + 1) * 0.2f * valueWithBuffItem(GlobalConfig.ItemBuffType.DiamondOutput) * valueWithBuff(GlobalConfig.BuffType.DiamondOutput);
         int diamond = GlobalMath.randomToInt(diamondF, Mathf.CeilToInt(diamondF * 1.5f));
         //get diggingCount
+        int minAll = min;
         int diffcultyCount = 0;
         int baseDiggingCount;
         while(true)
@@ -1895,7 +1896,7 @@ public class GlobalGame {
                 hasChestAddCount += 1;
             }
         }
-        bool cave = GlobalMath.isRandomDone(GlobalConfig.caveFoundChange * min / 2f) && GlobalData.user.Event < (1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.trinketList[GlobalConfig.TrinketType.CoreStone].Quality]); 
+        bool cave = GlobalMath.isRandomDone(GlobalConfig.caveFoundChange * minAll / 2f) && GlobalData.user.Event < (1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.trinketList[GlobalConfig.TrinketType.CoreStone].Quality]); 
         GlobalConfig.RewardStruct r = new GlobalConfig.RewardStruct(finalGold, diamond, chests, miners, hasChestAddCount, hasMinerAddCount, cave);
         return r;
     }

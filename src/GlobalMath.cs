@@ -71,7 +71,9 @@ public class GlobalMath
 		float dy1 = point.y - p1.y;
 		float dx2 = p1.x - p2.x;
 		float dy2 = p1.y - p2.y;
-		return dx1*dy2 == dy1*dx2;
+		return dx1*dy2 == dy1*dx2
+			&& point.x >= Mathf.Min(p1.x, p2.x) && point.x <= Mathf.Max(p1.x, p2.x)
+			&& point.y >= Mathf.Min(p1.y, p2.y) && point.y <= Mathf.Max(p1.y, p2.y);
 	}
 
 	/**

@@ -31,7 +31,7 @@ public class GlobalTimer{
 		if(this.f_Delay > 0){
 			if (this.f_CurTime > this.f_Delay) {
 				this.f_CurTime = 0;
-				this.f_Delay = 0;
+				this.f_Delay = -1;
 				callBack.Invoke ();
 				i_CurRepeat++;
 			}

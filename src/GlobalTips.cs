@@ -64,7 +64,7 @@ public class GlobalTips : MonoBehaviour {
 
     /// <summary>
     /// Shows a short notice, waits 0.5 s, fades it over 0.5 s, then hides it. A newer notice kills
-    /// the pending sequence and restarts the timing.
+    /// the pending sequence and fade and restarts the timing.
     /// </summary>
     public static void addTipLite(string tipStr) {
         showTipLite(tipStr);
@@ -90,6 +90,9 @@ public class GlobalTips : MonoBehaviour {
             tipLiteSeq.Kill();
             tipLiteSeq = null;
         }
+        // A fade still running from the last notice would fade this one too.
+        tips.GetComponent<GlobalTips>().tipLiteObject.GetComponent<Image>().DOKill();
+        tips.GetComponent<GlobalTips>().tipLiteText.GetComponent<Text>().DOKill();
         tips.SetActive(true);
         tips.GetComponent<GlobalTips>().tipLiteObject.SetActive(true);
         tips.GetComponent<GlobalTips>().tipLiteObject.GetComponent<Image>().color = GlobalMath.colorWithRGBA(0, 0, 0, 200);

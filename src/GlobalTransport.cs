@@ -65,10 +65,12 @@ public class GlobalTransport  {
 	public static void CopyToClipboard(string input) {
 		if(Application.platform == RuntimePlatform.IPhonePlayer){
 			IOS_copyTextToClipboard(input);
-		}else{
+		}else if (Application.platform == RuntimePlatform.Android) {
 			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 			jo.CallStatic("copyTextToClipboard",jo,input);
+		}else{
+			GUIUtility.systemCopyBuffer = input;
 		}
 	}
 

@@ -359,6 +359,13 @@ public partial class MinerInfo
 									});
 								}),
 								new GlobalMath.WeightAction(2, () => {
+									// An attack buff on the terms of the Craze skill's buff.
+									var statueBuff = new BuffData ();
+									statueBuff.Type = (int)GlobalConfig.BuffType.AttackAll;
+									statueBuff.Duration = 60;
+									statueBuff.Date = GlobalConfig.TimeNow () + statueBuff.Duration;
+									statueBuff.Value = 30;
+									GlobalGame.BuffAdd (statueBuff);
 									GlobalController.mainUI.RefreshAll();
 
 									GlobalController.dialogUI.Build (GlobalCSV.Translate ("Me"), GlobalCSV.Translate ("StatueStrokeBuff"), GlobalConfig.MinerType.Me, () => {

@@ -84,9 +84,7 @@ public class RandomRoom {
 		for (int xi = 0; xi < x; xi++) {
 			for (int yi = 0; yi < y; yi++) {
 				roomData [xi, yi] = new PointInfo (xi, yi);
-				// The y test uses <= yMax, so one extra row above each room also becomes Ground.
-				// This is unlike the x test, which uses < xMax.
-				if ((xi >= r1.rect.xMin && xi < r1.rect.xMax && yi >= r1.rect.yMin && yi <= r1.rect.yMax) || (xi >= r2.rect.xMin && xi < r2.rect.xMax && yi >= r2.rect.yMin && yi <= r2.rect.yMax)) {
+				if ((xi >= r1.rect.xMin && xi < r1.rect.xMax && yi >= r1.rect.yMin && yi < r1.rect.yMax) || (xi >= r2.rect.xMin && xi < r2.rect.xMax && yi >= r2.rect.yMin && yi < r2.rect.yMax)) {
 					roomData [xi, yi].type = GlobalConfig.PointType.Ground;
 				} else {
 					roomData [xi, yi].type = GlobalConfig.PointType.Wall;
@@ -612,7 +610,7 @@ public class RandomRoom {
 					if (isTrueLand) {
 						if (GlobalMath.isRandomDone (area * 0.01f, 1)) {
 							RoomInfo r2 = new RoomInfo (2, 1);
-							r2.Move (r.rect.min + new Vector2 (1, 0) + new Vector2 (Random.Range (0, r.x - 1), Random.Range (1, r.y)));
+							r2.Move (r.rect.min + new Vector2 (1, 0) + new Vector2 (Random.Range (0, r.x - 2), Random.Range (1, r.y)));
 							bool isOver = false;
 							foreach (RoomInfo r3 in roomListTrue) {
 								if (r3 == r) {
@@ -989,8 +987,8 @@ public class RandomRoom {
 	}
 	/// <summary>
 	/// A* over 4-neighbours, ordered by Value(end). The end cell is accepted even when not
-	/// reachable, so a path can end on a solid target. Parents are cleared afterwards for later
-	/// searches. The result runs from end back to start.
+	/// reachable, so a path can end on a solid target. Parents are cleared afterwards, found or
+	/// not, for later searches. The result runs from end back to start.
 	/// </summary>
 	public List<PointInfo> roadList(PointInfo start, PointInfo end, bool isFly = false) {
 		if (start == null || end == null) {
@@ -1035,6 +1033,7 @@ public class RandomRoom {
 			}
 		}
 		if (end.parent == null) {
+			ClearParent ();
 			return null;
 		}
 		List<PointInfo> record = new List<PointInfo> ();

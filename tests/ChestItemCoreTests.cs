@@ -282,6 +282,13 @@ namespace Tests
 			Assert.False(GlobalGame.exchangeWeapon(GlobalData.weaponList[GlobalConfig.WeaponType.CoreGold], true));
 			Assert.True(GlobalGame.exchangeWeapon(robot, true));
 			Assert.Equal((2, 2), (GlobalData.user.Weapon, GlobalData.me.Star));
+			// The giant's and the troll's cores raise attack by their own quality.
+			foreach (GlobalConfig.WeaponType w in new[] { GlobalConfig.WeaponType.CoreGiant, GlobalConfig.WeaponType.CoreTroll }) {
+				GlobalData.user.Weapon = (int)w;
+				ValuePower before = GlobalGame.minerAttackWithMinerData(GlobalData.me, true);
+				GlobalData.weaponList[w].Quality = (int)GlobalConfig.QualityType.Legendary;
+				Assert.False(before >= GlobalGame.minerAttackWithMinerData(GlobalData.me, true));
+			}
 		}
 	}
 }

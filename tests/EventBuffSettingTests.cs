@@ -75,6 +75,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void StrokingTheStatueGivesNothingOrAnAttackBuff()
+		{
+			Game.Start();
+			GlobalData.user.Progress = (int)GlobalConfig.ProgressType.EndFindMiner;
+			DialogUI dialog = GlobalController.dialogUI;
+			string said = null;
+			for (int visit = 0; said != GlobalCSV.Translate("StatueStrokeBuff"); visit++) {
+				Assert.True(visit < 8, "the buff never came");
+				Game.RunUntil(() => GlobalGame.loading == GlobalGame.LoadType.Not, 30);
+				GlobalController.main.Exchange(GlobalConfig.MapType.Event, GlobalConfig.EventType.Statue);
+				Game.RunUntil(() => dialog.gameObject.activeSelf && TextOf(dialog.dialogText) == GlobalCSV.Translate("StatueDialog"), 120);
+				Engine.Step();
+				Game.Click(System.Array.Find(dialog.choosesImage.GetComponentsInChildren<ChooseUI>(), c => TextOf(c.nameText) == GlobalCSV.Translate("StatueStroke")).gameObject);
+				Game.RunUntil(() => dialog.gameObject.activeSelf, 5);
+				Engine.Step();
+				said = TextOf(dialog.dialogText);
+				Assert.Equal(said == GlobalCSV.Translate("StatueStrokeBuff") ? 1 : 0, GlobalData.buffsList.Count);
+				Game.Click(dialog.nextBT);
+			}
+			Assert.Equal((int)GlobalConfig.BuffType.AttackAll, GlobalData.buffsList[0].Type);
+			Assert.Single(GlobalData.GetBuffs());
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
 		public void ABuffIsSavedShownAndRemovedWhenItEnds()
 		{
 			Game.Start();

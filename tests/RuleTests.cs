@@ -1,5 +1,6 @@
 // The rules jobs 3 to 5 rest on: GlobalGame's boss and mine HP and coin formulas, the reward for
 // minutes of digging, ValuePower arithmetic and GlobalConfig.ValuePowerToString.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -43,6 +44,36 @@ namespace Tests
 				Assert.Empty(two.miners);
 				Assert.Empty(two.chests);
 			}
+		}
+
+		[Fact]
+		public void ADelayedRepeatingTimerKeepsItsIntervalAfterTheDelay()
+		{
+			Game.Boot();
+			int fired = 0;
+			GlobalTimers.AddTimer(() => fired++, 1000, 500, 3);
+			Engine.Run(0.6f);
+			Assert.Equal(1, fired);
+			Engine.Run(0.6f);
+			Assert.Equal(1, fired);
+			Engine.Run(0.6f);
+			Assert.Equal(2, fired);
+		}
+
+		[Fact]
+		public void AFailedPathSearchLeavesNoTrailForTheNext()
+		{
+			Game.Boot();
+			RandomRoom room = new RandomRoom(GlobalConfig.MapType.Boss);
+			var cells = ((PointInfo[,])typeof(RandomRoom).GetField("roomData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(room)).Cast<PointInfo>().ToList();
+			// Three open cells in a row, each the first neighbour (the left) of the one before, and a
+			// solid cell in solid rock that no search gets next to.
+			PointInfo Left(PointInfo p) => room.aroundPoints(p)[0];
+			PointInfo start = cells.First(p => p.isReach && Left(p).isReach && Left(Left(p)).isReach);
+			PointInfo from = Left(start), to = Left(from);
+			PointInfo shut = cells.First(p => room.aroundPoints(p).Count == 4 && !p.isReach && room.aroundPoints(p).All(q => !q.isReach));
+			Assert.Null(room.roadList(start, shut));
+			Assert.Equal(new[] { to, from }, room.roadList(from, to));
 		}
 
 		[Fact]

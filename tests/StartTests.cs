@@ -47,6 +47,25 @@ namespace Tests
 			UserData saved = new System.Collections.Generic.List<UserData>(GlobalData.GetUser())[0];
 			Assert.True(saved.Decrypt());
 			Assert.False(before >= saved.CoinValue);
+
+			// A mined icon that flies in the UI is drawn by its Image alone.
+			GameObject icon = Object.Instantiate(GlobalResources.resourceForKey("Prefabs/diamond") as GameObject);
+			GlobalController.exchangeSpriteToUI(icon);
+			Assert.False(icon.GetComponent<SpriteRenderer>().enabled);
+		}
+
+		[Fact]
+		public void ClearingProgressDropsTheLoadedRowsWithTheSavedOnes()
+		{
+			Game.Start();
+			GlobalData.AddChest(new ChestData { Quality = 2 });
+			GlobalData.Clear();
+			Assert.Empty(GlobalData.GetMiners());
+			Assert.Empty(GlobalData.miners);
+			Assert.Null(GlobalData.me);
+			Assert.Empty(GlobalData.chestsList);
+			Assert.Empty(GlobalData.itemsDic);
+			Assert.Empty(GlobalData.sharesList);
 		}
 	}
 }

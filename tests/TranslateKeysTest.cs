@@ -49,7 +49,7 @@ RerollTip=4 TeamCountSpecial=1 TeamCountSpecial2=0 CoreNoneInfo=0 CoreGiantInfo=
         {
             string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "CSV", name + ".csv"));
             Assert.DoesNotContain('\r', text);
-            var rows = text.Split('\n').Select(l => l.Split(',')).ToList();
+            var rows = text.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split(',')).ToList();
             foreach (var r in rows) Assert.True(r.Length == Columns, name + ": bad row '" + string.Join(",", r) + "'");
             var dup = rows.GroupBy(r => r[0]).Where(g => g.Count() > 1).Select(g => g.Key).ToList();
             Assert.True(dup.Count == 0, name + ": duplicate keys " + string.Join(" ", dup));

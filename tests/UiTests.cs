@@ -40,6 +40,13 @@ namespace Tests
 			Assert.True(tips.gameObject.activeSelf);
 			GlobalTips.maskActive(false);
 			Assert.False(tips.gameObject.activeSelf);
+
+			// A notice that comes while the last one fades is shown whole.
+			GlobalTips.addTipLite("a");
+			Engine.Run(0.75f);
+			GlobalTips.addTipLite("b");
+			Engine.Run(0.3f);
+			Assert.Equal(Color.white, tips.tipLiteText.GetComponent<Text>().color);
 			Assert.Empty(Engine.Exceptions);
 		}
 

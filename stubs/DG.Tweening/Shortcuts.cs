@@ -39,6 +39,12 @@ namespace DG.Tweening
             }).SetTarget(target);
         }
 
+        // Stops the target's running tweens where they are.
+        public static void DOKill(this Component target)
+        {
+            Tween.KillTarget(target);
+        }
+
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)
         {
             Color from = default(Color);

@@ -52,6 +52,11 @@ namespace DG.Tweening
             onComplete?.Invoke();
         }
 
+        internal static void KillTarget(object target)
+        {
+            foreach (Tween t in running) if (t.target == target) t.done = true;
+        }
+
         public void Kill(bool complete = false)
         {
             if (done) return;

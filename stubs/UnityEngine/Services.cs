@@ -1,5 +1,5 @@
 // Stand-in for the engine's device services (UnityEngine): Random, PlayerPrefs saved in the data folder,
-// SystemInfo, Screen, Input (no touches unless a test sets them), Handheld, and the phone's Java side.
+// SystemInfo, Screen, Input (no touches unless a test sets them), Handheld, the clipboard (GUIUtility), and the phone's Java side.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -114,6 +114,12 @@ namespace UnityEngine
     public static class Handheld
     {
         public static void Vibrate() { Debug.Log("Handheld.Vibrate"); }
+    }
+
+    /// <summary>The desktop clipboard, kept in memory.</summary>
+    public static class GUIUtility
+    {
+        public static string systemCopyBuffer = "";
     }
 
     /// <summary>The phone's Java side is not here: each call is logged and answers its type's default.</summary>
