@@ -88,6 +88,8 @@ public class ChestInfoUI : MonoBehaviour {
 				GlobalTips.addTip(GlobalCSV.Translate("ADChest") + "\n" + GlobalCSV.Translate("AD"),GlobalCSV.Translate("OK"),(g,isvideo) =>
 				{
 					GlobalTips.removeTip(g);
+					// ShowADChest holds loading again only while an ad plays.
+					GlobalGame.loading = GlobalGame.LoadType.Not;
 					ShowADChest();
 				},true,(g) =>
 				{

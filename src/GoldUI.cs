@@ -45,7 +45,8 @@ public partial class GoldUI : MonoBehaviour
 	void Update()
 	{
 		// Both texts are rewritten every frame from GlobalData.user, so the values set in Start
-		// last only until the first Update.
+		// last only until the first Update; without user data Start's text stays.
+		if (GlobalData.user == null) return;
 		goldText.GetComponent<Text>().text = GlobalConfig.ValuePowerToString(GlobalData.user.CoinValue);
 
 		diamondCount = GlobalData.user.Diamond;

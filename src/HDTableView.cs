@@ -168,6 +168,9 @@ public class HDTableView : ScrollRect {
                 }
             }, valueStart, valueEnd);
             StartCoroutine(scrollAnimate.Start());
+        } else {
+            // Without animation the rows below move down at once.
+            this.UpdateCellDataWithIndex(index + 1);
         }
 
         if (updateNow) {
@@ -191,6 +194,10 @@ public class HDTableView : ScrollRect {
 
         HideCells();
         deleteAction();
+        if (!animation) {
+            // Without animation the rows below move up at once.
+            this.UpdateCellDataWithIndex(index);
+        }
         this.CheckAll();
     }
     public void DeleteCellWithIndex(int index, System.Action deleteAction, bool animation = true) {
@@ -281,6 +288,9 @@ public class HDTableView : ScrollRect {
             HideCells();
 
             deleteAction();
+            if (!animation) {
+                this.UpdateCellDataWithIndex(index);
+            }
             this.CheckAll();
         }
     }

@@ -44,6 +44,7 @@ public class MinerInfoUI : MonoBehaviour
     private bool isFree;
     private float rerollProgress = 1;
     private Tweener rerollTweener;
+    private int specialFontSize;
     
     // Use this for initialization
     void Start ()
@@ -152,8 +153,15 @@ public class MinerInfoUI : MonoBehaviour
             GlobalTips.addTip((isHire?GlobalCSV.Translate("ADHire"):GlobalCSV.Translate("ADReroll")) + "\n" + GlobalCSV.Translate("AD"), GlobalCSV.Translate("OK"), (gg,isvideo2) =>
             {
                 GlobalTips.removeTip(gg);
+                // The ad holds loading again only while it plays.
+                GlobalGame.loading = GlobalGame.LoadType.Not;
                 if (isHire)
                 {
+                    if (GlobalData.miners.Count >= GlobalConfig.minerHiredCountMax)
+                    {
+                        GlobalTips.addTipLite(GlobalCSV.Translate("MinerHiredMaxTipLite"));
+                        return;
+                    }
                     ShowADHire();
                 }
                 else
@@ -425,9 +433,11 @@ public class MinerInfoUI : MonoBehaviour
             minerSpecialText.GetComponent<Text>().text += "\n<color=" + GlobalMath.colorHx16(new Color(0.5f,0.5f,0.5f,progress)) + ">" + string.Format(GlobalCSV.Translate("SpecialStar" + ((GlobalConfig.MinerType)data.Type).ToString()), GlobalGame.minerValueStarWithMinerData(data,Mathf.Max(2,data.Star+1))) + "\n"
             + string.Format(GlobalCSV.Translate("MinerSkillUnlock"), GlobalGame.starStringWithMiner(data, Mathf.Max(2, data.Star + 1)))+"</color>";
         }
+        // Each miner's text starts again from the panel's own font size.
+        if (specialFontSize == 0) specialFontSize = minerSpecialText.GetComponent<Text>().fontSize;
+        minerSpecialText.GetComponent<Text>().fontSize = specialFontSize;
         GlobalStatic.refreshSizeWithLimit(minerSpecialText.GetComponent<Text>(), new Vector2(minerSpecialText.GetComponent<RectTransform>().sizeDelta.x, 0));
-        // Font shrinks 4 points at a time until the text fits a height of 280; the text can keep a
-        // smaller size for later miners.
+        // Font shrinks 4 points at a time until the text fits a height of 280.
         while (minerSpecialText.GetComponent<RectTransform>().sizeDelta.y > 280)
         {
             minerSpecialText.GetComponent<Text>().fontSize -= 4;

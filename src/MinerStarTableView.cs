@@ -143,6 +143,8 @@ public class MinerStarTableView : MonoBehaviour,HDTableViewDelegate
         (cell as MinerStarTableViewCell).Build(minerData, (data == minerData) || (dataSub == minerData), isCanSelect, (m) => {
             if (m == data)
             {
+                // A forced target stays picked.
+                if (isForce) return;
                 data = null;
                 if (dataSub != null)
                 {

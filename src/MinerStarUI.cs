@@ -103,8 +103,8 @@ public class MinerStarUI : MonoBehaviour {
 		// The panel is activated before Reload so the table view is active while it rebuilds its
 		// cells.
 		tableView.Reload();
-		// The empty-list notice appears when Reload finds no candidates.
-		noText.SetActive(tableView.dataList.Count <= 0);
+		// The empty-list notice appears when Reload finds no candidates besides a forced target.
+		noText.SetActive(tableView.dataList.Count <= (tableView.isForce ? 1 : 0));
 
 		starName.GetComponent<Text>().text = GlobalCSV.Translate(_isStar ? "IncreaseStar" : "Reroll");
 		starText.GetComponent<Text>().text = GlobalCSV.Translate(_isStar ? "IncreaseStar" : "Reroll");

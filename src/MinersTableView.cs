@@ -124,6 +124,10 @@ public class MinersTableView : MonoBehaviour, HDTableViewDelegate
 
 	public void RemoveMiner(MinerData data) {
         if (IsTree()) {
+            // A miner of a type with no group has no row to remove.
+            if (!dataDicTree.ContainsKey((GlobalConfig.MinerType)data.Type)) {
+                return;
+            }
             MinerGroupInfo groupInfo = dataDicTree[(GlobalConfig.MinerType)data.Type];
             if (groupInfo.list.Contains(data)) {
                 groupInfo.list.Remove(data);

@@ -63,11 +63,12 @@ public class ShopUI : MonoBehaviour {
 						ShowADDiamond(info);
 					}else{
 						// Loading stays Normal while the prompt is open. Cancel sets it back to
-						// Not; accept hands over to ShowADDiamond, which resets it when the ad
-						// ends.
+						// Not; accept sets it back too and hands over to ShowADDiamond, which
+						// holds it again while an ad plays.
 						GlobalGame.loading=GlobalGame.LoadType.Normal;
 						GlobalTips.addTip(string.Format(GlobalCSV.Translate("ADDiamond"),info.value)+"\n"+GlobalCSV.Translate("AD"),GlobalCSV.Translate("OK"),delegate(GameObject gg, bool isvideo2) {
 							GlobalTips.removeTip(gg);
+							GlobalGame.loading=GlobalGame.LoadType.Not;
 							ShowADDiamond(info);
 						},true,delegate(GameObject gg) {
 							GlobalTips.removeTip(gg);

@@ -221,6 +221,8 @@ public class SkillUI : MonoBehaviour {
 				GlobalGame.loading=GlobalGame.LoadType.Normal;
 				GlobalTips.addTip(GlobalCSV.Translate("ADRefresh")+"\n"+GlobalCSV.Translate("AD"),GlobalCSV.Translate("OK"),delegate(GameObject gg, bool isvideo2) {
 					GlobalTips.removeTip(gg);
+					// ShowADRefresh holds loading again only while an ad plays.
+					GlobalGame.loading=GlobalGame.LoadType.Not;
 					ShowADRefresh();
 				},true,delegate(GameObject gg) {
 					GlobalTips.removeTip(gg);

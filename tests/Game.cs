@@ -88,5 +88,12 @@ namespace Tests
 		{
 			g.GetComponent<Button>().onClick.Invoke();
 		}
+
+		/// <summary>Presses OK on the newest tip.</summary>
+		public static void Confirm()
+		{
+			var tips = (System.Collections.IList)typeof(GlobalTips).GetField("tipsList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Click(((GameObject)tips[tips.Count - 1]).GetComponent<TipUI>().button);
+		}
 	}
 }

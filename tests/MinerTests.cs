@@ -1,6 +1,6 @@
 // Jobs 7 to 11 (miner list and team, upgrade, hire/reroll/rename/sell, stars, journal) from the
 // miners panel and the miner event, and the miner rules of GlobalGame they rest on.
-using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -57,12 +57,6 @@ namespace Tests
 		static T Data<T>(object ui) => (T)ui.GetType().GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ui);
 		static MinerUI Cell(MinerData m) => Panel.scrollViewMiner.GetComponentsInChildren<MinerUI>().First(c => Shown(c) == m);
 		static string Title => Panel.titleText.GetComponent<Text>().text;
-		// Presses OK on the newest tip.
-		static void Confirm()
-		{
-			var tips = (IList)typeof(GlobalTips).GetField("tipsList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			Game.Click(((GameObject)tips[tips.Count - 1]).GetComponent<TipUI>().button);
-		}
 
 		static MinerData SavedRow(MinerData m)
 		{
@@ -94,6 +88,14 @@ namespace Tests
 			Assert.EndsWith("1/2", Title);
 			Engine.Step();
 			Assert.True(Cell(a).selectBT.GetComponent<Button>().interactable);
+
+			// Grouped by type, the list has no group for a saved miner's type; selling it leaves the list be.
+			Game.Click(Panel.minerRerollBT);
+			MinerData saved = Miner(GlobalConfig.MinerType.Robot, 1, 0, 1);
+			saved.DecryptStatus("1");
+			GlobalData.AddMiner(saved);
+			GlobalGame.sellMiner(saved);
+			Assert.DoesNotContain(saved, GlobalData.miners);
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -143,7 +145,20 @@ namespace Tests
 			Assert.Equal(0, GlobalData.user.Diamond);
 
 			GlobalConfig.minerHiredCountMax = GlobalData.miners.Count;
-			Assert.Equal(GlobalConfig.MinerStatusType.None, Hire(null, GlobalConfig.QualityType.Common).statusList[0]);
+			MinerData refused = Hire(null, GlobalConfig.QualityType.Common);
+			Assert.Equal(GlobalConfig.MinerStatusType.None, refused.statusList[0]);
+			// Nor by video, with the prompt before it on.
+			GlobalConfig.IsShowADTip = true;
+			GoogleMobileAds.Api.RewardBasedVideoAd.TestFill = true;
+			try {
+				Game.RunUntil(GlobalAD.IsLoaded, 11);
+				Game.Click(Info.hireVideoBT);
+				Game.Confirm();
+				Engine.Run(1);
+			} finally {
+				GoogleMobileAds.Api.RewardBasedVideoAd.TestFill = false;
+			}
+			Assert.Equal(GlobalConfig.MinerStatusType.None, refused.statusList[0]);
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -167,7 +182,7 @@ namespace Tests
 
 			diamonds = GlobalData.user.Diamond;
 			Game.Click(Info.sellBT);
-			Confirm();
+			Game.Confirm();
 			Assert.Null(SavedRow(a));
 			Assert.Equal(diamonds + 5, GlobalData.user.Diamond);
 
@@ -202,9 +217,11 @@ namespace Tests
 			Engine.Step();
 			Game.Click(Info.starBT);
 			Engine.Step();
+			Pick(a); // the miner the panel opened for stays picked
+			Assert.Same(a, star.starTableView.GetComponent<MinerStarTableView>().data);
 			Pick(b);
 			Game.Click(star.starBT);
-			Confirm();
+			Game.Confirm();
 			Assert.Equal(1, SavedRow(a).Star);
 			Assert.Null(SavedRow(b));
 			Assert.False(star.gameObject.activeSelf);
@@ -216,7 +233,7 @@ namespace Tests
 			Engine.Step();
 			Pick(d);
 			Game.Click(star.starBT);
-			Confirm();
+			Game.Confirm();
 			Assert.Null(SavedRow(d));
 			Assert.True(SavedRow(c).Value >= value);
 			Assert.Equal(0, c.Star);
@@ -243,6 +260,48 @@ namespace Tests
 			Assert.Empty(Engine.Exceptions);
 		}
 	
+		// Rows of given heights for a bare table view.
+		class Rows : HDTableViewDelegate
+		{
+			public List<float> heights = new List<float> { 40, 60, 50 };
+			public HDTableView table;
+			public int numberOfCellsInTableView() => heights.Count;
+			public float cellHeightForIndex(int index) => heights[index];
+			public HDTableViewCell cellForIndex(int index)
+			{
+				HDTableViewCell cell = table.cellForIdentify(nameof(HDTableViewCell));
+				if (cell != null) return cell;
+				var g = new GameObject("row");
+				g.AddComponent<RectTransform>();
+				return g.AddComponent<HDTableViewCell>();
+			}
+		}
+
+		[Fact]
+		public void TableRowsMoveAtOnceWhenChangedWithoutAnimation()
+		{
+			Game.Boot();
+			var g = new GameObject("table");
+			g.AddComponent<RectTransform>();
+			var rows = new Rows { table = g.AddComponent<HDTableView>() };
+			HDTableView table = rows.table;
+			table.viewport = new GameObject("viewport").AddComponent<RectTransform>();
+			table.viewport.sizeDelta = new Vector2(750, 1334);
+			table.content = new GameObject("content").AddComponent<RectTransform>();
+			table.initWithDelegate(rows);
+			float Height() => table.content.sizeDelta.y;
+			float Top(int row) => -table.CellWithIndex(row).GetComponent<RectTransform>().anchoredPosition.y;
+			Assert.Equal(150, Height());
+
+			rows.heights.Insert(1, 30);
+			table.AddCellWithIndex(1, false);
+			Assert.Equal((180f, 70f, 130f), (Height(), Top(2), Top(3)));
+			table.DeleteCellWithIndex(1, () => rows.heights.RemoveAt(1), false);
+			Assert.Equal((150f, 40f), (Height(), Top(1)));
+			table.DeleteCellsWithIndexAndRange(0, 2, () => rows.heights.RemoveRange(0, 2), false);
+			Assert.Equal((50f, 0f), (Height(), Top(0)));
+		}
+
 		static MinerData Miner(GlobalConfig.MinerType type, int quality, int star, int level, int value = 30)
 		{
 			var m = new MinerData { Type = (int)type, Quality = quality, Star = star, Level = level, Value = value, Name = "@x" };

@@ -105,6 +105,14 @@ namespace Tests
 			}
 			Assert.Equal(0, Saved().SkillCrazeDate);
 			Assert.False(craze.CDImage.activeSelf);
+
+			// With the prompt before videos on, accepting it while no ad is ready (the last one
+			// cools down) leaves the game free.
+			GlobalConfig.IsShowADTip = true;
+			Game.Click(craze.refreshBT);
+			Assert.Equal(GlobalGame.LoadType.Normal, GlobalGame.loading);
+			Game.Confirm();
+			Assert.Equal(GlobalGame.LoadType.Not, GlobalGame.loading);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

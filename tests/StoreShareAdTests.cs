@@ -235,6 +235,20 @@ namespace Tests
 				Game.Click(free.gameObject);
 				Engine.Run(1);
 				Assert.Equal(diamonds + 200, GlobalData.user.Diamond);
+
+				// With the prompt before videos on, an ad gone while it is open leaves the game free.
+				GlobalConfig.IsShowADTip = true;
+				RewardBasedVideoAd.TestFill = true;
+				Engine.Run(61);
+				Assert.True(GlobalAD.IsLoaded());
+				Game.Click(free.gameObject);
+				Assert.Equal(GlobalGame.LoadType.Normal, GlobalGame.loading);
+				RewardBasedVideoAd.TestFill = false;
+				RewardBasedVideoAd.Instance.Show();
+				Engine.Run(1);
+				Game.Confirm();
+				Assert.Equal(GlobalGame.LoadType.Not, GlobalGame.loading);
+				Assert.Equal(diamonds + 200, GlobalData.user.Diamond);
 			} finally {
 				RewardBasedVideoAd.TestFill = false;
 			}
