@@ -136,11 +136,6 @@ public class MinerInfoUI : MonoBehaviour
             {
                 if (isHire)
                 {
-                    if (GlobalData.miners.Count >= GlobalConfig.minerHiredCountMax)
-                    {
-                        GlobalTips.addTipLite(GlobalCSV.Translate("MinerHiredMaxTipLite"));
-                        return;
-                    }
                     ShowADHire();
                 }
                 else
@@ -157,11 +152,6 @@ public class MinerInfoUI : MonoBehaviour
                 GlobalGame.loading = GlobalGame.LoadType.Not;
                 if (isHire)
                 {
-                    if (GlobalData.miners.Count >= GlobalConfig.minerHiredCountMax)
-                    {
-                        GlobalTips.addTipLite(GlobalCSV.Translate("MinerHiredMaxTipLite"));
-                        return;
-                    }
                     ShowADHire();
                 }
                 else
@@ -230,6 +220,12 @@ public class MinerInfoUI : MonoBehaviour
     }
     private void ShowADHire()
     {
+        // Both the video button and its prompt come here, so the hire limit holds for each.
+        if (GlobalData.miners.Count >= GlobalConfig.minerHiredCountMax)
+        {
+            GlobalTips.addTipLite(GlobalCSV.Translate("MinerHiredMaxTipLite"));
+            return;
+        }
         if (!GlobalAD.IsLoaded()) return;
         Umeng.Analytics.Event("mVideoHire", ((GlobalConfig.QualityType)data.Quality).ToString());
         // Music is muted while the ad plays and restored in the callback whether or not the ad

@@ -48,13 +48,6 @@ namespace Tests
 			Engine.Pause(false);
 		}
 
-		// The last tip GlobalTips opened, if one is open.
-		static TipUI OpenTip()
-		{
-			var open = (System.Collections.Generic.List<GameObject>)typeof(GlobalTips).GetField("tipsList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-			return open.Count > 0 ? open[open.Count - 1].GetComponent<TipUI>() : null;
-		}
-
 		static string FloorText()
 		{
 			return ui.floorText.GetComponent<Text>().text;
@@ -130,7 +123,7 @@ namespace Tests
 			Engine.Run(2);
 			Assert.StartsWith(GlobalCSV.Translate("RemainTime"), GlobalController.bannerUI.text.GetComponent<Text>().text);
 			TipUI tip = null;
-			Game.RunUntil(() => (tip = OpenTip()) != null, 30);
+			Game.RunUntil(() => (tip = Game.OpenTip()) != null, 30);
 			int price = 10 * GlobalData.user.LayerAll();
 			Assert.Equal(GlobalCSV.Translate("ReviveTip"), tip.contentText.GetComponent<Text>().text);
 			Assert.Equal(price.ToString(), tip.buttonText.GetComponent<Text>().text);

@@ -89,11 +89,17 @@ namespace Tests
 			g.GetComponent<Button>().onClick.Invoke();
 		}
 
+		/// <summary>The last tip GlobalTips opened, if one is open.</summary>
+		public static TipUI OpenTip()
+		{
+			var open = (System.Collections.Generic.List<GameObject>)typeof(GlobalTips).GetField("tipsList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			return open.Count > 0 ? open[open.Count - 1].GetComponent<TipUI>() : null;
+		}
+
 		/// <summary>Presses OK on the newest tip.</summary>
 		public static void Confirm()
 		{
-			var tips = (System.Collections.IList)typeof(GlobalTips).GetField("tipsList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			Click(((GameObject)tips[tips.Count - 1]).GetComponent<TipUI>().button);
+			Click(OpenTip().button);
 		}
 	}
 }
