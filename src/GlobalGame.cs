@@ -275,13 +275,13 @@ public class GlobalGame {
                         string parList = "ParticleChestOpenNext";
                         switch(GlobalController.main.chestData.Quality)
                         {
-                            case 2:
+                            case (int)GlobalConfig.QualityType.Rare:
                                 parList = "ParticleChestOpenNextRare";
                                 break;
-                            case 3:
+                            case (int)GlobalConfig.QualityType.Epic:
                                 parList = "ParticleChestOpenNextEpic";
                                 break;
-                            case 4:
+                            case (int)GlobalConfig.QualityType.Legendary:
                                 parList = "ParticleChestOpenNextLegendary";
                                 break;
                         }
@@ -539,11 +539,11 @@ public class GlobalGame {
             }
 
             float coreDeathFloat = 1;
-            if (GlobalData.user.Weapon == 5)//巨魔核心给攻击加成。 
+            if (GlobalData.user.Weapon == (int)GlobalConfig.WeaponType.CoreTroll)//巨魔核心给攻击加成。 
             {
                 coreDeathFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreTroll].Quality] / 10.0f;
             }
-            else if (GlobalData.user.Weapon == 3)//巨人之心核心给攻击加成。 
+            else if (GlobalData.user.Weapon == (int)GlobalConfig.WeaponType.CoreGiant)//巨人之心核心给攻击加成。 
             {
                 coreDeathFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreGiant].Quality] / 5.0f;
             }
@@ -593,7 +593,7 @@ public class GlobalGame {
                 break;
         }
 
-        if (GlobalData.user.Weapon == 4)//死神之灵核心给死神之镰星级加成。 
+        if (GlobalData.user.Weapon == (int)GlobalConfig.WeaponType.CoreDeath)//死神之灵核心给死神之镰星级加成。 
         {
             result *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreDeath].Quality] / 10.0f;
         }
@@ -630,11 +630,11 @@ public class GlobalGame {
                 break;
         }
 
-        if (GlobalData.user.Weapon == 2)//机械人之心核心给机器人攻击速度加成。 
+        if (GlobalData.user.Weapon == (int)GlobalConfig.WeaponType.CoreRobot)//机械人之心核心给机器人攻击速度加成。 
         {
             result *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreRobot].Quality] / 10.0f;
         }
-        else if (GlobalData.user.Weapon == 3)//凝神之镰核心给凝神之镰攻速减成。 
+        else if (GlobalData.user.Weapon == (int)GlobalConfig.WeaponType.CoreGiant)//凝神之镰核心给凝神之镰攻速减成。 
         {
             result *= 1 - countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreGiant].Quality] / 10.0f;
         }
@@ -907,7 +907,7 @@ public class GlobalGame {
     }
     static public void minerNameChange(MinerData data, string nn)
     {
-        if ((int)data.statusList[GlobalConfig.teamList] == 0)
+        if (data.statusList[GlobalConfig.teamList] == GlobalConfig.MinerStatusType.None)
         {
             return;
         }
@@ -1279,7 +1279,7 @@ public class GlobalGame {
             exchangeMiner(data);
         }
         GlobalData.RemoveMiner(data);
-        if((int)data.statusList[0] == 0)
+        if(data.statusList[0] == GlobalConfig.MinerStatusType.None)
         {
             GlobalController.eventsUI.RefreshMiners();
         }
@@ -1308,7 +1308,7 @@ public class GlobalGame {
             {
                 continue;
             }
-            if((int)data.statusList[0] != 0)
+            if(data.statusList[0] != GlobalConfig.MinerStatusType.None)
             {
                 continue;
             }
@@ -1637,7 +1637,7 @@ public class GlobalGame {
         if (type == GlobalConfig.ItemBuffType.DiamondOutput)
         {
             valueFloat += GlobalData.user.DoubleDiamond;
-            if (GlobalData.user.Weapon == 6)//酋长核心给地精酋长星级加成。 
+            if (GlobalData.user.Weapon == (int)GlobalConfig.WeaponType.CoreGoblin)//酋长核心给地精酋长星级加成。 
             {
                 valueFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreGoblin].Quality] / 10.0f;
             }
@@ -1645,7 +1645,7 @@ public class GlobalGame {
         else if (type == GlobalConfig.ItemBuffType.GoldOutput)//金狱之锤核心给金矿工星级加成。 
         {
             valueFloat += valueIntWithBuffItem(type) / 100.0f;
-            if (GlobalData.user.Weapon == 1)//金狱之锤核心给金矿工星级加成。 
+            if (GlobalData.user.Weapon == (int)GlobalConfig.WeaponType.CoreGold)//金狱之锤核心给金矿工星级加成。 
             {
                 valueFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreGold].Quality] / 10.0f;
             }
@@ -1676,7 +1676,7 @@ public class GlobalGame {
     {
         UpdateRoomDataMineCount();
         removePointInfoActive(p);
-        if (GlobalData.user.ChestOpened >= 6)
+        if (GlobalData.user.ChestOpened >= pieceDiamondCount)
         {
             return;
         }
@@ -2177,7 +2177,7 @@ static public string difficulityNameWithLayerAll(int layer)
 }
 static public GlobalConfig.StyleType styleWithLayer(int offset = 0)
 {
-    return (GlobalConfig.StyleType)(((GlobalData.user.LayerAll() - 1 + offset) / GlobalConfig.styleLayerOffset) % 3);
+    return (GlobalConfig.StyleType)(((GlobalData.user.LayerAll() - 1 + offset) / GlobalConfig.styleLayerOffset) % (int)GlobalConfig.StyleType.All);
 }
 static public bool isStyleBoss()
 {
@@ -2347,7 +2347,7 @@ static public string coreDataToString(CoreData core)
             return string.Format(GlobalCSV.Translate(key + "Info"), countScaleOfCoreByQuality[quality].ToString());
         case (int)GlobalConfig.WeaponType.CoreGiant:
             return string.Format(GlobalCSV.Translate(key + "Info"), (countScaleOfCoreByQuality[quality] * 20).ToString() + "%", (countScaleOfCoreByQuality[quality] * 10).ToString() + "%"); 
-        case 0:
+        case (int)GlobalConfig.WeaponType.CoreNone:
             return GlobalCSV.Translate(key + "Info");
         default:
             return string.Format(GlobalCSV.Translate(key + "Info"), (countScaleOfCoreByQuality[quality] * 10).ToString() + "%"); 
