@@ -1228,7 +1228,7 @@ public class GlobalGame {
             {
                 return null;
             }
-            data = (MinerData)GlobalData.minersNone[GlobalData.minersNone.Count - 1];
+            data = GlobalData.minersNone[GlobalData.minersNone.Count - 1];
         }
         else
         {
@@ -1935,7 +1935,7 @@ public class GlobalGame {
         bool chestHas = false;
         for(int i = 0; i < reward.chests.Count;i++)
         {
-            ChestData data = (ChestData)reward.chests[i];
+            ChestData data = reward.chests[i];
             if(GlobalPrefs.AutoSellChest((GlobalConfig.QualityType)data.Quality) || GlobalData.chestsList.Count >= GlobalConfig.chestOrMinerCountMax)
             {
                 if(GlobalData.chestsList.Count >= GlobalConfig.chestOrMinerCountMax)
@@ -2057,12 +2057,12 @@ public class GlobalGame {
         List<PointInfo> result = new List<PointInfo>();
         for(int i = 0; i < activeMinesList.Count; i++)
         {
-            PointInfo insert = (PointInfo)activeMinesList[i];
+            PointInfo insert = activeMinesList[i];
             int insertValue = point.WeightValue(insert);
             bool check = false;
             for(int j = 0; j < result.Count; j++)
             {
-                PointInfo compare = (PointInfo)result[j];
+                PointInfo compare = result[j];
                 int compareValue = point.WeightValue(compare);
                 if(insertValue < compareValue)
                 {
