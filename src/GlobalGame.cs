@@ -234,11 +234,11 @@ public class GlobalGame {
                         {
                             GlobalTimers.AddTimer(() => {
                                 gc.GetComponent<RectTransform>().DOAnchorPosY(topY - gc.GetComponent<RectTransform>().sizeDelta.y, 0.5f).SetEase(Ease.InBack).OnComplete(() => {
-                                    GameObject gg = new GameObject("animatorCore");
-                                    gg.transform.SetParent(gc.transform, false);
-                                    gg.AddComponent<RectTransform>();
+                                    GameObject animatorCore = new GameObject("animatorCore");
+                                    animatorCore.transform.SetParent(gc.transform, false);
+                                    animatorCore.AddComponent<RectTransform>();
                                     gc.GetComponent<AfterUIAnimation>().DestoryTime = 2.0f;
-                                    gc.GetComponent<AfterUIAnimation>().AnimationIn = gg.GetComponent<RectTransform>();
+                                    gc.GetComponent<AfterUIAnimation>().AnimationIn = animatorCore.GetComponent<RectTransform>();
                                     gc.GetComponent<AfterUIAnimation>().startDestory(true);
                                     GlobalController.eventsUI.RefreshCore();
                                 });
@@ -272,20 +272,20 @@ public class GlobalGame {
                         }
                         gc.transform.SetAsLastSibling();
 
-                        string parList = "ParticleChestOpenNext";
+                        string particleName = "ParticleChestOpenNext";
                         switch(GlobalController.main.chestData.Quality)
                         {
                             case (int)GlobalConfig.QualityType.Rare:
-                                parList = "ParticleChestOpenNextRare";
+                                particleName = "ParticleChestOpenNextRare";
                                 break;
                             case (int)GlobalConfig.QualityType.Epic:
-                                parList = "ParticleChestOpenNextEpic";
+                                particleName = "ParticleChestOpenNextEpic";
                                 break;
                             case (int)GlobalConfig.QualityType.Legendary:
-                                parList = "ParticleChestOpenNextLegendary";
+                                particleName = "ParticleChestOpenNextLegendary";
                                 break;
                         }
-                        GlobalController.mainUI.ParticleUI.Build("Prefabs/" + parList, GlobalController.mainUI.transform);
+                        GlobalController.mainUI.ParticleUI.Build("Prefabs/" + particleName, GlobalController.mainUI.transform);
 
                         GlobalTimers.AddTimer(() => {
                             if (!GlobalConfig.usePool)
@@ -538,23 +538,23 @@ public class GlobalGame {
                 quality *= 3.5f;
             }
 
-            float coreDeathFloat = 1;
+            float coreAttackFloat = 1;
             if (GlobalData.user.Weapon == (int)GlobalConfig.WeaponType.CoreTroll)//巨魔核心给攻击加成。 
             {
-                coreDeathFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreTroll].Quality] / 10.0f;
+                coreAttackFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreTroll].Quality] / 10.0f;
             }
             else if (GlobalData.user.Weapon == (int)GlobalConfig.WeaponType.CoreGiant)//巨人之心核心给攻击加成。 
             {
-                coreDeathFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreGiant].Quality] / 5.0f;
+                coreAttackFloat *= 1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.weaponList[GlobalConfig.WeaponType.CoreGiant].Quality] / 5.0f;
             }
 
             if(isBoss)
             {
-                result *= level * (quality * valueWithBuffItem(GlobalConfig.ItemBuffType.AttackAll) * valueWithBuff(GlobalConfig.BuffType.AttackAll) * coreDeathFloat * valueWithBuffItem(GlobalConfig.ItemBuffType.DiamondExtraDamage));
+                result *= level * (quality * valueWithBuffItem(GlobalConfig.ItemBuffType.AttackAll) * valueWithBuff(GlobalConfig.BuffType.AttackAll) * coreAttackFloat * valueWithBuffItem(GlobalConfig.ItemBuffType.DiamondExtraDamage));
             }
             else
             {
-                result *= level * (quality * valueWithBuffItem(GlobalConfig.ItemBuffType.AttackAll) * valueWithBuff(GlobalConfig.BuffType.AttackAll) * coreDeathFloat);
+                result *= level * (quality * valueWithBuffItem(GlobalConfig.ItemBuffType.AttackAll) * valueWithBuff(GlobalConfig.BuffType.AttackAll) * coreAttackFloat);
             }
         }
         else
@@ -895,23 +895,23 @@ public class GlobalGame {
         GlobalData.RemoveMiner(dataSub);
         GlobalController.minersUI.RemoveMiner(dataSub);
         Vector2 tempScale = minerValueWithQualityDic[(GlobalConfig.QualityType)(data.Quality)];
-        int value = Mathf.Min(dataSub.Value, data.Value);
-        int valueMax = UnityEngine.Random.Range(value, 1 + (int)tempScale.y);
-        if (valueMax <= data.Value)
+        int minValue = Mathf.Min(dataSub.Value, data.Value);
+        int newValue = UnityEngine.Random.Range(minValue, 1 + (int)tempScale.y);
+        if (newValue <= data.Value)
         {
             return false;
         }
-        data.Value = valueMax;
+        data.Value = newValue;
         GlobalData.UpdateMiner(data);
         return true;
     }
-    static public void minerNameChange(MinerData data, string nn)
+    static public void minerNameChange(MinerData data, string newName)
     {
         if (data.statusList[GlobalConfig.teamList] == GlobalConfig.MinerStatusType.None)
         {
             return;
         }
-        data.Name = "@" + nn;
+        data.Name = "@" + newName;
         GlobalData.UpdateMiner(data);
         GlobalController.minersUI.UpdateMiner(data);
     }
@@ -995,12 +995,12 @@ public class GlobalGame {
         }
         else
         {
-            ValuePower cardCount = new ValuePower(0, 0);
+            ValuePower cardCoin = new ValuePower(0, 0);
             for (int i = 0; i < count; i++)
             {
-                cardCount += cardCoinWithLevel(d.Level + i);
+                cardCoin += cardCoinWithLevel(d.Level + i);
             }
-            return d.Quality * (int)Mathf.Pow(2, d.Star) * cardCount;
+            return d.Quality * (int)Mathf.Pow(2, d.Star) * cardCoin;
         }
     }
     static public ValuePower cardCoinWithLevel(int l)
@@ -1015,12 +1015,12 @@ public class GlobalGame {
         }
         else
         {
-            int cardCount = 0;
+            int cardDiamond = 0;
             for (int i = 0; i < count; i++)
             {
-                cardCount += l + i;
+                cardDiamond += l + i;
             }
-            return cardCount;
+            return cardDiamond;
         }
     }
 
@@ -1327,13 +1327,13 @@ public class GlobalGame {
         {
             starCount = data.Star;
         }
-        string b = "★";
-        string a = b;
+        string star = "★";
+        string result = star;
         for(int i = 0; i < starCount; i++)
         {
-            a += b;
+            result += star;
         }
-        return a;
+        return result;
     }
     static public bool minerUpgradeStar(MinerData data, MinerData dataSub)
     {
@@ -2059,7 +2059,7 @@ public class GlobalGame {
         {
             PointInfo insert = activeMinesList[i];
             int insertValue = point.WeightValue(insert);
-            bool check = false;
+            bool inserted = false;
             for(int j = 0; j < result.Count; j++)
             {
                 PointInfo compare = result[j];
@@ -2067,11 +2067,11 @@ public class GlobalGame {
                 if(insertValue < compareValue)
                 {
                     result.Insert(j, insert);
-                    check = true;
+                    inserted = true;
                     break;
                 }
             }
-            if(!check)
+            if(!inserted)
             {
                 result.Add(insert);
             }
@@ -2150,14 +2150,14 @@ public class GlobalGame {
 
         GlobalAudio.BGMVolume(0);
         GlobalTimers.AddTimer(() => {
-            GlobalConfig.EventType temp = GlobalConfig.EventType.None;
+            GlobalConfig.EventType eventType = GlobalConfig.EventType.None;
             do
             {
-                temp = (GlobalConfig.EventType)UnityEngine.Random.Range(1, (int)GlobalConfig.EventType.Level - 1);
-            } while (temp == LastCaveEventType);
-            LastCaveEventType = temp;
-            Umeng.Analytics.Event("mEvent", temp.ToString());
-            GlobalController.main.Exchange(GlobalConfig.MapType.Event, temp);
+                eventType = (GlobalConfig.EventType)UnityEngine.Random.Range(1, (int)GlobalConfig.EventType.Level - 1);
+            } while (eventType == LastCaveEventType);
+            LastCaveEventType = eventType;
+            Umeng.Analytics.Event("mEvent", eventType.ToString());
+            GlobalController.main.Exchange(GlobalConfig.MapType.Event, eventType);
         }, 1500);
     }
 #endregion
