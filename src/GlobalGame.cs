@@ -1464,11 +1464,10 @@ public class GlobalGame {
         Debug.Log("发现宝箱概率:" + scale);
         GlobalConfig.QualityType q = randomQuality (scale);
         int layer = GlobalData.user.LayerAll();
-        ChestData data = new ChestData(){
+        return new ChestData(){
             Quality = (int)q,
             Layer = layer
         };
-        return data;
     }
 #endregion
 
@@ -1897,8 +1896,7 @@ public class GlobalGame {
             }
         }
         bool cave = GlobalMath.isRandomDone(GlobalConfig.caveFoundChange * minAll / 2f) && GlobalData.user.Event < (1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.trinketList[GlobalConfig.TrinketType.CoreStone].Quality]); 
-        GlobalConfig.RewardStruct r = new GlobalConfig.RewardStruct(finalGold, diamond, chests, miners, hasChestAddCount, hasMinerAddCount, cave);
-        return r;
+        return new GlobalConfig.RewardStruct(finalGold, diamond, chests, miners, hasChestAddCount, hasMinerAddCount, cave);
     }
     /// <summary>
     /// get reward.
@@ -2172,8 +2170,7 @@ static public string diffculityNameWithDifficulty(int diffIndex)
 }
 static public string difficulityNameWithLayerAll(int layer)
 {
-    int base2 = layer / GlobalConfig.difficultyLayerOffset;
-    return diffculityNameWithDifficulty(base2);
+    return diffculityNameWithDifficulty(layer / GlobalConfig.difficultyLayerOffset);
 }
 static public GlobalConfig.StyleType styleWithLayer(int offset = 0)
 {
