@@ -384,8 +384,8 @@ public class RandomRoom {
 				for (int x = (int)minX; x < maxX; x++) {
 					float y = 0;
 					bool isData = false;
-					for (int i2 = 0; i2 < roomListTrue.Count; i2++) {
-						RoomInfo r = roomListTrue [i2];
+					for (int roomIndex = 0; roomIndex < roomListTrue.Count; roomIndex++) {
+						RoomInfo r = roomListTrue [roomIndex];
 						if (r.rect.xMin <= x && r.rect.xMax > x) {
 							if (r.rect.yMin < y || !isData) {
 								y = r.rect.yMin;
@@ -402,8 +402,8 @@ public class RandomRoom {
 				for (int x = (int)minX; x < maxX; x++) {
 					float y = 0;
 					bool isData = false;
-					for (int i2 = 0; i2 < roomListTrue.Count; i2++) {
-						RoomInfo r = roomListTrue [i2];
+					for (int roomIndex = 0; roomIndex < roomListTrue.Count; roomIndex++) {
+						RoomInfo r = roomListTrue [roomIndex];
 						if (r.rect.xMin <= x && r.rect.xMax > x) {
 							if (r.rect.yMax > y || !isData) {
 								y = r.rect.yMax;
@@ -418,8 +418,8 @@ public class RandomRoom {
 				for (int y = (int)minY; y < maxY; y++) {
 					float x = 0;
 					bool isData = false;
-					for (int i2 = 0; i2 < roomListTrue.Count; i2++) {
-						RoomInfo r = roomListTrue [i2];
+					for (int roomIndex = 0; roomIndex < roomListTrue.Count; roomIndex++) {
+						RoomInfo r = roomListTrue [roomIndex];
 						if (r.rect.yMin <= y && r.rect.yMax > y) {
 							if (r.rect.xMin < x || !isData) {
 								x = r.rect.xMin;
@@ -434,8 +434,8 @@ public class RandomRoom {
 				for (int y = (int)minY; y < maxY; y++) {
 					float x = 0;
 					bool isData = false;
-					for (int i2 = 0; i2 < roomListTrue.Count; i2++) {
-						RoomInfo r = roomListTrue [i2];
+					for (int roomIndex = 0; roomIndex < roomListTrue.Count; roomIndex++) {
+						RoomInfo r = roomListTrue [roomIndex];
 						if (r.rect.yMin <= y && r.rect.yMax > y) {
 							if (r.rect.xMax > x || !isData) {
 								x = r.rect.xMax;
@@ -449,8 +449,8 @@ public class RandomRoom {
 			}
 		}
 		foreach (GlobalConfig.PointType pType in eventNumList.Keys) {
-			int num = eventNumList [pType];
-			for (int i = 0; i < num; i++) {
+			int count = eventNumList [pType];
+			for (int i = 0; i < count; i++) {
 				RandomEventRoom (pType);
 			}
 		}
@@ -502,7 +502,7 @@ public class RandomRoom {
 					r2.Move (new Vector2 (r.rect.xMin - (r2.rect.xMin + 2), r.rect.yMax - r2.rect.yMin));
 					break;
 				}
-				int num = 0;
+				int touchCount = 0;
 				bool isRepeat = false;
 				foreach (RoomInfo rInNow in roomListTrue) {
 					// The touch-inclusive test makes the rule stricter. The secret room must not
@@ -512,10 +512,10 @@ public class RandomRoom {
 						isRepeat = true;
 					}
 					if (isRectOverRect (rInNow.rect, r.rect, true)) {
-						num++;
+						touchCount++;
 					}
 				}
-				if (!isRepeat && num == 1) {
+				if (!isRepeat && touchCount == 1) {
 					{
 						roomListTrue.Add (r);
 						roomPassList.Add (r);
@@ -643,10 +643,10 @@ public class RandomRoom {
 							}
 						}
 					}
-					for (int i2 = 0; i2 < 3; i2++) {
+					for (int roll = 0; roll < 3; roll++) {
 						// The three rolls give rarer qualities smaller chances: area*4.5%, 3% and
-						// then 1.5%. Quality is set to i2 + 1.
-						if (GlobalMath.isRandomDone (area * 0.015f * (3 - i2), 1)) {
+						// then 1.5%. Quality is set to roll + 1.
+						if (GlobalMath.isRandomDone (area * 0.015f * (3 - roll), 1)) {
 							RoomInfo r2 = new RoomInfo (1, 1);
 							r2.Move (r.rect.min + new Vector2 (Random.Range (0, r.x), Random.Range (1, r.y)));
 							bool isOver = false;
@@ -672,7 +672,7 @@ public class RandomRoom {
 								for (int x = (int)r2.rect.xMin; x < r2.rect.xMax; x++) {
 									for (int y = (int)r2.rect.yMin; y < r2.rect.yMax; y++) {
 										roomData [x, y].type = GlobalConfig.PointType.Landform;
-										roomData [x, y].typeQuality = (GlobalConfig.QualityType)(i2 + 1);
+										roomData [x, y].typeQuality = (GlobalConfig.QualityType)(roll + 1);
 									}
 								}
 							}
