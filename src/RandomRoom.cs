@@ -51,7 +51,7 @@ public class RandomRoom {
 		}
 		mapShape = GlobalMath.randomWeight<GlobalConfig.MapShapeStruct> (GlobalConfig.randomMapShape);
 		roomCount = GlobalGame.countOfMapWithLayer (eventType);
-		if (GlobalData.user.Progress <= 9) {
+		if (GlobalData.user.Progress <= (int)GlobalConfig.ProgressType.SaveMiner) {
 			lengthMin = 3;
 			lengthMax = 3;
 		}
@@ -333,7 +333,7 @@ public class RandomRoom {
 			// Early progress always gets one miner room. After that each roll uses SubLayer as a
 			// multiplier. A miss raises SubLayer and a hit resets it to 1, so a layer with no
 			// secrets raises the odds for the next one.
-			if (GlobalData.user.Progress <= 9) {
+			if (GlobalData.user.Progress <= (int)GlobalConfig.ProgressType.SaveMiner) {
 				minerNum = 1;
 			} else {
 				if (GlobalMath.isRandomDone (GlobalConfig.minerFoundChance, GlobalData.user.SubLayer)) {
@@ -595,7 +595,7 @@ public class RandomRoom {
 				}
 			}
 		}
-		if (GlobalData.user.Progress > 9) {	
+		if (GlobalData.user.Progress > (int)GlobalConfig.ProgressType.SaveMiner) {	
 			for (int i = 0; i < roomListTrue.Count; i++) {
 				RoomInfo r = roomListTrue [i];
 				if (r.typeRoom == GlobalConfig.RoomType.Normal) {
@@ -733,7 +733,7 @@ public class RandomRoom {
 			}
 			// Early progress puts a diamond in the centre of every normal room. The counter is
 			// only raised when that cell was not already counted as a mine.
-			if (GlobalData.user.Progress <= 2 && r.typeRoom == GlobalConfig.RoomType.Normal) {
+			if (GlobalData.user.Progress <= (int)GlobalConfig.ProgressType.FirstDiamond && r.typeRoom == GlobalConfig.RoomType.Normal) {
 				PointInfo point = roomData[(int)r.rect.center.x, (int)r.rect.center.y];
 				if (point.type == GlobalConfig.PointType.Ground) {
 					GlobalGame.roomDataMineCount++;
@@ -742,7 +742,7 @@ public class RandomRoom {
 				point.typeMine = GlobalConfig.MineType.Diamond;
 			}
 		}
-		if (GlobalData.user.Progress >= 10 && type == GlobalConfig.MapType.Normal) {
+		if (GlobalData.user.Progress >= (int)GlobalConfig.ProgressType.EndSaveMiner && type == GlobalConfig.MapType.Normal) {
 			for (int i = 0; i < 6; i++) {
 				// The first roll always happens and each of the other 5 has a 25% chance. A roll
 				// that lands on a non-Normal room, or on a non-mine cell, places nothing.
