@@ -824,28 +824,28 @@ public class RandomRoom {
 		roomList.AddRange (roomSecretList);
 		roomList.AddRange (roomPassList);
 		foreach (RoomInfo r in roomList) {
-			GameObject gameObject = GameObject.Instantiate (GlobalResources.resourceForKey ("Prefabs/RoomQuad") as GameObject);
-			gameObject.transform.localScale = new Vector2 (r.rect.width, r.rect.height);
-			gameObject.transform.position = new Vector3 (r.pos.x, r.pos.y, -1);
+			GameObject quad = GameObject.Instantiate (GlobalResources.resourceForKey ("Prefabs/RoomQuad") as GameObject);
+			quad.transform.localScale = new Vector2 (r.rect.width, r.rect.height);
+			quad.transform.position = new Vector3 (r.pos.x, r.pos.y, -1);
 			if (r.isMain) {
-				gameObject.GetComponent<MeshRenderer> ().material.color = Color.yellow;
+				quad.GetComponent<MeshRenderer> ().material.color = Color.yellow;
 			} else if (r.isSelect) {
-				gameObject.GetComponent<MeshRenderer> ().material.color = Color.red;
+				quad.GetComponent<MeshRenderer> ().material.color = Color.red;
 			} else if (roomListTrue.Contains (r)) {
-				gameObject.GetComponent<MeshRenderer> ().material.color = Color.blue;
+				quad.GetComponent<MeshRenderer> ().material.color = Color.blue;
 			} else {
-				gameObject.GetComponent<MeshRenderer> ().material.color = Color.gray;
+				quad.GetComponent<MeshRenderer> ().material.color = Color.gray;
 			}
 			if (r.typeRoom == GlobalConfig.RoomType.Pass) {
 				if (r.typeDoor == GlobalConfig.DoorType.Light) {
-					gameObject.GetComponent<MeshRenderer> ().material.color = Color.white;
+					quad.GetComponent<MeshRenderer> ().material.color = Color.white;
 				} else {
-					gameObject.GetComponent<MeshRenderer> ().material.color = Color.green;
+					quad.GetComponent<MeshRenderer> ().material.color = Color.green;
 				}
-				gameObject.transform.position = new Vector3 (r.pos.x, r.pos.y, -2);
+				quad.transform.position = new Vector3 (r.pos.x, r.pos.y, -2);
 			} else if (r.typeRoom == GlobalConfig.RoomType.Secret) {
-				gameObject.GetComponent<MeshRenderer> ().material.color = Color.white;
-				gameObject.transform.position = new Vector3 (r.pos.x, r.pos.y, -2);
+				quad.GetComponent<MeshRenderer> ().material.color = Color.white;
+				quad.transform.position = new Vector3 (r.pos.x, r.pos.y, -2);
 			}
 		}
 	}
