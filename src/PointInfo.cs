@@ -561,15 +561,15 @@ public class PointInfo
 		checkAroundInfo (GlobalConfig.DirectType.RightDown);
 		checkAroundInfo (GlobalConfig.DirectType.RightUp);
 
-		int step = (int)GlobalGame.styleWithLayer (0);	
-		GameObject g = (GameObject)GlobalResources.resourceForKey ("Prefabs/map_" + step + "_" + (int)LeftUp);
+		int style = (int)GlobalGame.styleWithLayer (0);	
+		GameObject g = (GameObject)GlobalResources.resourceForKey ("Prefabs/map_" + style + "_" + (int)LeftUp);
 		// An existing corner object is reused and only its sprite is replaced, so repeated updates
 		// create no new objects.
 		if (!wallObjs.ContainsKey (GlobalConfig.DirectType.LeftUp)) {
 			if (GlobalConfig.usePool) {
-				Sprite gg = g.GetComponent<SpriteRenderer> ().sprite;
+				Sprite sprite = g.GetComponent<SpriteRenderer> ().sprite;
 				g = GlobalPool.objectWithType (GlobalPool.PrefabPoolType.gold);
-				g.GetComponent<SpriteRenderer> ().sprite = gg;
+				g.GetComponent<SpriteRenderer> ().sprite = sprite;
 			} else {
 				g = (GameObject)Object.Instantiate (g);
 			}
@@ -583,12 +583,12 @@ public class PointInfo
 		// The lower corners get +1 so they draw in front of the upper corners of the same cell.
 		g.GetComponent<SpriteRenderer> ().sortingOrder = wallLayerID (LeftUp, 0);
 	
-		GameObject g1 = (GameObject)GlobalResources.resourceForKey ("Prefabs/map_" + step + "_" + (int)LeftDown);
+		GameObject g1 = (GameObject)GlobalResources.resourceForKey ("Prefabs/map_" + style + "_" + (int)LeftDown);
 		if (!wallObjs.ContainsKey (GlobalConfig.DirectType.LeftDown)) {
 			if (GlobalConfig.usePool) {
-				Sprite gg = g1.GetComponent<SpriteRenderer> ().sprite;
+				Sprite sprite = g1.GetComponent<SpriteRenderer> ().sprite;
 				g1 = GlobalPool.objectWithType (GlobalPool.PrefabPoolType.gold);
-				g1.GetComponent<SpriteRenderer> ().sprite = gg;
+				g1.GetComponent<SpriteRenderer> ().sprite = sprite;
 			} else {
 				g1 = (GameObject)Object.Instantiate (g1);
 			}
@@ -601,12 +601,12 @@ public class PointInfo
 		g1.transform.position = GlobalConfig.pointWallPosition (x, y, GlobalConfig.DirectType.LeftDown);
 		g1.GetComponent<SpriteRenderer> ().sortingOrder = wallLayerID (LeftDown, 1);
 
-		GameObject g2 = (GameObject)GlobalResources.resourceForKey ("Prefabs/map_" + step + "_" + (int)RightUp);
+		GameObject g2 = (GameObject)GlobalResources.resourceForKey ("Prefabs/map_" + style + "_" + (int)RightUp);
 		if (!wallObjs.ContainsKey (GlobalConfig.DirectType.RightUp)) {
 			if (GlobalConfig.usePool) {
-				Sprite gg = g2.GetComponent<SpriteRenderer> ().sprite;
+				Sprite sprite = g2.GetComponent<SpriteRenderer> ().sprite;
 				g2 = GlobalPool.objectWithType (GlobalPool.PrefabPoolType.gold);
-				g2.GetComponent<SpriteRenderer> ().sprite = gg;
+				g2.GetComponent<SpriteRenderer> ().sprite = sprite;
 			} else {
 				g2 = (GameObject)Object.Instantiate (g2);
 			}
@@ -619,12 +619,12 @@ public class PointInfo
 		g2.transform.position = GlobalConfig.pointWallPosition (x, y, GlobalConfig.DirectType.RightUp);
 		g2.GetComponent<SpriteRenderer> ().sortingOrder = wallLayerID (RightUp, 0);
 
-		GameObject g3 = (GameObject)GlobalResources.resourceForKey ("Prefabs/map_" + step + "_" + (int)RightDown);
+		GameObject g3 = (GameObject)GlobalResources.resourceForKey ("Prefabs/map_" + style + "_" + (int)RightDown);
 		if (!wallObjs.ContainsKey (GlobalConfig.DirectType.RightDown)) {
 			if (GlobalConfig.usePool) {
-				Sprite gg = g3.GetComponent<SpriteRenderer> ().sprite;
+				Sprite sprite = g3.GetComponent<SpriteRenderer> ().sprite;
 				g3 = GlobalPool.objectWithType (GlobalPool.PrefabPoolType.gold);
-				g3.GetComponent<SpriteRenderer> ().sprite = gg;
+				g3.GetComponent<SpriteRenderer> ().sprite = sprite;
 			} else {
 				g3 = (GameObject)Object.Instantiate (g3);
 			}
