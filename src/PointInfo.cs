@@ -189,7 +189,7 @@ public class PointInfo
 			break;
 		case GlobalConfig.PointType.Lamp:
 			if (chestParent == null) {
-				otherGameObject = (GameObject)GlobalResources.resourceForKey ("Prefabs/item_" + 0.ToString ());
+				otherGameObject = (GameObject)GlobalResources.resourceForKey ("Prefabs/item_" + (int)GlobalConfig.ItemType.Lamp);
 				otherGameObject = (GameObject)Object.Instantiate (otherGameObject);
 				otherGameObject.transform.SetParent (gameObject.transform);
 				otherGameObject.transform.localScale = new Vector3 (3f, 3f, 1);
