@@ -136,7 +136,7 @@ public class PointInfo
 					// is instantiated, so the copy starts with the skin for the current style.
 					otherGameObject = (GameObject)GlobalResources.resourceForKey ("Prefabs/miner_" + minerData.Type);
 					otherGameObject.GetComponent<Spine.Unity.SkeletonAnimation> ().initialSkinName = GlobalGame.styleWithLayer (0).ToString ();
-					otherGameObject = (GameObject)Object.Instantiate (otherGameObject);
+					otherGameObject = Object.Instantiate (otherGameObject);
 					Spine.Slot slot = otherGameObject.GetComponent<Spine.Unity.SkeletonAnimation> ().skeleton.FindSlot ("diamond");
 					if (slot != null) {
 						slot.SetColor (GlobalEvent.colorWithQuality ((GlobalConfig.QualityType)minerData.Quality));
@@ -161,9 +161,9 @@ public class PointInfo
 		case GlobalConfig.PointType.Chest:
 			if (chestParent == null) {
 				otherGameObject = (GameObject)GlobalResources.resourceForKey ("Prefabs/chest_" + chestData.Quality);
-				otherGameObject = (GameObject)Object.Instantiate (otherGameObject);
+				otherGameObject = Object.Instantiate (otherGameObject);
 				otherGameObject2 = (GameObject)GlobalResources.resourceForKey ("Prefabs/chest_" + chestData.Quality + "_" + (int)GlobalGame.styleWithLayer (0));
-				otherGameObject2 = (GameObject)Object.Instantiate (otherGameObject2);
+				otherGameObject2 = Object.Instantiate (otherGameObject2);
 				otherGameObject2.transform.SetParent (otherGameObject.transform);
 				otherGameObject2.GetComponent<SpriteRenderer> ().sortingOrder = layer () + 1;
 				otherGameObject.transform.SetParent (gameObject.transform);
@@ -178,7 +178,7 @@ public class PointInfo
 		case GlobalConfig.PointType.Statue:
 			if (chestParent == null) {
 				otherGameObject = (GameObject)GlobalResources.resourceForKey ("Prefabs/event_statue");
-				otherGameObject = (GameObject)Object.Instantiate (otherGameObject);
+				otherGameObject = Object.Instantiate (otherGameObject);
 				otherGameObject.transform.SetParent (gameObject.transform);
 				otherGameObject.transform.localScale = new Vector3 (2f, 2f, 1);
 				otherGameObject.transform.position = position3D (new Vector2 (0, 1.5f));
@@ -190,7 +190,7 @@ public class PointInfo
 		case GlobalConfig.PointType.Lamp:
 			if (chestParent == null) {
 				otherGameObject = (GameObject)GlobalResources.resourceForKey ("Prefabs/item_" + (int)GlobalConfig.ItemType.Lamp);
-				otherGameObject = (GameObject)Object.Instantiate (otherGameObject);
+				otherGameObject = Object.Instantiate (otherGameObject);
 				otherGameObject.transform.SetParent (gameObject.transform);
 				otherGameObject.transform.localScale = new Vector3 (3f, 3f, 1);
 				otherGameObject.transform.position = position3D (new Vector2 (0, 0.5f));
@@ -571,7 +571,7 @@ public class PointInfo
 				g = GlobalPool.objectWithType (GlobalPool.PrefabPoolType.gold);
 				g.GetComponent<SpriteRenderer> ().sprite = sprite;
 			} else {
-				g = (GameObject)Object.Instantiate (g);
+				g = Object.Instantiate (g);
 			}
 			wallObjs.Add (GlobalConfig.DirectType.LeftUp,g);
 		} else {
@@ -590,7 +590,7 @@ public class PointInfo
 				g1 = GlobalPool.objectWithType (GlobalPool.PrefabPoolType.gold);
 				g1.GetComponent<SpriteRenderer> ().sprite = sprite;
 			} else {
-				g1 = (GameObject)Object.Instantiate (g1);
+				g1 = Object.Instantiate (g1);
 			}
 			wallObjs.Add (GlobalConfig.DirectType.LeftDown,g1);
 		} else {
@@ -608,7 +608,7 @@ public class PointInfo
 				g2 = GlobalPool.objectWithType (GlobalPool.PrefabPoolType.gold);
 				g2.GetComponent<SpriteRenderer> ().sprite = sprite;
 			} else {
-				g2 = (GameObject)Object.Instantiate (g2);
+				g2 = Object.Instantiate (g2);
 			}
 			wallObjs.Add (GlobalConfig.DirectType.RightUp,g2);
 		} else {
@@ -626,7 +626,7 @@ public class PointInfo
 				g3 = GlobalPool.objectWithType (GlobalPool.PrefabPoolType.gold);
 				g3.GetComponent<SpriteRenderer> ().sprite = sprite;
 			} else {
-				g3 = (GameObject)Object.Instantiate (g3);
+				g3 = Object.Instantiate (g3);
 			}
 			wallObjs.Add (GlobalConfig.DirectType.RightDown,g3);
 		} else {
@@ -874,7 +874,7 @@ public class PointInfo
 			top = GlobalController.uiPositionWithCamera (top, GlobalController.mainCamera);
 			end = GlobalController.uiPositionWithCamera (end, GlobalController.mainCamera);
 		} else {
-			g = (GameObject)Object.Instantiate (prefab);
+			g = Object.Instantiate (prefab);
 			g.GetComponent<SpriteRenderer> ().sortingOrder = layer () + 1;
 		}
 		float height = top.y - start.y;
