@@ -62,8 +62,7 @@ public class GlobalData
             Debug.Log("Database written");
         }
 
-        var dbPath = filepath;
-        return new SQLiteConnection(dbPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+        return new SQLiteConnection(filepath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
     }
 
 	/// <summary>
@@ -161,7 +160,7 @@ public class GlobalData
         }
         // Makes sure weapon types 1 to 6 and trinket types 101 to 106 each have a row, adding
         // quality 0 defaults for any that are missing.
-        for (int i = 1; i < 7; i++)
+        for (int i = (int)GlobalConfig.WeaponType.CoreGold; i < (int)GlobalConfig.WeaponType.All; i++)
 		{
 			if (!weaponList.ContainsKey((GlobalConfig.WeaponType)i))
 			{
@@ -171,7 +170,7 @@ public class GlobalData
 				AddCoreWeapon(c);
 			}
 		}
-		for (int i = 101; i < 107; i++)
+		for (int i = (int)GlobalConfig.TrinketType.CoreDiary; i < (int)GlobalConfig.TrinketType.All; i++)
 		{
 			if (!trinketList.ContainsKey((GlobalConfig.TrinketType)i))
 			{
@@ -296,18 +295,18 @@ public class GlobalData
 
 		_connection.CreateTable<ItemData> ();
 		var queryI = GetItems();
-		foreach (var i in queryI)
+		foreach (var item in queryI)
 		{
-			if (!i.Decrypt())
+			if (!item.Decrypt())
 			{
-				_connection.Delete(i);
+				_connection.Delete(item);
 				continue;
 			}
-			itemsDic.Add((GlobalConfig.ItemType)i.Type, i);
+			itemsDic.Add((GlobalConfig.ItemType)item.Type, item);
 		}
 		// Makes sure item types 0 to 26 each have a row before UserCheckItems indexes itemsDic by
 		// type.
-		for (int i = 0; i < 27; i++)
+		for (int i = 0; i < (int)GlobalConfig.ItemType.All; i++)
 		{
 			if (!itemsDic.ContainsKey((GlobalConfig.ItemType)i))
 			{
@@ -497,18 +496,18 @@ public class GlobalData
             {
                 conn.CreateTable<ItemData>();
                 var queryI = conn.Table<ItemData>();
-                foreach (var i in queryI)
+                foreach (var item in queryI)
                 {
-                    if (!i.Decrypt())
+                    if (!item.Decrypt())
                     {
                         continue;
                     }
                     // Item counts from the old difficulty databases are added onto the matching
                     // main items by quality.
-                    itemsDic[(GlobalConfig.ItemType)i.Type].countDic[GlobalConfig.QualityType.Common]  += i.countDic[GlobalConfig.QualityType.Common];
-                    itemsDic[(GlobalConfig.ItemType)i.Type].countDic[GlobalConfig.QualityType.Rare] += i.countDic[GlobalConfig.QualityType.Rare];
-                    itemsDic[(GlobalConfig.ItemType)i.Type].countDic[GlobalConfig.QualityType.Epic] += i.countDic[GlobalConfig.QualityType.Epic];
-                    itemsDic[(GlobalConfig.ItemType)i.Type].countDic[GlobalConfig.QualityType.Legendary] += i.countDic[GlobalConfig.QualityType.Legendary];
+                    itemsDic[(GlobalConfig.ItemType)item.Type].countDic[GlobalConfig.QualityType.Common]  += item.countDic[GlobalConfig.QualityType.Common];
+                    itemsDic[(GlobalConfig.ItemType)item.Type].countDic[GlobalConfig.QualityType.Rare] += item.countDic[GlobalConfig.QualityType.Rare];
+                    itemsDic[(GlobalConfig.ItemType)item.Type].countDic[GlobalConfig.QualityType.Epic] += item.countDic[GlobalConfig.QualityType.Epic];
+                    itemsDic[(GlobalConfig.ItemType)item.Type].countDic[GlobalConfig.QualityType.Legendary] += item.countDic[GlobalConfig.QualityType.Legendary];
                 }
             }
         }
@@ -531,14 +530,13 @@ public class GlobalData
 			{
                 itemStructL.Add(GlobalGame.itemStructWithItemType(itemActiveL[i], 1));
 			}
-            var l = GlobalGame.countScaleOfItemByQuality[GlobalConfig.QualityType.Legendary];
+            var legendaryScale = GlobalGame.countScaleOfItemByQuality[GlobalConfig.QualityType.Legendary];
 			int k = itemActiveL.Count - 1;
 			if (k >= 0)
 			{
                 while (countLegendary > 0)
                 {
-                    int value = l * itemStructL[k].value;
-                    countLegendary -= value;
+                    countLegendary -= legendaryScale * itemStructL[k].value;
                     itemsDic[itemStructL[k].type].countDic[GlobalConfig.QualityType.Legendary]  += 1;
                     k--;
                     if (k < 0)
@@ -559,7 +557,7 @@ public class GlobalData
 		foreach (var v in itemsDic.Values)
 		{
             var structItem = GlobalGame.itemStructWithItemType((GlobalConfig.ItemType)v.Type, 1);
-			for (int i = 1; i < 5; i++)
+			for (int i = (int)GlobalConfig.QualityType.Common; i < (int)GlobalConfig.QualityType.All; i++)
 			{
 				switch (structItem.buff)
 				{
@@ -652,18 +650,18 @@ public class GlobalData
     /// </summary>
     public static void RefreshMiners()
     {
-        var miners2 = new List<MinerData>();
+        var sorted = new List<MinerData>();
         foreach (var m in miners)
         {
-			if (miners2.Count == 0)
+			if (sorted.Count == 0)
 			{ 
-				miners2.Add(m);
+				sorted.Add(m);
                 continue;
 			}
             var isAdd = false;
-            for (int i = 0; i < miners2.Count; i++)
+            for (int i = 0; i < sorted.Count; i++)
             {
-                var m2 = miners2[i];
+                var m2 = sorted[i];
                 if (m.Type == 0
                     || (m.statusList[GlobalConfig.teamList] < m2.statusList[GlobalConfig.teamList] && m2.Type != 0)
                     || (m.statusList[GlobalConfig.teamList] == m2.statusList[GlobalConfig.teamList] && m.Quality > m2.Quality && m2.Type != 0)
@@ -671,17 +669,17 @@ public class GlobalData
                     || (m.statusList[GlobalConfig.teamList] == m2.statusList[GlobalConfig.teamList] && m.Quality == m2.Quality && m.Star == m2.Star && GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m.Type] > GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m2.Type] && m2.Type != 0)
                     || (m.statusList[GlobalConfig.teamList] == m2.statusList[GlobalConfig.teamList] && m.Quality == m2.Quality && m.Star == m2.Star && GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m.Type] == GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m2.Type] && m.Value >= m2.Value && m2.Type != 0))
                 {
-                    miners2.Insert(i, m);
+                    sorted.Insert(i, m);
                     isAdd = true;
                     break;
                 }
             }
             if (!isAdd)
             {
-                miners2.Add(m);
+                sorted.Add(m);
             }
         }
-        miners = miners2;
+        miners = sorted;
     }
 
     /// <summary>
