@@ -874,29 +874,29 @@ public class GlobalConfig
     public static string ValuePowerToString(ValuePower vp){
         // Digit count of value minus one plus power is the decimal exponent of the whole number;
         // e.g. value 12345, power 3 gives 4+3=7, so 12,345,000.
-        var l = vp.value.ToString().Length - 1 + vp.power;
+        var exponent = vp.value.ToString().Length - 1 + vp.power;
         // A leading minus sign is counted by ToString, so it is taken back off the exponent.
-        if (vp.value < 0) l--;
+        if (vp.value < 0) exponent--;
         // Below exponent 3 the number is under a thousand and is shown in full with no suffix.
-        if (l < 3) return vp.value.ToString();
+        if (exponent < 3) return vp.value.ToString();
         // Each group of three in the exponent moves one suffix along; exponent 7 gives x=2, so
         // suffix index 1, which is M.
-        var x = l / 3;
-        var y = ((ValuePowerType)(x - 1)).ToString();
+        var x = exponent / 3;
+        var suffix = ((ValuePowerType)(x - 1)).ToString();
 
         // z is where the decimal point falls inside the first three digits; exponent 7 gives z=1,
         // so 12,345,000 reads "12.3M".
-        var z = l - 3 * x;
+        var z = exponent - 3 * x;
         // The first three digits, the sign kept in front and short values padded with zeros.
         var sign = vp.value < 0 ? "-" : "";
         var digits = System.Math.Abs(vp.value).ToString().PadRight(3, '0');
         switch(z){
             case 0:
-                return sign + digits.Substring(0, 3).Insert(1, ".") + y;
+                return sign + digits.Substring(0, 3).Insert(1, ".") + suffix;
             case 1:
-                return sign + digits.Substring(0, 3).Insert(2, ".") + y;
+                return sign + digits.Substring(0, 3).Insert(2, ".") + suffix;
             case 2:
-                return sign + digits.Substring(0, 3) + y;
+                return sign + digits.Substring(0, 3) + suffix;
         }
         // Only reached if z falls outside 0 to 2, which integer division with a non-negative
         // exponent does not produce.
