@@ -105,8 +105,7 @@ public class GlobalController : MonoBehaviour
 		g.GetComponent<Image>().sprite = g.GetComponent<SpriteRenderer>().sprite;
 		g.GetComponent<Image>().raycastTarget = false;
 
-		Vector2 size = g.GetComponent<SpriteRenderer>().sprite.rect.size;
-		g.GetComponent<RectTransform>().sizeDelta = size;
+		g.GetComponent<RectTransform>().sizeDelta = g.GetComponent<SpriteRenderer>().sprite.rect.size;
 		// The Image draws it now, so the world renderer is turned off as exchangeSpineToUI does.
 		g.GetComponent<SpriteRenderer>().enabled = false;
 
@@ -162,16 +161,16 @@ public class GlobalController : MonoBehaviour
 
 		// Slot colours set at runtime are not in the data asset, so the two named slots are copied
 		// from the old skeleton to the new one.
-		Spine.Slot s1 = g.GetComponent<Spine.Unity.SkeletonAnimation>().skeleton.FindSlot("diamond");
-		Spine.Slot s2 = g.GetComponent<Spine.Unity.SkeletonGraphic>().Skeleton.FindSlot("diamond");
-		if (s1 != null && s2 != null) {
-			s2.SetColor(new Color(s1.r, s1.g, s1.b, s1.a));
+		Spine.Slot oldDiamond = g.GetComponent<Spine.Unity.SkeletonAnimation>().skeleton.FindSlot("diamond");
+		Spine.Slot newDiamond = g.GetComponent<Spine.Unity.SkeletonGraphic>().Skeleton.FindSlot("diamond");
+		if (oldDiamond != null && newDiamond != null) {
+			newDiamond.SetColor(new Color(oldDiamond.r, oldDiamond.g, oldDiamond.b, oldDiamond.a));
 		}
 
-		Spine.Slot s3 = g.GetComponent<Spine.Unity.SkeletonAnimation>().skeleton.FindSlot("diamond_");
-		Spine.Slot s4 = g.GetComponent<Spine.Unity.SkeletonGraphic>().Skeleton.FindSlot("diamond_");
-		if (s3 != null && s4 != null) {
-			s4.SetColor(new Color(s3.r, s3.g, s3.b, s3.a));
+		Spine.Slot oldDiamond_ = g.GetComponent<Spine.Unity.SkeletonAnimation>().skeleton.FindSlot("diamond_");
+		Spine.Slot newDiamond_ = g.GetComponent<Spine.Unity.SkeletonGraphic>().Skeleton.FindSlot("diamond_");
+		if (oldDiamond_ != null && newDiamond_ != null) {
+			newDiamond_.SetColor(new Color(oldDiamond_.r, oldDiamond_.g, oldDiamond_.b, oldDiamond_.a));
 		}
 
 	}
