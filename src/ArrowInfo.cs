@@ -40,13 +40,13 @@ public class ArrowInfo {
 		// A stoneValue other than 1 reskins the bomb with the layer-0 style and fades matching
 		// slots. Alpha = 1 - stoneValue, so 0.25 gives 0.75.
 		if (stoneValue != 1.0f) {
-			GlobalConfig.StyleType type = GlobalGame.styleWithLayer (0);
+			GlobalConfig.StyleType style = GlobalGame.styleWithLayer (0);
 			string styleName = GlobalGame.styleWithLayer (0).ToString ();
 			bomb.GetComponent<SkeletonAnimation> ().initialSkinName = styleName ;
 			bomb.GetComponent<SkeletonAnimation> ().Initialize (true);
-			string style = GlobalGame.styleEndString (type);
+			string styleString = GlobalGame.styleEndString (style);
 			foreach (var item in bomb.GetComponent<SkeletonAnimation>().skeleton.Slots) {
-				if (item.Data.Name.EndsWith (style)) {
+				if (item.Data.Name.EndsWith (styleString)) {
 					item.SetColor (new Color (1,1,1,1 - stoneValue));
 				}
 			}
