@@ -62,13 +62,13 @@ public partial class MinerInfo
 	/// </summary>
 	public MinerInfo(PointInfo p, MinerData d = null)
 	{
-		GameObject obj = null;
-		if (d.Type == 0) {
-			obj = GlobalResources.resourceForKey ("Prefabs/miner_" + GlobalData.user.Weapon) as GameObject;
+		GameObject prefab = null;
+		if (d.Type == (int)GlobalConfig.MinerType.Me) {
+			prefab = GlobalResources.resourceForKey ("Prefabs/miner_" + GlobalData.user.Weapon) as GameObject;
 		} else {
-			obj = GlobalResources.resourceForKey ("Prefabs/miner_" + d.Type) as GameObject;
+			prefab = GlobalResources.resourceForKey ("Prefabs/miner_" + d.Type) as GameObject;
 		}
-		gameObject = GameObject.Instantiate (obj);
+		gameObject = GameObject.Instantiate (prefab);
 		point = p;
 		position = p.position();
 
@@ -106,12 +106,12 @@ public partial class MinerInfo
 			{
 				// Craze adds a buff of type 0 lasting 60 with value 30; its end time is the
 				// current time plus the duration.
-				var nowPetBuff = new BuffData ();
-				nowPetBuff.Type = 0;
-				nowPetBuff.Duration = 60;
-				nowPetBuff.Date = GlobalConfig.TimeNow () + nowPetBuff.Duration;
-				nowPetBuff.Value = 30;
-				GlobalGame.BuffAdd (nowPetBuff);
+				var crazeBuff = new BuffData ();
+				crazeBuff.Type = (int)GlobalConfig.BuffType.Craze;
+				crazeBuff.Duration = 60;
+				crazeBuff.Date = GlobalConfig.TimeNow () + crazeBuff.Duration;
+				crazeBuff.Value = 30;
+				GlobalGame.BuffAdd (crazeBuff);
 
 				changeStatus (MinerStatus.Win);
 			}
@@ -172,7 +172,7 @@ public partial class MinerInfo
 			GlobalStatic.startAnimation (gameObject, "stand", stoneValue * 2);
 			break;
 		case MinerStatus.Walk:
-			if (data.Type == 4 || (data.Type == 0 && GlobalData.user.Weapon == 4)) {
+			if (data.Type == (int)GlobalConfig.MinerType.Death || (data.Type == (int)GlobalConfig.MinerType.Me && GlobalData.user.Weapon == (int)GlobalConfig.WeaponType.CoreDeath)) {
 				GlobalStatic.startAnimation (gameObject, "walk", stoneValue * 3f);
 			} else {
 				GlobalStatic.startAnimation (gameObject, "walk", walkSpeed);
@@ -282,7 +282,7 @@ public partial class MinerInfo
 
 		gameObject.transform.position = position;
 		// Sorts by map layer plus 8 so miners draw above tiles. Type 4 is always drawn at -1.
-		gameObject.GetComponent<MeshRenderer> ().sortingOrder = (data.Type != 4 ? PointInfo.layer (position) + 8 : -1);
+		gameObject.GetComponent<MeshRenderer> ().sortingOrder = (data.Type != (int)GlobalConfig.MinerType.Death ? PointInfo.layer (position) + 8 : -1);
 	}
 
 	#endregion
@@ -301,7 +301,7 @@ public partial class MinerInfo
 			return;
 		}
 
-		if (data.Type == 5) {
+		if (data.Type == (int)GlobalConfig.MinerType.Troll) {
 			if (GlobalMath.isRandomDone (data.Value / 100f, 1)) {
 				changeStatus (MinerStatus.Attack2);
 			} else {
@@ -425,12 +425,12 @@ public partial class MinerInfo
 											GlobalGame.loading = GlobalGame.LoadType.Not;
 											GlobalGame.GotoNextLayer ();
 
-											var quality = Mathf.Pow(5, (int)pLast.typeQuality);
+											var diamond = Mathf.Pow(5, (int)pLast.typeQuality);
 
-											GlobalController.goldUI.UpdateDiamond((int)quality);
-											GlobalData.UserAddDiamond((int)quality);
+											GlobalController.goldUI.UpdateDiamond((int)diamond);
+											GlobalData.UserAddDiamond((int)diamond);
 
-											GlobalController.animationUI.animationCountText(new ValuePower((long)quality), GlobalController.goldUI.diamondIcon. GetComponent<RectTransform>().positionBase(), false, true);
+											GlobalController.animationUI.animationCountText(new ValuePower((long)diamond), GlobalController.goldUI.diamondIcon. GetComponent<RectTransform>().positionBase(), false, true);
 										}),
 										new ChooseInfo (string.Format(GlobalCSV.Translate("GenieRubWish1"), GlobalMath.colorHx16(GlobalEvent.colorWithQuality(pLast.typeQuality)), GlobalCSV.Translate(pLast.typeQuality.ToString())), () => {
 											GlobalController.dialogUI.gameObject.SetActive (false);
@@ -545,8 +545,8 @@ public partial class MinerInfo
 			return;
 		}
 
-		var obj = GlobalResources.resourceForKey ("Prefabs/miner_" + GlobalData.user.Weapon) as GameObject;
-		gameObject.GetComponent<SkeletonAnimation> ().skeletonDataAsset = obj.GetComponent<SkeletonAnimation> ().skeletonDataAsset;
+		var prefab = GlobalResources.resourceForKey ("Prefabs/miner_" + GlobalData.user.Weapon) as GameObject;
+		gameObject.GetComponent<SkeletonAnimation> ().skeletonDataAsset = prefab.GetComponent<SkeletonAnimation> ().skeletonDataAsset;
 
 		BuildData ();
 		BuildSkin (true);
@@ -589,12 +589,12 @@ public partial class MinerInfo
 
 		var diamondSlot = gameObject.GetComponent<SkeletonAnimation> ().skeleton.FindSlot ("diamond");
 		if (diamondSlot != null) {
-			diamondSlot.SetColor (data.Type != 0 ? GlobalEvent.colorWithQuality ((GlobalConfig.QualityType)data.Quality) : GlobalMath.colorWithRGB (48, 209, 111));
+			diamondSlot.SetColor (data.Type != (int)GlobalConfig.MinerType.Me ? GlobalEvent.colorWithQuality ((GlobalConfig.QualityType)data.Quality) : GlobalMath.colorWithRGB (48, 209, 111));
 		}
 
 		var diamond_Slot = gameObject.GetComponent<SkeletonAnimation> ().skeleton.FindSlot ("diamond_");
 		if (diamond_Slot != null) {
-			diamond_Slot.SetColor (data.Type != 0 ? GlobalEvent.colorWithQuality ((GlobalConfig.QualityType)data.Quality) : GlobalMath.colorWithRGB (48, 209, 111));
+			diamond_Slot.SetColor (data.Type != (int)GlobalConfig.MinerType.Me ? GlobalEvent.colorWithQuality ((GlobalConfig.QualityType)data.Quality) : GlobalMath.colorWithRGB (48, 209, 111));
 		}
 
 		// This handler is added on every rebuild. It ends dig, fast time and craze skills by
