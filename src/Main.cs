@@ -50,11 +50,11 @@ public class Main : MonoBehaviour
         }
     }
 
-    void OnApplicationPause(bool parse)
+    void OnApplicationPause(bool pause)
     {
-        if (parse) {
+        if (pause) {
             GlobalData.UpdateUser();
-            if (GlobalData.user.Progress > 18) {
+            if (GlobalData.user.Progress > (int)GlobalConfig.ProgressType.AskNotification) {
                 GlobalStatic.NotificationMessage(GlobalCSV.Translate("OfflineNotification"), GlobalConfig.offlineMinuteMax, false);
             }
         }
@@ -99,7 +99,7 @@ public class Main : MonoBehaviour
             if (bossBattle) {
                 return;
             }
-            if (GlobalData.user.Progress <= 9) {
+            if (GlobalData.user.Progress <= (int)GlobalConfig.ProgressType.SaveMiner) {
                 return;
             }
             // A pending offline reward is not recalculated, so pausing and resuming again cannot
@@ -183,12 +183,12 @@ public class Main : MonoBehaviour
         GlobalController.mainCamera.transform.position = new Vector3(player.position.x, player.position.y, GlobalController.mainCamera.transform.position.z);
 
         hideMiners(false);
-        float timek = 0.5f;
+        float loadingTime = 0.5f;
         GlobalController.mainUI.UpdateFloorText();
         GlobalController.mainUI.UpdateAutoBattle(type != GlobalConfig.MapType.Boss);
         // Boss setup and the banner wait until the loading screen has finished. The boss timer
         // only starts counting once loading is Not.
-        GlobalController.loadUI.Loading(false, timek, delegate() {
+        GlobalController.loadUI.Loading(false, loadingTime, delegate() {
             hideMiners(false);
             GlobalController.mainUI.battleBT.SetActive(type != GlobalConfig.MapType.Boss);
 
@@ -223,7 +223,7 @@ public class Main : MonoBehaviour
             MinerInfo newMiner = new MinerInfo(this.player.point, data);
             this.miners.Add(newMiner);
             // At Progress 9, a newly added miner starts hidden.
-            if (GlobalData.user.Progress == 9) {
+            if (GlobalData.user.Progress == (int)GlobalConfig.ProgressType.SaveMiner) {
                 newMiner.gameObject.SetActive(false);
             }
         }
@@ -282,9 +282,9 @@ public class Main : MonoBehaviour
             // early. The player is never in this list. With one miner, nobody is picked.
             int c = copy.Count / 2;
             for (int i = 0; i < c; i++) {
-                MinerInfo tmp = copy[Random.Range(0, copy.Count)];
-                tmp.stoneNow = true;
-                copy.Remove(tmp);
+                MinerInfo picked = copy[Random.Range(0, copy.Count)];
+                picked.stoneNow = true;
+                copy.Remove(picked);
             }
         }
     }
@@ -327,23 +327,23 @@ public class Main : MonoBehaviour
             // 技能结束提示
             else if (isSkillDialog) {
                 GlobalGame.loading = GlobalGame.LoadType.Normal;
-                var offlineString = string.Format(GlobalCSV.Translate("SkillRewardTip"), GlobalConfig.ValuePowerToString(skillReward.gold), skillReward.diamond);
+                var skillString = string.Format(GlobalCSV.Translate("SkillRewardTip"), GlobalConfig.ValuePowerToString(skillReward.gold), skillReward.diamond);
                 if (skillReward.miners.Count > 0) {
-                    offlineString += "\n" + string.Format(GlobalCSV.Translate("OfflineTipMiner"), skillReward.miners.Count);
+                    skillString += "\n" + string.Format(GlobalCSV.Translate("OfflineTipMiner"), skillReward.miners.Count);
                     if (skillReward.minerSell != 0) {
-                        offlineString += string.Format(GlobalCSV.Translate("OfflineTipMinerAuto"), skillReward.minerSell);
+                        skillString += string.Format(GlobalCSV.Translate("OfflineTipMinerAuto"), skillReward.minerSell);
                     }
                 }
                 if (skillReward.chests.Count > 0) {
-                    offlineString += "\n" + string.Format(GlobalCSV.Translate("OfflineTipChest"), skillReward.chests.Count);
+                    skillString += "\n" + string.Format(GlobalCSV.Translate("OfflineTipChest"), skillReward.chests.Count);
                     if (skillReward.chestSell != 0) {
-                        offlineString += string.Format(GlobalCSV.Translate("OfflineTipChestAuto"), skillReward.chestSell);
+                        skillString += string.Format(GlobalCSV.Translate("OfflineTipChestAuto"), skillReward.chestSell);
                     }
                 }
                 if (skillReward.cave) {
-                    offlineString += "\n" + GlobalCSV.Translate("OfflineTipCave");
+                    skillString += "\n" + GlobalCSV.Translate("OfflineTipCave");
                 }
-                GlobalController.dialogUI.Build(GlobalCSV.Translate("Me"), offlineString, GlobalConfig.MinerType.Me, delegate() {
+                GlobalController.dialogUI.Build(GlobalCSV.Translate("Me"), skillString, GlobalConfig.MinerType.Me, delegate() {
                     GlobalGame.loading = GlobalGame.LoadType.Not;
                     GlobalController.dialogUI.gameObject.SetActive(false);
                     isSkillDialog = false;
@@ -709,9 +709,9 @@ public class Main : MonoBehaviour
         arrows.Clear();
     }
 
-    public void AddArrow(PointInfo aimM, MinerInfo min)
+    public void AddArrow(PointInfo aim, MinerInfo attacker)
     {
-        arrows.Add(new ArrowInfo(aimM, min, min.stoneValue));
+        arrows.Add(new ArrowInfo(aim, attacker, attacker.stoneValue));
     }
 
     // The chest the boss guards, opened on a win (GlobalGame.BossOver).
