@@ -138,15 +138,15 @@ public class GlobalMath
 	 */
 	public static float getDistanceBetweenPoint(Vector2 p1, Vector2 p2)
 	{
-		float dy = p1.x - p2.x;
-		float dx = p1.y - p2.y;
-		if (dy == 0)
-		{
-			return dx > 0 ? dx : -dx;
-		}
-		else if (dx == 0)
+		float dx = p1.x - p2.x;
+		float dy = p1.y - p2.y;
+		if (dx == 0)
 		{
 			return dy > 0 ? dy : -dy;
+		}
+		else if (dy == 0)
+		{
+			return dx > 0 ? dx : -dx;
 		}
 		
 		return Mathf.Sqrt(dx*dx + dy*dy);
