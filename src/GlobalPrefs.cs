@@ -129,7 +129,7 @@ public class GlobalPrefs
 
 	public static bool isCheat()
 	{
-		return (PlayerPrefs.GetInt(kCheat) == 0 ? 0 : 1) != 0;
+		return PlayerPrefs.GetInt(kCheat) != 0;
 	}
 	public static void isCheat(bool cheat)
 	{
@@ -155,7 +155,7 @@ public class GlobalPrefs
 
 	public static bool ControlFlip()
 	{
-		return (PlayerPrefs.GetInt(kControlFlip) == 0 ? 0 : 1) != 0;
+		return PlayerPrefs.GetInt(kControlFlip) != 0;
 	}
 	public static void ControlFlip(bool flip)
 	{
@@ -265,8 +265,7 @@ public class GlobalPrefs
 
 	public static bool VersionSkill()
 	{
-		var i = PlayerPrefs.GetInt(kVersionSkill);
-		return i == 1;
+		return PlayerPrefs.GetInt(kVersionSkill) == 1;
 	}
 	public static void VersionSkill(bool v)
 	{
@@ -275,8 +274,7 @@ public class GlobalPrefs
 
 	public static bool VersionSkillNew()
 	{
-		var i = PlayerPrefs.GetInt(kVersionSkillNew);
-		return i == 1;
+		return PlayerPrefs.GetInt(kVersionSkillNew) == 1;
 	}
 	public static void VersionSkillNew(bool v)
 	{
@@ -285,8 +283,7 @@ public class GlobalPrefs
 
 	public static bool Rate()
 	{
-		var i = PlayerPrefs.GetInt(kRate);
-		return i == 1;
+		return PlayerPrefs.GetInt(kRate) == 1;
 	}
 	public static void Rate(bool v)
 	{
@@ -295,8 +292,7 @@ public class GlobalPrefs
 
 	public static bool Tree()
 	{
-		var i = PlayerPrefs.GetInt(kTree);
-		return i == 1;
+		return PlayerPrefs.GetInt(kTree) == 1;
 	}
 	public static void Tree(bool v)
 	{
@@ -305,8 +301,7 @@ public class GlobalPrefs
 
 	public static bool IsForSale()
 	{
-		var i = PlayerPrefs.GetInt(kIsForSale);
-		return i == 1;
+		return PlayerPrefs.GetInt(kIsForSale) == 1;
 	}
 	public static void IsForSale(bool v)
 	{
