@@ -218,10 +218,10 @@ public class GlobalResources : MonoBehaviour {
             }
 
             Texture2D image = resQ.asset as Texture2D;
-            // The bytes are JPEG-encoded even though the variable name says png. The file is saved
+            // The bytes are JPEG-encoded. The file is saved
             // with no extension.
-            byte[] pngData = image.EncodeToJPG();
-            File.WriteAllBytes(Application.persistentDataPath + "/icon", pngData);
+            byte[] jpgData = image.EncodeToJPG();
+            File.WriteAllBytes(Application.persistentDataPath + "/icon", jpgData);
         }
 
         Debug.Log("所有资源读取完毕" + Time.time);
