@@ -52,28 +52,28 @@ public partial class GlobalShare : MonoBehaviour {
         shareBT.GetComponent<Button>().onClick.AddListener(delegate () {
             Share(platformSelect);
         });
-        plantforms[3].GetComponent<Button>().onClick.AddListener(delegate () {
+        plantforms[(int)Platform.QQ].GetComponent<Button>().onClick.AddListener(delegate () {
             Share(Platform.QQ);
         });
-        plantforms[4].GetComponent<Button>().onClick.AddListener(delegate () {
+        plantforms[(int)Platform.QZONE].GetComponent<Button>().onClick.AddListener(delegate () {
             Share(Platform.QZONE);
         });
-        plantforms[1].GetComponent<Button>().onClick.AddListener(delegate () {
+        plantforms[(int)Platform.WEIXIN].GetComponent<Button>().onClick.AddListener(delegate () {
             Share(Platform.WEIXIN);
         });
-        plantforms[2].GetComponent<Button>().onClick.AddListener(delegate () {
+        plantforms[(int)Platform.WEIXIN_CIRCLE].GetComponent<Button>().onClick.AddListener(delegate () {
             Share(Platform.WEIXIN_CIRCLE);
         });
-        plantforms[0].GetComponent<Button>().onClick.AddListener(delegate () {
+        plantforms[(int)Platform.SINA].GetComponent<Button>().onClick.AddListener(delegate () {
             Share(Platform.SINA);
         });
         // Facebook and Twitter first open the text-entry panel. The share happens later, through
         // shareBT, using platformSelect.
-        plantforms[5].GetComponent<Button>().onClick.AddListener(delegate () {
+        plantforms[(int)Platform.FACEBOOK].GetComponent<Button>().onClick.AddListener(delegate () {
             facebookMain.SetActive(true);
             platformSelect = Platform.FACEBOOK;
         });
-        plantforms[6].GetComponent<Button>().onClick.AddListener(delegate () {
+        plantforms[(int)Platform.TWITTER].GetComponent<Button>().onClick.AddListener(delegate () {
             facebookMain.SetActive(true);
             platformSelect = Platform.TWITTER;
         });
