@@ -56,13 +56,13 @@ public class HDTableView : ScrollRect {
         int amount = this.tableViewDelegate.numberOfCellsInTableView();
         // Rows are stacked top-down; with heights 40, 60, 50 the starts are 0, 40, 100 and content
         // height becomes 150.
-        float vec = 0;
+        float start = 0;
         for (int j = 0; j < amount; j++) {
             //获取每个cell的高度
             float height = tableViewDelegate.cellHeightForIndex(j);
             //初始化每个cell的位置数据
-            this.cellsData.Add(new HDTableViewData(vec, height));
-            vec += height;
+            this.cellsData.Add(new HDTableViewData(start, height));
+            start += height;
         }
 
         //更新content的尺寸
