@@ -36,7 +36,7 @@ public class MinerStarTableView : MonoBehaviour,HDTableViewDelegate
             // 获取符合要求的数据
             for (int i = 0; i < GlobalData.miners.Count; i++)
             {
-                var minerData = GlobalData.miners[i] as MinerData;
+                var minerData = GlobalData.miners[i];
                 // Type 0 miners are never listed as candidates.
                 if (minerData.Type == 0) continue;
                 if (minerData.Star >= GlobalConfig.minerStarMax - 1) continue;
@@ -73,8 +73,8 @@ public class MinerStarTableView : MonoBehaviour,HDTableViewDelegate
                         bool isAdd = false;
                         for (int i = 0; i < newList.Count; i++)
                         {
-                            var na = newList[i];
-                            if (d.Quality > na.Quality || ((d.Quality == na.Quality) && d.Star > na.Star) || ((d.Quality == na.Quality) && (d.Star == na.Star) && (GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)d.Type] > GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)na.Type])) || ((d.Quality == na.Quality) && (d.Star == na.Star) && (GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)d.Type] == GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)na.Type]) && (d.Value >= na.Value)))
+                            var other = newList[i];
+                            if (d.Quality > other.Quality || ((d.Quality == other.Quality) && d.Star > other.Star) || ((d.Quality == other.Quality) && (d.Star == other.Star) && (GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)d.Type] > GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)other.Type])) || ((d.Quality == other.Quality) && (d.Star == other.Star) && (GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)d.Type] == GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)other.Type]) && (d.Value >= other.Value)))
                             {
                                 newList.Insert(i, d);
                                 isAdd = true;
@@ -96,7 +96,7 @@ public class MinerStarTableView : MonoBehaviour,HDTableViewDelegate
             // 获取符合要求的数据
             for (int i = 0; i < GlobalData.miners.Count; i++)
             {
-                var minerData = GlobalData.miners[i] as MinerData;
+                var minerData = GlobalData.miners[i];
                 if (minerData.Type == 0) continue;
                 if (data == null)
                 {
