@@ -17,7 +17,7 @@ public class MinerTypeTableView : MonoBehaviour, HDTableViewDelegate  {
 		int preLayer = 0;
 		// Finds the shallowest unlock depth still below the player's total depth. The result is
 		// not used later in this method.
-		for ( int j = 1; j < 7; j++ )
+		for ( int j = 1; j < (int)GlobalConfig.MinerType.All; j++ )
 		{
 			// The indexer throws if a type from 1 to 6 has no entry in the depth table.
 			int layer = GlobalGame.minerActiveLayerWithTypeDic[(GlobalConfig.MinerType)j];
@@ -27,7 +27,7 @@ public class MinerTypeTableView : MonoBehaviour, HDTableViewDelegate  {
 				}
 			}
 		}
-		for ( int j = 1; j < 7; j++ ) {
+		for ( int j = 1; j < (int)GlobalConfig.MinerType.All; j++ ) {
 			MinerGroupInfo info = new MinerGroupInfo((GlobalConfig.MinerType)j);
 			dataList.Add(info);
 			dataDic.Add((GlobalConfig.MinerType)j, info);
@@ -47,22 +47,22 @@ public class MinerTypeTableView : MonoBehaviour, HDTableViewDelegate  {
 		foreach (MinerGroupInfo info in dataDic.Values) {
 			int layer = GlobalGame.minerActiveLayerWithTypeDic[info.type];
 			bool isHave = (info.list.Count > 0);
-			bool b = false;
+			bool isInserted = false;
 			for ( int i = 0; i < nDataList.Count; i++ )
 			{
-				int webLayer = GlobalGame.minerActiveLayerWithTypeDic[nDataList[i].type];
-				bool isHaveWeb = (nDataList[i].list.Count > 0);
+				int otherLayer = GlobalGame.minerActiveLayerWithTypeDic[nDataList[i].type];
+				bool isHaveOther = (nDataList[i].list.Count > 0);
 				// Insertion sort: owned before not owned; within the same ownership, smaller
 				// nonzero depth first, and depth 0 (unknown) goes last. For example, depths 5, 0
 				// and 3, none owned, give 3, 5, 0.
-				if ((isHave && !isHaveWeb) || (isHave == isHaveWeb && ((layer < webLayer && layer != 0) || webLayer == 0)))
+				if ((isHave && !isHaveOther) || (isHave == isHaveOther && ((layer < otherLayer && layer != 0) || otherLayer == 0)))
 				{
 					nDataList.Insert(i, info);
-					b = true;
+					isInserted = true;
 					break;
 				}
 			}
-			if (!b) {
+			if (!isInserted) {
 				nDataList.Add(info);
 			}
 		}
@@ -87,7 +87,7 @@ public class MinerTypeTableView : MonoBehaviour, HDTableViewDelegate  {
 		// Reuses a recycled cell when one is free and instantiates the prefab only when none is.
 		HDTableViewCell cell = tableview.cellForIdentify(typeof(MinerTypeUI).Name);
 		if (cell == null) {
-			GameObject cellObj = Instantiate(minerTypeUI) as GameObject;
+			GameObject cellObj = Instantiate(minerTypeUI);
 			cell = cellObj.GetComponent<HDTableViewCell>();
 		}
 		(cell as MinerTypeUI).Build(info);
