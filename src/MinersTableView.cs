@@ -23,7 +23,7 @@ public class MinersTableView : MonoBehaviour, HDTableViewDelegate
         int layerActiveNext = 0;
         // Types 1 to 6 are scanned; this finds the smallest unlock layer above the user's current
         // layer, or stays 0 if none.
-        for (int i = 1; i < 7; i++) {
+        for (int i = 1; i < (int)GlobalConfig.MinerType.All; i++) {
             int layerActive = GlobalGame.minerActiveLayerWithTypeDic[(GlobalConfig.MinerType)i];
             if (layerActive > GlobalData.user.LayerAll()) {
                 if (layerActiveNext == 0 || layerActive < layerActiveNext) {
@@ -32,7 +32,7 @@ public class MinersTableView : MonoBehaviour, HDTableViewDelegate
             }
         }
 
-        for (int i = 1; i < 7; i++) {
+        for (int i = 1; i < (int)GlobalConfig.MinerType.All; i++) {
 			MinerGroupInfo groupInfo = new MinerGroupInfo((GlobalConfig.MinerType)i);
 			dataListTree.Add(groupInfo);
 			dataDicTree.Add((GlobalConfig.MinerType)i, groupInfo);
@@ -51,7 +51,7 @@ public class MinersTableView : MonoBehaviour, HDTableViewDelegate
         }
                 
 		// Empty groups are dropped so only types with at least one shown miner get a header row.
-		for (int i = 1; i < 7; i++) {
+		for (int i = 1; i < (int)GlobalConfig.MinerType.All; i++) {
 			MinerGroupInfo groupInfo = dataDicTree[(GlobalConfig.MinerType)i];
 			if (groupInfo.list.Count <= 0) {
 				dataListTree.Remove(groupInfo);
@@ -59,31 +59,31 @@ public class MinersTableView : MonoBehaviour, HDTableViewDelegate
 			}
 		}
 
-		List<object> tnl = new List<object> ();
+		List<object> sortedList = new List<object> ();
 		foreach (MinerGroupInfo groupInfo in dataDicTree.Values) {
             int layerActive = GlobalGame.minerActiveLayerWithTypeDic[groupInfo.type];
 
 			bool minerHasLayer = groupInfo.list.Count > 0;
 			// 插入
-			bool has = false;
-			for (int i = 0; i < tnl.Count; i += 1) {
-				MinerGroupInfo temp = (MinerGroupInfo)tnl[i];
-				int aa = GlobalGame.minerActiveLayerWithTypeDic[temp.type];
+			bool isInserted = false;
+			for (int i = 0; i < sortedList.Count; i += 1) {
+				MinerGroupInfo temp = (MinerGroupInfo)sortedList[i];
+				int tempLayerActive = GlobalGame.minerActiveLayerWithTypeDic[temp.type];
 				// Inserts before the first group whose unlock layer is higher, or before a group
 				// with layer 0, so groups end up ordered by ascending unlock layer with layer 0
 				// last. Example: layers 5, 0, 3 sort to 3, 5, 0.
-				if ((layerActive < aa && layerActive != 0) || aa == 0) {
-					tnl.Insert (i, groupInfo);
-					has = true;
+				if ((layerActive < tempLayerActive && layerActive != 0) || tempLayerActive == 0) {
+					sortedList.Insert (i, groupInfo);
+					isInserted = true;
 					break;
 				}
 			}
 			// 添加
-			if (!has) {
-				tnl.Add (groupInfo);
+			if (!isInserted) {
+				sortedList.Add (groupInfo);
 			}
         }
-		dataListTree = tnl;
+		dataListTree = sortedList;
 
 		// The first call binds the table to this delegate; later calls only reload it.
 		if (tableview == null) {
@@ -116,9 +116,8 @@ public class MinersTableView : MonoBehaviour, HDTableViewDelegate
                 Reload();
             }
         } else {
-			int index = 0;
 			dataList.Insert (0, data);
-			tableview.AddCellWithIndex (index);
+			tableview.AddCellWithIndex (0);
         }
     }
 
@@ -192,8 +191,8 @@ public class MinersTableView : MonoBehaviour, HDTableViewDelegate
 		bool isMiner = info.GetType().Equals(typeof(MinerData));
 		HDTableViewCell cell = tableview.cellForIdentify(isMiner ? typeof(MinerUI).Name : typeof(MinerGroupUI).Name);
 		if (cell == null) {
-			GameObject gameObject = UnityEngine.Object.Instantiate(isMiner ? minerUI : minerGroupUI);
-			cell = (HDTableViewCell)gameObject.GetComponent<HDTableViewCell>();
+			GameObject cellObj = UnityEngine.Object.Instantiate(isMiner ? minerUI : minerGroupUI);
+			cell = cellObj.GetComponent<HDTableViewCell>();
 		}
         if (isMiner) {
 			((MinerUI)cell).Build ((MinerData)info);
@@ -216,8 +215,8 @@ public class MinersTableView : MonoBehaviour, HDTableViewDelegate
 						// deleting the cells, so the count the table reads stays in step with its
 						// cells during the animation.
 						tableview.DeleteCellsWithIndexAndRange(index, groupInfo.list.Count, () => {
-							foreach (var empty in groupInfo.list) {
-								dataListTree.Remove(empty);
+							foreach (var miner in groupInfo.list) {
+								dataListTree.Remove(miner);
 							}	
 						});
 					}
