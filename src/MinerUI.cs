@@ -110,7 +110,7 @@ public class MinerUI : HDTableViewCell {
 		if (upgradeBT10.activeInHierarchy) {
 			upgradeCoinText10.GetComponent<Text>().text = isMe ? GlobalGame.cardDiamondWithLevel(data.Level, 10).ToString() : GlobalConfig.ValuePowerToString(GlobalGame.cardCoinWithData(data, 10));
 		}
-		if (data.Type == 0) {
+		if (data.Type == (int)GlobalConfig.MinerType.Me) {
 			valueText.GetComponent<Text>().text = GlobalData.user.TeamCount.ToString();
 		}
 	}
@@ -127,7 +127,7 @@ public class MinerUI : HDTableViewCell {
 	public void UpdateValueChange()
 	{
 		starText.GetComponent<Text>().text = GlobalGame.starStringWithMiner(data);
-		if (data.Type != 0) {
+		if (data.Type != (int)GlobalConfig.MinerType.Me) {
 			valueText.GetComponent<Text>().text = data.Value.ToString();
 		}
 	}
@@ -139,7 +139,7 @@ public class MinerUI : HDTableViewCell {
 
 	public void UpdateNameChange()
 	{
-		if (data.Type != 0) {
+		if (data.Type != (int)GlobalConfig.MinerType.Me) {
 			nameText.GetComponent<Text>().text = GlobalGame.MinerName(data);
 		}
 	}
@@ -149,24 +149,24 @@ public class MinerUI : HDTableViewCell {
 		upgradeBT.GetComponent<Button>().interactable =isMe ?  GlobalData.user.Diamond >= GlobalGame.cardDiamondWithLevel(data.Level, 1) : GlobalData.user.CoinValue >= GlobalGame.cardCoinWithData(data, 1);
 		// Non-player miners are greyed out at or above the player's level, but the button stays
 		// interactable by cost alone.
-		bool tmp = data.Level >= GlobalData.me.Level && !isMe;
-		upgradeBT.GetComponent<Image>().material = (!upgradeBT.GetComponent<Button>().interactable || tmp) ? (GlobalResources.resourceForKey("Material/Gray") as Material) : null;
-		upgradeImage.GetComponent<Image>().material = (!upgradeBT.GetComponent<Button>().interactable || tmp) ? (GlobalResources.resourceForKey("Material/Gray") as Material) : null;
+		bool greyByLevel = data.Level >= GlobalData.me.Level && !isMe;
+		upgradeBT.GetComponent<Image>().material = (!upgradeBT.GetComponent<Button>().interactable || greyByLevel) ? (GlobalResources.resourceForKey("Material/Gray") as Material) : null;
+		upgradeImage.GetComponent<Image>().material = (!upgradeBT.GetComponent<Button>().interactable || greyByLevel) ? (GlobalResources.resourceForKey("Material/Gray") as Material) : null;
 		if (upgradeBT10.activeInHierarchy) {
 			upgradeBT10.GetComponent<Button>().interactable =isMe ? GlobalData.user.Diamond >= GlobalGame.cardDiamondWithLevel(data.Level, 10) : GlobalData.user.CoinValue >= GlobalGame.cardCoinWithData(data, 10);
 			// The ×10 button greys out when ten more levels would pass the player's level.
-			bool tmp10 = data.Level + 10 > GlobalData.me.Level && !isMe;
-			upgradeBT10.GetComponent<Image>().material = (!upgradeBT10.GetComponent<Button>().interactable || tmp10) ? (GlobalResources.resourceForKey("Material/Gray") as Material) : null;
-			upgradeImage10.GetComponent<Image>().material = (!upgradeBT10.GetComponent<Button>().interactable || tmp10) ? (GlobalResources.resourceForKey("Material/Gray") as Material) : null;
+			bool greyByLevel10 = data.Level + 10 > GlobalData.me.Level && !isMe;
+			upgradeBT10.GetComponent<Image>().material = (!upgradeBT10.GetComponent<Button>().interactable || greyByLevel10) ? (GlobalResources.resourceForKey("Material/Gray") as Material) : null;
+			upgradeImage10.GetComponent<Image>().material = (!upgradeBT10.GetComponent<Button>().interactable || greyByLevel10) ? (GlobalResources.resourceForKey("Material/Gray") as Material) : null;
 		}
 		UpdateStatusChange ();
 	}
 
-	public void Build(MinerData _info)
+	public void Build(MinerData _data)
 	{
-		data = _info;
+		data = _data;
 		// Type 0 uses the weapon head and the team icon, and has its head image shifted to x = 20.
-		if (data.Type == 0) {
+		if (data.Type == (int)GlobalConfig.MinerType.Me) {
 			headImage.GetComponent<RectTransform>().anchoredPosition = new Vector2(20f, headImage.GetComponent<RectTransform>().anchoredPosition.y);
 			nameText.GetComponent<Text>().text = GlobalCSV.Translate(((GlobalConfig.MinerType)data.Type).ToString());
 			valueIcon.GetComponent<Image>().sprite = (GlobalResources.resourceForKey("Prefabs/icon_team") as GameObject).GetComponent<SpriteRenderer>().sprite;
@@ -179,7 +179,7 @@ public class MinerUI : HDTableViewCell {
 		nameText.GetComponent<Text>().color = GlobalEvent.colorWithQuality((GlobalConfig.QualityType)data.Quality);
 		// isMe must be set before the Update* calls below, which choose between diamonds and coins
 		// by it.
-		isMe = data.Type == 0;
+		isMe = data.Type == (int)GlobalConfig.MinerType.Me;
 		selectBT.SetActive(!isMe);
 		mask.GetComponent<Button>().interactable = !isMe;
 		coinImage.GetComponent<Image>().sprite = (GlobalResources.resourceForKey(isMe ? "Prefabs/diamond" : "Prefabs/gold") as GameObject).GetComponent<SpriteRenderer>().sprite;
