@@ -40,7 +40,7 @@ public class SettingsUI : MonoBehaviour
 			// makes the indexer below throw.
 			Dictionary<GlobalConfig.QualityType , List<MinerData>> miners = new Dictionary<GlobalConfig.QualityType, List<MinerData>>();
 			Dictionary<GlobalConfig.QualityType , List<ChestData>> chests = new Dictionary<GlobalConfig.QualityType, List<ChestData>>();
-			for(int i = 1 ; i < 5 ;i++) {
+			for(int i = (int)GlobalConfig.QualityType.Common ; i < (int)GlobalConfig.QualityType.All ;i++) {
 				GlobalConfig.QualityType type = (GlobalConfig.QualityType)i;
 				chests.Add(type , new List<ChestData>());
 				miners.Add(type , new List<MinerData>());
@@ -48,7 +48,7 @@ public class SettingsUI : MonoBehaviour
 			for(int i = 0 ; i < GlobalData.minersNone.Count ;i++){
 				MinerData m = GlobalData.minersNone[i];
 				// Miners with Type 4 are never listed or sold by this button.
-				if(m.Type != 4){
+				if(m.Type != (int)GlobalConfig.MinerType.Death){
 					miners[(GlobalConfig.QualityType)m.Quality].Add(m);
 				}
 			}
@@ -58,7 +58,7 @@ public class SettingsUI : MonoBehaviour
 			}
 			string chestStr = string.Empty;
 			string minerStr = string.Empty;
-			for(int i = 1 ; i < 5 ;i++) {
+			for(int i = (int)GlobalConfig.QualityType.Common ; i < (int)GlobalConfig.QualityType.All ;i++) {
 				GlobalConfig.QualityType type = (GlobalConfig.QualityType)i;
 				Color c = GlobalEvent.colorWithQuality(type);
 				// Only qualities currently marked for auto-sell go into the summary; empty buckets
@@ -92,25 +92,25 @@ public class SettingsUI : MonoBehaviour
 				// open take effect.
 				GlobalTips.addTip(plusStr , GlobalCSV.Translate("OK") , delegate(GameObject g , bool isvideo) {
 					GlobalTips.removeTip(g);
-					List<MinerData> ms = new List<MinerData>();
-					List<ChestData> ds = new List<ChestData>();
-					for(int i = 1 ; i < 5 ;i++) {
+					List<MinerData> minersToSell = new List<MinerData>();
+					List<ChestData> chestsToSell = new List<ChestData>();
+					for(int i = (int)GlobalConfig.QualityType.Common ; i < (int)GlobalConfig.QualityType.All ;i++) {
 						GlobalConfig.QualityType type = (GlobalConfig.QualityType)i;
 						if(GlobalPrefs.AutoSellChest(type)){
-							ds.AddRange(chests[type]);
+							chestsToSell.AddRange(chests[type]);
 						}
 						if(GlobalPrefs.AutoSellMiner(type)){
-							ms.AddRange(miners[type]);
+							minersToSell.AddRange(miners[type]);
 						}
 					}
-					GlobalGame.sellChests(ds);
-					GlobalGame.sellMiners(ms);
+					GlobalGame.sellChests(chestsToSell);
+					GlobalGame.sellMiners(minersToSell);
 				} , true);
 			}
 		});
 
 		// Rows are built for qualities 1 to 4, matching the buckets used by the sell button.
-		for(int i = 1 ; i < 5 ;i++){
+		for(int i = (int)GlobalConfig.QualityType.Common ; i < (int)GlobalConfig.QualityType.All ;i++){
 			GameObject g = GameObject.Instantiate(settingAutoUI);
 			g.GetComponent<SettingAutoUI>().Build((GlobalConfig.QualityType)i, delegate(GlobalConfig.QualityType type) {
 				// Each closure captures its own g, so a row's toggle refreshes only that row.
