@@ -154,7 +154,7 @@ public partial class MinersUI : MonoBehaviour
                 }
                 // A team switch is refused while loading or during a boss fight, and only a short
                 // tip is shown.
-                if (GlobalGame.loading != 0 || GlobalGame.isBoss != 0)
+                if (GlobalGame.loading != GlobalGame.LoadType.Not || GlobalGame.isBoss != GlobalGame.BossStatusType.Not)
                 {
                     GlobalTips.addTipLite(GlobalCSV.Translate("TeamChangeTipLite"));
                     return;
@@ -300,7 +300,7 @@ public partial class MinersUI : MonoBehaviour
     {
         // Tabs other than leader unlock only after progress passes 5. Tab 4, Share, is always
         // hidden.
-        bool progress = GlobalData.user.Progress > 5;
+        bool unlocked = GlobalData.user.Progress > (int)GlobalConfig.ProgressType.GuideSkill;
         for (int i = 0; i < pageBTs.Count; i++)
         {
             if (i == 0)
@@ -313,7 +313,7 @@ public partial class MinersUI : MonoBehaviour
             }
             else
             {
-                pageBTs[i].SetActive(progress);
+                pageBTs[i].SetActive(unlocked);
             }
         }
     }
@@ -322,9 +322,9 @@ public partial class MinersUI : MonoBehaviour
         // The enum value indexes both pageBTs and contents, so the order of PageType must match
         // the order of both lists in the inspector.
         GameObject btn = pageBTs[(int)page];
-        GameObject mask = contents[(int)page];
+        GameObject pageContent = contents[(int)page];
         btn.GetComponent<UnityEngine.UI.Button>().interactable = !show;
-        mask.SetActive(show);
+        pageContent.SetActive(show);
         if (show)
         {
             minerBTs.SetActive(page == PageType.Miner);
@@ -394,11 +394,11 @@ public partial class MinersUI : MonoBehaviour
         {
             // The skill arrow shows at progress 5. Past 5 it is destroyed and the field nulled, so
             // it is never touched again.
-            if (GlobalData.user.Progress == 5)
+            if (GlobalData.user.Progress == (int)GlobalConfig.ProgressType.GuideSkill)
             {
                 guideSkillArrow.SetActive(true);
             }
-            else if (GlobalData.user.Progress > 5)
+            else if (GlobalData.user.Progress > (int)GlobalConfig.ProgressType.GuideSkill)
             {
                 guideSkillArrow.GetComponent<ArrowUI>().Destroy();
                 guideSkillArrow = null;
@@ -411,12 +411,12 @@ public partial class MinersUI : MonoBehaviour
                     {
                         // The arrow keeps its own y and takes the x of the leader's upgrade button
                         // each frame, so it follows that button.
-                        if (GlobalData.user.Progress == 3)
+                        if (GlobalData.user.Progress == (int)GlobalConfig.ProgressType.GuideUpgrade)
                         {
                             guideArrow.SetActive(true);
                             guideArrow.GetComponent<RectTransform>().anchoredPosition = new Vector2(GlobalStatic.positionBase(leaderMinerUI.GetComponent<MinerUI>().upgradeBT.GetComponent<RectTransform>()).x, guideArrow.GetComponent<RectTransform>().anchoredPosition.y);
                         }
-                        else if (GlobalData.user.Progress > 3)
+                        else if (GlobalData.user.Progress > (int)GlobalConfig.ProgressType.GuideUpgrade)
                         {
                             // Past progress 3 the arrow is destroyed once and nulled, so this
                             // branch runs only once.
@@ -523,7 +523,7 @@ public partial class MinersUI : MonoBehaviour
         leaderContent.GetComponent<GridLayoutGroup>().cellSize = new Vector2(GlobalConfig.width, leaderContent.GetComponent<GridLayoutGroup>().cellSize.y);
         // Types 0 to 3 are cast straight to ItemBuffType, so the first four values of that enum
         // are the ones listed.
-        for (int type = 0; type < 4; type++)
+        for (int type = 0; type < (int)GlobalConfig.ItemBuffType.All; type++)
         {
             GameObject Item = Instantiate(buffUI);
             Item.GetComponent<BuffUI>().Build((GlobalConfig.ItemBuffType)type);

@@ -87,7 +87,7 @@ public class SkillUI : MonoBehaviour {
 
 		// Progress 5 lets skills run even while loading is set; DoSkill applies the same
 		// exception.
-		bool isActive = GlobalGame.loading == GlobalGame.LoadType.Not || GlobalData.user.Progress == 5;
+		bool isActive = GlobalGame.loading == GlobalGame.LoadType.Not || GlobalData.user.Progress == (int)GlobalConfig.ProgressType.GuideSkill;
 		// FastTime is disabled during any boss state.
 		if (GlobalGame.isBoss != GlobalGame.BossStatusType.Not) {
 			if(type==GlobalConfig.SkillType.FastTime){
@@ -127,7 +127,7 @@ public class SkillUI : MonoBehaviour {
 	/// skill.
 	/// </summary>
 	public void DoSkill() {
-		if(GlobalGame.loading != GlobalGame.LoadType.Not &&  GlobalData.user.Progress != 5 ){
+		if(GlobalGame.loading != GlobalGame.LoadType.Not &&  GlobalData.user.Progress != (int)GlobalConfig.ProgressType.GuideSkill ){
 			return ;
 		}
 		if (cdCurrent != 0) {
@@ -151,7 +151,7 @@ public class SkillUI : MonoBehaviour {
 			digDate=GlobalConfig.TimeNow();
 			Debug.Log("设置digDate为:"+digDate);
 			// Using Dig at progress 5 advances progress and clears loading.
-			if(GlobalData.user.Progress == 5){
+			if(GlobalData.user.Progress == (int)GlobalConfig.ProgressType.GuideSkill){
 				GlobalData.UserAddProgress();
 				GlobalGame.loading=GlobalGame.LoadType.Not;
 				GlobalController.minersUI.SetActiveBTs();
