@@ -182,7 +182,7 @@ public class SettingUI : MonoBehaviour
 				// to 2.
 				int next = GlobalPrefs.Effect() - 1;
 				if(next < 0){
-					next = 2;
+					next = (int)GlobalConfig.EffectType.High;
 				}
 				GlobalPrefs.Effect(next);
 				// Both the stored preference and the live config are updated so the change takes
