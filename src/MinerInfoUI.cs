@@ -105,8 +105,7 @@ public class MinerInfoUI : MonoBehaviour
             // Reroll price is 5^(Quality-1) * 2^Star diamonds, e.g. Quality 3, Star 2 gives 25 * 4
             // = 100; the same formula sets rerollCostText, the sell reward text and the button's
             // affordability check in UpdateUI.
-            var isAddMaxScore = GlobalGame.RerollMinerValue(data, (int)Mathf.Pow(5, data.Quality - 1) * (int)Mathf.Pow(2, data.Star));
-            if (isAddMaxScore)
+            if (GlobalGame.RerollMinerValue(data, (int)Mathf.Pow(5, data.Quality - 1) * (int)Mathf.Pow(2, data.Star)))
             {
                 GlobalTips.addTipLite(GlobalCSV.Translate("RerollSuccessTipLite"));
             }
