@@ -52,7 +52,7 @@ public class BuffUI : MonoBehaviour {
 
 	void setInfoText()
 	{
-		if ((int)type == (int)GlobalConfig.ItemBuffType.Power) {
+		if (type == GlobalConfig.ItemBuffType.Power) {
 			infoText.GetComponent<Text> ().text = GlobalCSV.Translate (type.ToString ()) + "\n" + string.Format (GlobalCSV.Translate (type.ToString () + "Special2"),"100%");
 		} else if (type == GlobalConfig.ItemBuffType.TeamCount) {
 			// Past the end of the upgrade list a text without a number is used; otherwise the

@@ -21,7 +21,7 @@ public partial class GoldUI : MonoBehaviour
 		// Without user data, both texts show a fixed error string instead of values.
 		if (GlobalData.user != null)
 		{
-			coinValue = new ValuePower((long)GlobalData.user.Coin, GlobalData.user.CoinPower);
+			coinValue = new ValuePower(GlobalData.user.Coin, GlobalData.user.CoinPower);
 			goldText.GetComponent<Text>().text = GlobalConfig.ValuePowerToString(coinValue);
 		}
 		else
