@@ -100,7 +100,7 @@ public class ChestInfoUI : MonoBehaviour {
 		});
 		sellBT.GetComponent<Button> ().onClick.AddListener (() => {
 			// Quality 4 asks for confirmation before selling.
-			if(data.Quality == 4)
+			if(data.Quality == (int)GlobalConfig.QualityType.Legendary)
 			{
 				GlobalTips.addTip(string.Format(GlobalCSV.Translate("SellTip"),GlobalMath.colorHx16(GlobalEvent.colorWithQuality(GlobalConfig.QualityType.Legendary))),GlobalCSV.Translate("OK"),(g,isvideo) =>
 				{

@@ -15,7 +15,7 @@ public class ContentWeaponUI : MonoBehaviour
 	{
 		// One icon per weapon type 0..6. Type 0 has no entry in GlobalData.weaponList, so it gets
 		// its own CoreData with quality 1, which means it is always owned and selectable.
-		for (int i = 0; i < 7; i++)
+		for (int i = 0; i < (int)GlobalConfig.WeaponType.All; i++)
 		{
 			// Declared inside the loop so each listener captures the data of its own icon.
 			CoreData cd = null;
@@ -26,10 +26,9 @@ public class ContentWeaponUI : MonoBehaviour
 			}
 			else
 			{
-				CoreData data = new CoreData ();
-				data.Quality = 1;
-				data.CoreType = i;
-				cd = data;
+				cd = new CoreData ();
+				cd.Quality = 1;
+				cd.CoreType = i;
 			}
 
 			GameObject g = Instantiate(itemIconUI);
@@ -102,11 +101,11 @@ public class ContentWeaponUI : MonoBehaviour
 		infoUI.SetActive(false);
 	}
 
-	public void UpdateWeapon(CoreData cc)
+	public void UpdateWeapon(CoreData data)
 	{
-		if (weaponDic.ContainsKey((GlobalConfig.WeaponType)cc.CoreType))
+		if (weaponDic.ContainsKey((GlobalConfig.WeaponType)data.CoreType))
 		{
-			weaponDic[(GlobalConfig.WeaponType)cc.CoreType].GetComponent<ItemIconUI>().BuildCore(cc.CoreType, (GlobalConfig.QualityType)cc.Quality, cc.Quality > 0);
+			weaponDic[(GlobalConfig.WeaponType)data.CoreType].GetComponent<ItemIconUI>().BuildCore(data.CoreType, (GlobalConfig.QualityType)data.Quality, data.Quality > 0);
 		}
 	}
 }

@@ -22,7 +22,7 @@ public partial class DifficultyUI : MonoBehaviour
 		// Tapping anywhere on the panel closes it.
 		gameObject.GetComponent<Button>().onClick.AddListener(()=>{gameObject.SetActive(false);});
 		// Six floors for difficulty 0..5, built with a null callback so they are display only.
-		for (int i = 0;i < 6;i ++)
+		for (int i = 0;i < (int)GlobalConfig.DifficultyType.All;i ++)
 		{
 			GameObject g = Instantiate(floorUI);
 			g.transform.SetParent(mask.transform);

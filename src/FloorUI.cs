@@ -37,7 +37,7 @@ public class FloorUI : MonoBehaviour
 		{
 			// Current progress is shown for "All", for the user's own difficulty, and for Endless
 			// once difficulty reaches 5. Other unlocked floors show "Pass".
-			if (type == GlobalConfig.DifficultyType.All || (int)type == GlobalData.user.Difficulty || (type == GlobalConfig.DifficultyType.Endless && GlobalData.user.Difficulty >= 5))
+			if (type == GlobalConfig.DifficultyType.All || (int)type == GlobalData.user.Difficulty || (type == GlobalConfig.DifficultyType.Endless && GlobalData.user.Difficulty >= (int)GlobalConfig.DifficultyType.Endless))
 			{
 				floorText.GetComponent<Text>().text = string.Format(GlobalCSV.Translate("Layer"), GlobalData.user.Layer);
 				difficultyText.GetComponent<Text>().text = GlobalGame.difficulityNameWithLayerAll(GlobalData.user.LayerAll());

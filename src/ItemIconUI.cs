@@ -11,20 +11,20 @@ public class ItemIconUI : MonoBehaviour {
         headImage.GetComponent<Image>().color = new Color(color.r, color.g, color.b, isHas ? 1f : 0.5f);
 
         // ItemType.All loads the prefab whose key has no number after it.
-        GameObject tempItem = GlobalResources.resourceForKey(type== GlobalConfig.ItemType.All ? "Prefabs/item_" : "Prefabs/item_" + (int)(type)) as GameObject;
+        GameObject prefab = GlobalResources.resourceForKey(type== GlobalConfig.ItemType.All ? "Prefabs/item_" : "Prefabs/item_" + (int)(type)) as GameObject;
 
-        iconImage.GetComponent<Image>().sprite = tempItem.GetComponent<SpriteRenderer>().sprite;
+        iconImage.GetComponent<Image>().sprite = prefab.GetComponent<SpriteRenderer>().sprite;
         iconImage.GetComponent<Image>().color = isHas ? Color.white : new Color(1f, 1f, 1f, 0.5f);
     }
 
     public void BuildCore(int type, GlobalConfig.QualityType quality, bool isHas) {
         // Quality value 0 is shown in the Common colour.
-        UnityEngine.Color color = (int)quality == 0 ? GlobalEvent.colorWithQuality(GlobalConfig.QualityType.Common) : GlobalEvent.colorWithQuality(quality);
+        UnityEngine.Color color = quality == GlobalConfig.QualityType.None ? GlobalEvent.colorWithQuality(GlobalConfig.QualityType.Common) : GlobalEvent.colorWithQuality(quality);
         headImage.GetComponent<Image>().color = new Color(color.r, color.g, color.b, isHas ? 1f : 0.5f);
 
-        GameObject tempItem = GlobalResources.resourceForKey("Prefabs/core_" + (type)) as GameObject;
+        GameObject prefab = GlobalResources.resourceForKey("Prefabs/core_" + (type)) as GameObject;
 
-        iconImage.GetComponent<Image>().sprite = tempItem.GetComponent<SpriteRenderer>().sprite;
+        iconImage.GetComponent<Image>().sprite = prefab.GetComponent<SpriteRenderer>().sprite;
         iconImage.GetComponent<Image>().color = isHas ? Color.white : new Color(1f, 1f, 1f, 0.5f);
     }
 }
