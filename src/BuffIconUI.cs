@@ -23,10 +23,10 @@ public class BuffIconUI : MonoBehaviour {
 	public void Build(BuffData _data,bool updateNow)
 	{
 		data = _data;
-		Image i = this.gameObject.GetComponent<Image>();
+		Image image = this.gameObject.GetComponent<Image>();
 		Sprite s = (GlobalResources.resourceForKey("Prefabs/buffIcon_" + data.Type) as GameObject).GetComponent<SpriteRenderer> ().sprite;
 		iconCDImage.GetComponent<Image> ().sprite = s;
-		i.sprite = s;
+		image.sprite = s;
 		// Runs Update once so the fill is right on the first frame, before Unity calls Update.
 		if (updateNow) {
 			Update ();

@@ -25,7 +25,7 @@ public partial class ChestOpenUI : MonoBehaviour {
 		gotText.GetComponent<Text> ().text = GlobalCSV.Translate ("Got");
 	}
 
-	public void Build(ItemInfo _itemData)
+	public void Build(ItemInfo _item)
 	{
 		// This overload shows a single item straight away: it is collected here, and the screen
 		// starts in the opened state, with no chest to return to.
@@ -35,8 +35,8 @@ public partial class ChestOpenUI : MonoBehaviour {
 		isOpen = true;
 		returnBack = false;
 		// The item is collected as soon as the screen is built, before any tap.
-		GlobalGame.collectItem (_itemData);
-		item = _itemData;
+		GlobalGame.collectItem (_item);
+		item = _item;
 		this.gameObject.SetActive (true);
 		gotText.SetActive (true);
 		nameText.SetActive (true);

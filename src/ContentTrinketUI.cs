@@ -47,11 +47,11 @@ public class ContentTrinketUI : MonoBehaviour {
 		infoUI.SetActive (false);
 	}
 
-	public void UpdateTrinket(CoreData cc)
+	public void UpdateTrinket(CoreData data)
 	{
 		// Types without an icon are ignored.
-		if (trinketDic.ContainsKey ((GlobalConfig.TrinketType)cc.CoreType)) {
-			trinketDic [(GlobalConfig.TrinketType)cc.CoreType].GetComponent<ItemIconUI> ().BuildCore (cc.CoreType, (GlobalConfig.QualityType)cc.Quality, cc.Quality > 0);
+		if (trinketDic.ContainsKey ((GlobalConfig.TrinketType)data.CoreType)) {
+			trinketDic [(GlobalConfig.TrinketType)data.CoreType].GetComponent<ItemIconUI> ().BuildCore (data.CoreType, (GlobalConfig.QualityType)data.Quality, data.Quality > 0);
 		}
 	}
 }

@@ -60,8 +60,8 @@ public class DialogUI : MonoBehaviour
 		choosesImage.SetActive(true);
 		// Existing rows are reused and only missing ones are created. A negative count skips the
 		// loop, and the extra rows are hidden below.
-		int tmpCount = chooses.Length - choosesImage.transform.childCount;
-		for (int i = 0;i < tmpCount;i ++)
+		int missingCount = chooses.Length - choosesImage.transform.childCount;
+		for (int i = 0;i < missingCount;i ++)
 		{
 			GameObject g = Instantiate(chooseUI);
 			g.transform.SetParent(choosesImage.transform);

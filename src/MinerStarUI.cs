@@ -28,13 +28,13 @@ public class MinerStarUI : MonoBehaviour {
 			// screens.
 			GlobalTips.addTip(str, GlobalCSV.Translate("OK"), (GameObject g, bool isVideo) =>
 			{
-				bool bol = false;
+				bool success = false;
 				if (tableView.isStar)
 				{
-					bol = GlobalGame.minerUpgradeStar(tableView.data, tableView.dataSub);
+					success = GlobalGame.minerUpgradeStar(tableView.data, tableView.dataSub);
 				} else
 				{
-					bol = GlobalGame.minerRerollValue(tableView.data, tableView.dataSub);
+					success = GlobalGame.minerRerollValue(tableView.data, tableView.dataSub);
 				}
 				GlobalTips.removeTip(g);
 				// Invoking the close button's handler hides this panel the same way a player tap
@@ -47,7 +47,7 @@ public class MinerStarUI : MonoBehaviour {
 					// The analytics label is quality-type-star, read after the upgrade, so the
 					// star is the new value when the upgrade succeeded.
 					Umeng.Analytics.Event("mStar", ((GlobalConfig.QualityType)tableView.data.Quality).ToString() + "-" + ((GlobalConfig.MinerType)tableView.data.Type).ToString() + "-" + tableView.data.Star);
-					if (bol)
+					if (success)
 					{
 						GlobalTips.addTipLite(GlobalCSV.Translate("StarSuccessTipLite"));
 					} else
@@ -57,7 +57,7 @@ public class MinerStarUI : MonoBehaviour {
 				} else
 				{
 					Umeng.Analytics.Event("mReroll", ((GlobalConfig.QualityType)tableView.data.Quality).ToString() + "-" + ((GlobalConfig.MinerType)tableView.data.Type).ToString() + "-" + tableView.data.Star);
-					if (bol)
+					if (success)
 					{
 						// Only a successful reroll refreshes the info panel's reroll display; a
 						// failure leaves it unchanged.
@@ -72,8 +72,8 @@ public class MinerStarUI : MonoBehaviour {
 		});
 		ruleBT.GetComponent<Button>().onClick.AddListener(() =>
 		{
-			GameObject obj = GlobalTips.addTip(GlobalCSV.Translate("Rules"), GlobalCSV.Translate(tableView.isStar ? "StarRules" : "RerollRules"), GlobalCSV.Translate("OK"), null, true);
-			obj.GetComponent<TipUI>().contentText.GetComponent<Text>().alignment = TextAnchor.MiddleLeft;
+			GameObject tip = GlobalTips.addTip(GlobalCSV.Translate("Rules"), GlobalCSV.Translate(tableView.isStar ? "StarRules" : "RerollRules"), GlobalCSV.Translate("OK"), null, true);
+			tip.GetComponent<TipUI>().contentText.GetComponent<Text>().alignment = TextAnchor.MiddleLeft;
 		});
 		ruleName.GetComponent<Text>().text = GlobalCSV.Translate("Rules");
 		noText.GetComponent<Text>().text = GlobalCSV.Translate("StarNo");

@@ -66,12 +66,12 @@ public class ShopUI : MonoBehaviour {
 						// Not; accept sets it back too and hands over to ShowADDiamond, which
 						// holds it again while an ad plays.
 						GlobalGame.loading=GlobalGame.LoadType.Normal;
-						GlobalTips.addTip(string.Format(GlobalCSV.Translate("ADDiamond"),info.value)+"\n"+GlobalCSV.Translate("AD"),GlobalCSV.Translate("OK"),delegate(GameObject gg, bool isvideo2) {
-							GlobalTips.removeTip(gg);
+						GlobalTips.addTip(string.Format(GlobalCSV.Translate("ADDiamond"),info.value)+"\n"+GlobalCSV.Translate("AD"),GlobalCSV.Translate("OK"),delegate(GameObject g, bool isvideo) {
+							GlobalTips.removeTip(g);
 							GlobalGame.loading=GlobalGame.LoadType.Not;
 							ShowADDiamond(info);
-						},true,delegate(GameObject gg) {
-							GlobalTips.removeTip(gg);
+						},true,delegate(GameObject g) {
+							GlobalTips.removeTip(g);
 							GlobalGame.loading=GlobalGame.LoadType.Not;
 						});
 					}

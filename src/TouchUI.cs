@@ -29,13 +29,13 @@ public class TouchUI : MonoBehaviour {
 			float distance = GlobalMath.getDistanceBetweenPoint(Input.touches[0].position,Input.touches[1].position);
 			// The size scales inversely with spread: starting at size 10 with fingers 200 px
 			// apart, spreading to 400 px gives 5.
-			float root=touchDistance/distance*scale;
-			if(root < GlobalConfig.viewportMin){
-				root = GlobalConfig.viewportMin;
-			}else if(root>GlobalConfig.viewportMax){
-				root=GlobalConfig.viewportMax;
+			float size=touchDistance/distance*scale;
+			if(size < GlobalConfig.viewportMin){
+				size = GlobalConfig.viewportMin;
+			}else if(size>GlobalConfig.viewportMax){
+				size=GlobalConfig.viewportMax;
 			}
-			GlobalController.mainCamera.orthographicSize=GlobalController.uiCamera.orthographicSize=root;
+			GlobalController.mainCamera.orthographicSize=GlobalController.uiCamera.orthographicSize=size;
 		}
 	}
 
