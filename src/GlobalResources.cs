@@ -62,7 +62,7 @@ public class GlobalResources : MonoBehaviour {
 
         // Each of the three indices a gets the same family of prefabs. Examples are map_a_0 to
         // map_a_12 (13 maps) and chest_1_a to chest_4_a.
-        for (int a = 0; a < 3; a++) {
+        for (int a = 0; a < (int)GlobalConfig.StyleType.All; a++) {
             addRequestForKey("Prefabs/ground_" + a);
             addRequestForKey("Prefabs/diamond_" + a);
             addRequestForKey("Prefabs/diamondBoss_" + a);
@@ -76,7 +76,7 @@ public class GlobalResources : MonoBehaviour {
             for (int b = 0; b <= 12; b++) {
                 addRequestForKey("Prefabs/map_" + a + "_" + b);
             }
-            for (int b = 1; b < 5; b++) {
+            for (int b = (int)GlobalConfig.QualityType.Common; b < (int)GlobalConfig.QualityType.All; b++) {
                 addRequestForKey("Prefabs/chest_" + b + "_" + a);
                 addRequestForKey("Prefabs/landform_" + a + "_" + b);
             }
@@ -97,11 +97,11 @@ public class GlobalResources : MonoBehaviour {
             }
         }
 
-        for (int a = 0; a < 4; a++) {
+        for (int a = 0; a < (int)GlobalConfig.ItemBuffType.All; a++) {
             addRequestForKey("Prefabs/buff_" + a);
         }
 
-        for (int a = 0; a < 7; a++) {
+        for (int a = 0; a < (int)GlobalConfig.BuffType.All; a++) {
             addRequestForKey("Prefabs/buffIcon_" + a);
         }
 
@@ -109,11 +109,11 @@ public class GlobalResources : MonoBehaviour {
             addRequestForKey("Audio/sound" + a);
         }
 
-        for (int a = 0; a < 7; a++) {
+        for (int a = 0; a < (int)GlobalConfig.MinerType.All; a++) {
             addRequestForKey("Prefabs/miner_" + a);
         }
 
-        for (int a = 0; a < 5; a++) {
+        for (int a = 0; a < (int)GlobalConfig.QualityType.All; a++) {
             addRequestForKey("Prefabs/chest_" + a);
             addRequestForKey("Prefabs/chestUI_" + a);
         }
@@ -121,20 +121,20 @@ public class GlobalResources : MonoBehaviour {
             addRequestForKey("Prefabs/bt_" + a);
         }
 
-        for (int a = 0; a < 7; a++) {
+        for (int a = 0; a < (int)GlobalConfig.MinerType.All; a++) {
             addRequestForKey("Prefabs/head_" + a);
         }
         // The bare key "Prefabs/item_" is requested as well as item_0 to item_26.
         addRequestForKey("Prefabs/item_");
-        for (int a = 0; a < 27; a++) {
+        for (int a = 0; a < (int)GlobalConfig.ItemType.All; a++) {
             addRequestForKey("Prefabs/item_" + a);
         }
 
-        for (int a = 0; a < 7; a++) {
+        for (int a = 0; a < (int)GlobalConfig.WeaponType.All; a++) {
             addRequestForKey("Prefabs/core_" + a);
         }
         // Core ids 101 to 106 form a second range beside 0 to 6.
-        for (int a = 101; a < 107; a++) {
+        for (int a = (int)GlobalConfig.TrinketType.CoreDiary; a < (int)GlobalConfig.TrinketType.All; a++) {
             addRequestForKey("Prefabs/core_" + a);
         }
 
@@ -218,8 +218,7 @@ public class GlobalResources : MonoBehaviour {
             }
 
             Texture2D image = resQ.asset as Texture2D;
-            // The bytes are JPEG-encoded. The file is saved
-            // with no extension.
+            // The bytes are JPEG-encoded. The file is saved with no extension.
             byte[] jpgData = image.EncodeToJPG();
             File.WriteAllBytes(Application.persistentDataPath + "/icon", jpgData);
         }
