@@ -192,7 +192,7 @@ public class GlobalData
             }
             // Only one player miner (type 0) is kept; duplicates give up their level to the first
             // and are deleted.
-            if (m.Type == 0)
+            if (m.Type == (int)GlobalConfig.MinerType.Me)
             {
                 if (me == null)
                 {
@@ -246,7 +246,7 @@ public class GlobalData
                     {
                         continue;
                     }
-                    if (m.Type == 0)
+                    if (m.Type == (int)GlobalConfig.MinerType.Me)
                     {
                         me.Level = Mathf.Max(me.Level, m.Level);
                     }
@@ -662,12 +662,12 @@ public class GlobalData
             for (int i = 0; i < sorted.Count; i++)
             {
                 var m2 = sorted[i];
-                if (m.Type == 0
-                    || (m.statusList[GlobalConfig.teamList] < m2.statusList[GlobalConfig.teamList] && m2.Type != 0)
-                    || (m.statusList[GlobalConfig.teamList] == m2.statusList[GlobalConfig.teamList] && m.Quality > m2.Quality && m2.Type != 0)
-                    || (m.statusList[GlobalConfig.teamList] == m2.statusList[GlobalConfig.teamList] && m.Quality == m2.Quality && m.Star > m2.Star && m2.Type != 0)
-                    || (m.statusList[GlobalConfig.teamList] == m2.statusList[GlobalConfig.teamList] && m.Quality == m2.Quality && m.Star == m2.Star && GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m.Type] > GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m2.Type] && m2.Type != 0)
-                    || (m.statusList[GlobalConfig.teamList] == m2.statusList[GlobalConfig.teamList] && m.Quality == m2.Quality && m.Star == m2.Star && GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m.Type] == GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m2.Type] && m.Value >= m2.Value && m2.Type != 0))
+                if (m.Type == (int)GlobalConfig.MinerType.Me
+                    || (m.statusList[GlobalConfig.teamList] < m2.statusList[GlobalConfig.teamList] && m2.Type != (int)GlobalConfig.MinerType.Me)
+                    || (m.statusList[GlobalConfig.teamList] == m2.statusList[GlobalConfig.teamList] && m.Quality > m2.Quality && m2.Type != (int)GlobalConfig.MinerType.Me)
+                    || (m.statusList[GlobalConfig.teamList] == m2.statusList[GlobalConfig.teamList] && m.Quality == m2.Quality && m.Star > m2.Star && m2.Type != (int)GlobalConfig.MinerType.Me)
+                    || (m.statusList[GlobalConfig.teamList] == m2.statusList[GlobalConfig.teamList] && m.Quality == m2.Quality && m.Star == m2.Star && GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m.Type] > GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m2.Type] && m2.Type != (int)GlobalConfig.MinerType.Me)
+                    || (m.statusList[GlobalConfig.teamList] == m2.statusList[GlobalConfig.teamList] && m.Quality == m2.Quality && m.Star == m2.Star && GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m.Type] == GlobalConfig.minerTypeListDic[(GlobalConfig.MinerType)m2.Type] && m.Value >= m2.Value && m2.Type != (int)GlobalConfig.MinerType.Me))
                 {
                     sorted.Insert(i, m);
                     isAdd = true;
@@ -700,7 +700,7 @@ public class GlobalData
 		{
 			for (int j = 0; j < minersTeamCount.Count; j++)
 			{
-				if (miners[i].statusList[j] == GlobalConfig.MinerStatusType.Team && miners[i].Type != 0)
+				if (miners[i].statusList[j] == GlobalConfig.MinerStatusType.Team && miners[i].Type != (int)GlobalConfig.MinerType.Me)
 				{
 					minersTeamCount[j]++;
 					if (minersTeamCount[j] > user.TeamCount)

@@ -108,11 +108,11 @@ public class GlobalGame {
 
         if (next)
         {
-            if (GlobalData.user.Progress == 15)
+            if (GlobalData.user.Progress == (int)GlobalConfig.ProgressType.EndBattleBoss)
             {
                 GlobalData.user.Progress += 1;
             }
-            if (GlobalData.user.Progress == 17)
+            if (GlobalData.user.Progress == (int)GlobalConfig.ProgressType.EndDeepFloor)
             {
                 GlobalData.user.Progress += 1;
             }
@@ -145,13 +145,13 @@ public class GlobalGame {
     //boss战.
     public static bool GotoBoss()
     {
-        if (loading != LoadType.Not && GlobalData.user.Progress != 14)
+        if (loading != LoadType.Not && GlobalData.user.Progress != (int)GlobalConfig.ProgressType.GuideBattleBoss)
         {
             return false;    
         }
         loading = LoadType.Win;
         isBoss = BossStatusType.Boss;
-        if (GlobalData.user.Progress == 14)
+        if (GlobalData.user.Progress == (int)GlobalConfig.ProgressType.GuideBattleBoss)
         {
             GlobalData.user.Progress += 1;
         }
@@ -478,7 +478,7 @@ public class GlobalGame {
     /// </summary>
     public static int countOfMapWithLayer(GlobalConfig.EventType eventType)
     {
-        if (GlobalData.user.Progress <= 9)
+        if (GlobalData.user.Progress <= (int)GlobalConfig.ProgressType.SaveMiner)
         {
             return 2;
         }
@@ -502,11 +502,11 @@ public class GlobalGame {
     public static ValuePower minerAttackWithMinerData(MinerData data, bool addBuff = false, bool isBoss = false)
     {
         //防止英雄传奇出现野人,类型是通用的话,类型改为当前的武器类型.
-        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == 0 ? GlobalData.user.Weapon : data.Type);
+        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == (int)GlobalConfig.MinerType.Me ? GlobalData.user.Weapon : data.Type);
         ValuePower result = new ValuePower(data.Level == 0 ? 1 : data.Level);
         ValuePower level = new ValuePower(data.Level > 1 ? data.Level - 1 : 1);
         float quality = (float)(data.Quality + 1 + data.Quality * data.Star);
-        if (data.Type == 0)
+        if (data.Type == (int)GlobalConfig.MinerType.Me)
         {
            
             if((int)type == 0)
@@ -569,7 +569,7 @@ public class GlobalGame {
     public static float minerWalkSpeedWithMinerData(MinerData data)
     {
         //防止英雄传奇出现野人,类型是通用的话,类型改为当前的武器类型.
-        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == 0 ? GlobalData.user.Weapon : data.Type);
+        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == (int)GlobalConfig.MinerType.Me ? GlobalData.user.Weapon : data.Type);
         float result = 10.0f;
         switch(type)
         {
@@ -606,7 +606,7 @@ public class GlobalGame {
     public static float minerAttackSpeedWithMinerData(MinerData data)
     {
         //防止英雄传奇出现野人,类型是通用的话,类型改为当前的武器类型.
-        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == 0 ? GlobalData.user.Weapon : data.Type);
+        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == (int)GlobalConfig.MinerType.Me ? GlobalData.user.Weapon : data.Type);
         float result = 10.0f;
         switch(type)
         {
@@ -647,7 +647,7 @@ public class GlobalGame {
     public static float minerAttackRangeWithMinerData(MinerData data)
     {
         //防止英雄传奇出现野人,类型是通用的话,类型改为当前的武器类型.
-        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == 0 ? GlobalData.user.Weapon : data.Type);
+        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == (int)GlobalConfig.MinerType.Me ? GlobalData.user.Weapon : data.Type);
         float result = 0;
         switch(type)
         {
@@ -666,7 +666,7 @@ public class GlobalGame {
     public static float minerValueStarWithMinerData(MinerData data, int star = -1)
     {
         //防止英雄传奇出现野人,类型是通用的话,类型改为当前的武器类型.
-        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == 0 ? GlobalData.user.Weapon : data.Type);
+        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == (int)GlobalConfig.MinerType.Me ? GlobalData.user.Weapon : data.Type);
         if (star == -1)
         {
             star = data.Star;
@@ -751,7 +751,7 @@ public class GlobalGame {
     public static float minerScaleWithMinerData(MinerData data)
     {
         //防止英雄传奇出现野人,类型是通用的话,类型改为当前的武器类型.
-        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == 0 ? GlobalData.user.Weapon : data.Type);
+        GlobalConfig.MinerType type = (GlobalConfig.MinerType)(data.Type == (int)GlobalConfig.MinerType.Me ? GlobalData.user.Weapon : data.Type);
          switch(type)
         {
             case GlobalConfig.MinerType.Gold:
@@ -1368,13 +1368,13 @@ public class GlobalGame {
     }
     static public void upgradeMiner(MinerData data, int addLevel = 1)
     {
-        if (data.Type == 0)
+        if (data.Type == (int)GlobalConfig.MinerType.Me)
         {
             int value = cardDiamondWithLevel(data.Level, addLevel);
             if (GlobalData.user.Diamond >= value)
             {
                 //引导:3.
-                if (GlobalData.user.Progress == 3)
+                if (GlobalData.user.Progress == (int)GlobalConfig.ProgressType.GuideUpgrade)
                 {
                     GlobalData.user.Progress += 1;
                     GlobalGame.loading = LoadType.Not;
@@ -1681,12 +1681,12 @@ public class GlobalGame {
         }
 
         //引导:2.
-        if (GlobalData.user.Progress == 10)
+        if (GlobalData.user.Progress == (int)GlobalConfig.ProgressType.EndSaveMiner)
         {
             GlobalData.UserAddProgress();
         }
         //引导:4.
-        if (GlobalData.user.Progress == 12 && GlobalData.user.ChestOpened == (pieceDiamondCount - 1))
+        if (GlobalData.user.Progress == (int)GlobalConfig.ProgressType.EndCollectPiece && GlobalData.user.ChestOpened == (pieceDiamondCount - 1))
         {
             GlobalData.UserAddProgress();
         }
@@ -1707,7 +1707,7 @@ public class GlobalGame {
         if (roomDataMineCount <= 0)
         {
             minesPickedEnd();
-            if(GlobalData.user.Event < (1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.trinketList[GlobalConfig.TrinketType.CoreStone].Quality]) && GlobalController.main.room.type == GlobalConfig.MapType.Normal && GlobalData.user.Progress > 9)
+            if(GlobalData.user.Event < (1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.trinketList[GlobalConfig.TrinketType.CoreStone].Quality]) && GlobalController.main.room.type == GlobalConfig.MapType.Normal && GlobalData.user.Progress > (int)GlobalConfig.ProgressType.SaveMiner)
             {
                 if(GlobalMath.isRandomDone(GlobalConfig.caveFoundChange, GlobalData.user.SubLayer) || GlobalConfig.veltatiaTest)
                 {
@@ -1725,14 +1725,14 @@ public class GlobalGame {
         removePointInfoActive(p);
         GlobalConfig.MineType type = p.typeMine;
         //引导:1.
-        if (GlobalData.user.Progress == 1 && type == GlobalConfig.MineType.Diamond)
+        if (GlobalData.user.Progress == (int)GlobalConfig.ProgressType.EndAwake && type == GlobalConfig.MineType.Diamond)
         {
             GlobalData.UserAddProgress();
         }
         int countScale = countScaleOfMineByQuality[p.typeQuality];
         if (type == GlobalConfig.MineType.Gold)
         {
-            if (attcker.Type == (int)GlobalConfig.MinerType.Gold || (attcker.Type == 0 && GlobalData.user.Weapon == (int)GlobalConfig.MinerType.Gold))
+            if (attcker.Type == (int)GlobalConfig.MinerType.Gold || (attcker.Type == (int)GlobalConfig.MinerType.Me && GlobalData.user.Weapon == (int)GlobalConfig.MinerType.Gold))
             {
                 if (GlobalMath.isRandomDone(attcker.Value / 100.0f))
                 {
@@ -1750,7 +1750,7 @@ public class GlobalGame {
         }
         else if (type == GlobalConfig.MineType.Diamond)
         {
-            if (attcker.Type == (int)GlobalConfig.MinerType.Goblin || (attcker.Type == 0 && GlobalData.user.Weapon == (int)GlobalConfig.MinerType.Goblin))
+            if (attcker.Type == (int)GlobalConfig.MinerType.Goblin || (attcker.Type == (int)GlobalConfig.MinerType.Me && GlobalData.user.Weapon == (int)GlobalConfig.MinerType.Goblin))
             {
                 if (GlobalMath.isRandomDone(attcker.Value / 100.0f))
                 {
@@ -1990,7 +1990,7 @@ public class GlobalGame {
     }
     static public void openSecretRoom(PointInfo pLast, PointInfo pAim)
     {
-        if(GlobalData.user.Progress == 6)
+        if(GlobalData.user.Progress == (int)GlobalConfig.ProgressType.EndSkill)
         {
             GlobalData.UserAddProgress();
         }

@@ -38,7 +38,7 @@ public class MinerStarTableView : MonoBehaviour,HDTableViewDelegate
             {
                 var minerData = GlobalData.miners[i];
                 // Type 0 miners are never listed as candidates.
-                if (minerData.Type == 0) continue;
+                if (minerData.Type == (int)GlobalConfig.MinerType.Me) continue;
                 if (minerData.Star >= GlobalConfig.minerStarMax - 1) continue;
                 // With nothing picked, every candidate is listed; once one is picked, only miners
                 // matching its star, type and quality (or, outside star mode, star and quality)
@@ -97,7 +97,7 @@ public class MinerStarTableView : MonoBehaviour,HDTableViewDelegate
             for (int i = 0; i < GlobalData.miners.Count; i++)
             {
                 var minerData = GlobalData.miners[i];
-                if (minerData.Type == 0) continue;
+                if (minerData.Type == (int)GlobalConfig.MinerType.Me) continue;
                 if (data == null)
                 {
                     dataList.Add(minerData);

@@ -36,7 +36,7 @@ public class MinerTypeTableView : MonoBehaviour, HDTableViewDelegate  {
 		{
 			MinerData info = GlobalData.miners [i];
 			// Type 0 entries and miners whose first status is Saved are left out of the groups.
-			if (info.Type == 0 || info.statusList[0] == GlobalConfig.MinerStatusType.Saved) {
+			if (info.Type == (int)GlobalConfig.MinerType.Me || info.statusList[0] == GlobalConfig.MinerStatusType.Saved) {
 				continue;
 			}
 			// Any miner type outside 1 to 6 would throw here, since only those keys exist.

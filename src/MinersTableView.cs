@@ -42,7 +42,7 @@ public class MinersTableView : MonoBehaviour, HDTableViewDelegate
             MinerData data = GlobalData.miners[i];
 			// Type 0 and miners whose first status is Saved are left out of both the flat and the
 			// grouped lists.
-			if (data.Type == 0 || data.statusList[0] == GlobalConfig.MinerStatusType.Saved) {
+			if (data.Type == (int)GlobalConfig.MinerType.Me || data.statusList[0] == GlobalConfig.MinerStatusType.Saved) {
 				continue;
 			}
 
