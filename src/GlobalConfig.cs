@@ -91,12 +91,12 @@ public class GlobalConfig
     /// <summary>
     /// 发现宝藏的概率
     /// </summary>
-    public static float chestFoundChange = 0.08f;
+    public static float chestFoundChance = 0.08f;
 
     /// <summary>
     /// 发现洞穴概率
     /// </summary>
-    public static float caveFoundChange = 0.015f;
+    public static float caveFoundChance = 0.015f;
 
     /// <summary>
     /// 视口大小，最小值

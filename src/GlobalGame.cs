@@ -1709,7 +1709,7 @@ public class GlobalGame {
             minesPickedEnd();
             if(GlobalData.user.Event < (1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.trinketList[GlobalConfig.TrinketType.CoreStone].Quality]) && GlobalController.main.room.type == GlobalConfig.MapType.Normal && GlobalData.user.Progress > (int)GlobalConfig.ProgressType.SaveMiner)
             {
-                if(GlobalMath.isRandomDone(GlobalConfig.caveFoundChange, GlobalData.user.SubLayer) || GlobalConfig.veltatiaTest)
+                if(GlobalMath.isRandomDone(GlobalConfig.caveFoundChance, GlobalData.user.SubLayer) || GlobalConfig.veltatiaTest)
                 {
                     FoundCave();
                 }
@@ -1868,8 +1868,8 @@ public class GlobalGame {
             diffcultyCount++;
         }
         float diggingCount  = diffcultyCount;
-        float diggingCountToMiner = diggingCount * GlobalConfig.minerFoundChance / (GlobalConfig.minerFoundChance + GlobalConfig.chestFoundChange);
-        float diggingCountToChest = diggingCount * GlobalConfig.chestFoundChange / (GlobalConfig.minerFoundChance + GlobalConfig.chestFoundChange);
+        float diggingCountToMiner = diggingCount * GlobalConfig.minerFoundChance / (GlobalConfig.minerFoundChance + GlobalConfig.chestFoundChance);
+        float diggingCountToChest = diggingCount * GlobalConfig.chestFoundChance / (GlobalConfig.minerFoundChance + GlobalConfig.chestFoundChance);
         int minerCount = GlobalMath.randomToInt(diggingCountToMiner, Mathf.CeilToInt(diggingCountToMiner * 1.5f));
         int chestCount = GlobalMath.randomToInt(diggingCountToChest, Mathf.CeilToInt(diggingCountToChest * 1.5f));
 
@@ -1895,7 +1895,7 @@ public class GlobalGame {
                 hasChestAddCount += 1;
             }
         }
-        bool cave = GlobalMath.isRandomDone(GlobalConfig.caveFoundChange * minAll / 2f) && GlobalData.user.Event < (1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.trinketList[GlobalConfig.TrinketType.CoreStone].Quality]); 
+        bool cave = GlobalMath.isRandomDone(GlobalConfig.caveFoundChance * minAll / 2f) && GlobalData.user.Event < (1 + countScaleOfCoreByQuality[(GlobalConfig.QualityType)GlobalData.trinketList[GlobalConfig.TrinketType.CoreStone].Quality]); 
         return new GlobalConfig.RewardStruct(finalGold, diamond, chests, miners, hasChestAddCount, hasMinerAddCount, cave);
     }
     /// <summary>

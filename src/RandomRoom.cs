@@ -339,7 +339,7 @@ public class RandomRoom {
 				if (GlobalMath.isRandomDone (GlobalConfig.minerFoundChance, GlobalData.user.SubLayer)) {
 					minerNum++;
 				}		
-				if (GlobalMath.isRandomDone (GlobalConfig.chestFoundChange, GlobalData.user.SubLayer)) {
+				if (GlobalMath.isRandomDone (GlobalConfig.chestFoundChance, GlobalData.user.SubLayer)) {
 					chestNum++;
 				}
 				if (minerNum == 0 && chestNum == 0) {
