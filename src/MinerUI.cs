@@ -37,7 +37,7 @@ public class MinerUI : HDTableViewCell {
 			GlobalController.eventsUI.minerInfoUI.GetComponent<MinerInfoUI>().Build(data, false);
 		});
 		selectBT.GetComponent<Button>().onClick.AddListener(() => {
-			// Team changes are refused while isBoss is anything other than Def.
+			// Team changes are refused while isBoss is anything other than Not.
 			if (GlobalGame.isBoss != GlobalGame.BossStatusType.Not) {
 				GlobalTips.addTipLite(GlobalCSV.Translate("TeamChangeTipLite"));
 				return;
